@@ -1,0 +1,10 @@
+namespace PcapDotNet.Packets.PnioCm
+{
+    public class ArDataInfoStructure : Datagram
+    {
+        public ArDataInfoStructure(byte[] buffer, int offset, int length)
+            : base(buffer, offset, length)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace PcapDotNet.Packets.PnioCm
+{
+    public enum ArIsPresentEnum
+    {
+        One = 0,
+        None = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace PcapDotNet.Packets.PnioCm
+{
+    public enum ArStateEnum
+    {
+        Backup = 0,
+        Primary = 1
+    }
+}

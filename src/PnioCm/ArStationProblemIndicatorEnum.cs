@@ -1,0 +1,8 @@
+namespace PcapDotNet.Packets.PnioCm
+{
+    public enum ArStationProblemIndicatorEnum
+    {
+        Problem = 0,
+        Ok = 1
+    }
+}

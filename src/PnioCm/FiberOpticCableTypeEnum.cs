@@ -1,0 +1,10 @@
+namespace PcapDotNet.Packets.PnioCm
+{
+    public enum FiberOpticCableTypeEnum
+    {
+        NoCableSpecified = 0,
+        FixedInstallation = 1,
+        FlexibleInstallation = 2,
+        OutdoorCable = 3
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+
+namespace PcapDotNet.Packets.PnioCm
+{
+    /// <summary>
+    /// IM0 filter data device block.
+    /// </summary>
+    public class Im0FilterDataDevice : Datagram
+    {
+        public Im0FilterDataDevice(byte[] buffer, int offset, int length) : base(buffer, offset, length)
+        {
+            ParseBlocks();
+        }
+
+        public IodBlockHeader IodBlockHeader { get; private set; }
+
+        public ushort NumberOfApis { get; private set; }
+
+        public List<Im0FilterDataApi> Apis { get; private set; }
+
+        private void ParseBlocks()
+        {
+            Apis = new List<Im0FilterDataApi>();
+
+            int bytesRead = 0;
+
+            NumberOfApis = ReadUShort(bytesRead, Endianity.Big);
+            bytesRead += 2;
+
+            for (int i = 0; i < NumberOfApis; i++)
+            {
+                var api = new Im0FilterDataApi(Buffer, bytesRead + StartOffset, Length - bytesRead);
+                Apis.Add(api);
+
+                bytesRead += api.NumberOfBytes;
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace PcapDotNet.Packets.PnioCm
+{
+    public enum ParametrizationServerEnum
+    {
+        ExternamPrmServer = 0,
+        CmInitiator = 1
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace PcapDotNet.Packets.PnioCm
+{
+    public class PdPortFoDataRealRecord : Datagram
+    {
+        public PdPortFoDataRealRecord(byte[] buffer, int offset, int length)
+            : base(buffer, offset, length)
+        {
+            if (length >= 16)
+            {
+                int offsetData = 0;
+                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, offsetData, 6);
+                this.PdPortFoDataRealData = new PdPortFoDataRealStructure(this.Buffer, offsetData, blockHeader.BlockLength + 4);
+            }
+        }
+
+        public PdPortFoDataRealStructure PdPortFoDataRealData { get; private set; }
+    }
+}

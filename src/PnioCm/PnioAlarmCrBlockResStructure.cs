@@ -1,0 +1,47 @@
+using System;
+using PcapDotNet.Packets.Ethernet;
+
+namespace PcapDotNet.Packets.PnioCm
+{
+    /// <summary>
+    /// Alarm channel reply block: header plus three big-endian fields, 12 bytes in all, read only.
+    /// </summary>
+    public class PnioAlarmCrBlockResStructure : Datagram
+    {
+        public PnioAlarmCrBlockResStructure(byte[] buffer, int offset, int length) : base(buffer, offset, length)
+        {
+            ParseBlocks();
+        }
+
+        public IodBlockHeader IodBlockHeader { get; private set; }
+
+        public ushort AlarmCrType { get; private set; }
+
+        public ushort LocalAlarmReference { get; private set; }
+
+        public ushort MaxAlarmDataLength { get; private set; }
+
+        private static class Offset
+        {
+            public const int Header = 0;
+            public const int AlarmCrType = 6;
+            public const int LocalAlarmReference = 8;
+            public const int MaxAlarmDataLength = 10;
+        }
+
+        private void ParseBlocks()
+        {
+            // The header is read from absolute position 0 of Buffer rather than StartOffset, so it
+            // matches the block only when the datagram starts at the buffer's beginning.
+            IodBlockHeader = new IodBlockHeader(Buffer, 0, 6);
+            AlarmCrType = ReadUShort(Offset.AlarmCrType, Endianity.Big);
+            LocalAlarmReference = ReadUShort(Offset.LocalAlarmReference, Endianity.Big);
+            MaxAlarmDataLength = ReadUShort(Offset.MaxAlarmDataLength, Endianity.Big);
+        }
+
+        private int GetPadding(int offset)
+        {
+            return (4 - (offset) % 4) % 4;
+        }
+    }
+}

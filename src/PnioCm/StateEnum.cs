@@ -1,0 +1,7 @@
+namespace PcapDotNet.Packets.PnioCm
+{
+    public enum StateEnum
+    {
+        Active = 1,
+    }
+}
