@@ -74,5 +74,25 @@ namespace PcapDotNet.Packets
             result >>= bitOffset;
             return result;
         }
+    
+
+        /// <summary>
+        /// Gets a bit at the given bit position (0 = least significant) of the byte at the given index.
+        /// </summary>
+        public static bool ReadBit(this byte[] data, int byteIndex, int bitIndex)
+        {
+            return data[byteIndex].GetBit(bitIndex);
+        }
+
+        /// <summary>
+        /// Splits the value into its four bytes; with littleEndian false the most significant byte comes first.
+        /// </summary>
+        public static byte[] ToBytes(this uint value, bool littleEndian)
+        {
+            byte[] bytes = BitConverter.GetBytes(value);
+            if (BitConverter.IsLittleEndian != littleEndian)
+                Array.Reverse(bytes);
+            return bytes;
+        }
     }
 }

@@ -32,6 +32,13 @@ namespace PcapDotNet.Packets.Lldp
         /// </summary>
         public ushort EnabledCapability { get; private set; }
 
+        public void Write(byte[] buffer, ref int offset)
+        {
+            TlvHeader.Write(buffer, ref offset);
+            buffer.Write(ref offset, Capability, Endianity.Big);
+            buffer.Write(ref offset, EnabledCapability, Endianity.Big);
+        }
+
         /// <summary>
         /// Parses the Datagram.
         /// </summary>

@@ -1,6 +1,5 @@
 using PcapDotNet.Packets.PnPtcp;
 using System.Text;
-using PcapDotNet.Base;
 
 namespace PcapDotNet.Packets.Lldp
 {

@@ -1,7 +1,6 @@
 using PcapDotNet.Packets.PnPtcp;
 using System.Linq;
 using System.Text;
-using PcapDotNet.Base;
 
 namespace PcapDotNet.Packets.Lldp
 {

@@ -1,6 +1,4 @@
-using PcapDotNet.Base;
 using PcapDotNet.Packets.PnPtcp;
-using System.Net.Configuration;
 
 namespace PcapDotNet.Packets.Lldp
 {

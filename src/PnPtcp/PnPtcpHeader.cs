@@ -1,5 +1,4 @@
 using System.Linq;
-using PcapDotNet.Base;
 
 namespace PcapDotNet.Packets.PnPtcp {
     /// <summary>

@@ -1,4 +1,3 @@
-using PcapDotNet.Base;
 
 namespace PcapDotNet.Packets.PnPtcp {
     /// <summary>

@@ -1,4 +1,3 @@
-using PcapDotNet.Base;
 using PcapDotNet.Packets.PnioCm;
 using System;
 

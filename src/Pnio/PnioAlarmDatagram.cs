@@ -1,4 +1,3 @@
-using PcapDotNet.Base;
 using System;
 using System.Linq;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PcapDotNet.Base;
 using PcapDotNet.Packets;
 using PcapDotNet.Packets.Ethernet;
 

@@ -1,4 +1,3 @@
-using PcapDotNet.Base;
 using PcapDotNet.Packets.Rpc;
 using System;
 using System.Text;

@@ -1,5 +1,4 @@
 using System.Text;
-using PcapDotNet.Base;
 using PcapDotNet.Packets.Rpc;
 
 namespace PcapDotNet.Packets.PnioCm

@@ -24,13 +24,13 @@ namespace PcapDotNet.Packets.PnioCm
 
             switch (this.BlockHeader.BlockType)
             {
-                case IodStructureTag.AmFullInformationTypeReadResponse:
+                case (ushort)CmBlockType.AmFullInfo:
                     this.AmInfo = new AmFullInformation(this.ReadBytes(Offset.AmInfo, length), 0, length);
                     break;
-                case IodStructureTag.AmHardwareOnlyInformationTypeReadResponse:
+                case (ushort)CmBlockType.AmHardwareOnly:
                     this.AmInfo = new AmHardwareOnlyInformation(this.ReadBytes(Offset.AmInfo, length), 0, length);
                     break;
-                case IodStructureTag.AmFirmwareOnlyInformationTypeReadResponse:
+                case (ushort)CmBlockType.AmFirmwareOnly:
                     this.AmInfo = new AmFirmwareOnlyInformation(this.ReadBytes(Offset.AmInfo, length), 0, length);
                     break;
                 default:

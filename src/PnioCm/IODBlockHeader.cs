@@ -2,6 +2,8 @@ namespace PcapDotNet.Packets.PnioCm
 {
     public class IodBlockHeader : Datagram
     {
+        public const int Size = 6;
+
         public IodBlockHeader(byte[] buffer, int offset, int length)
             : base(buffer, offset, length)
         {

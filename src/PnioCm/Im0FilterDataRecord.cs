@@ -33,12 +33,12 @@ namespace PcapDotNet.Packets.PnioCm
                 if (blockHeader.BlockLength - 2 > Length - bytesRead)
                     break;
 
-                if (blockHeader.BlockType == (ushort)BlockType.IM0FilterDataSubmodule)
+                if (blockHeader.BlockType == (ushort)CmBlockType.Im0FilterDataSubmoduleHeader)
                 {
                     Im0FilterDataSubmodule = new Im0FilterDataSubmodule(Buffer, bytesRead + StartOffset, Length - bytesRead);
                 }
 
-                if (blockHeader.BlockType == (ushort)BlockType.IM0FilterDataDevice)
+                if (blockHeader.BlockType == (ushort)CmBlockType.Im0FilterDataDeviceHeader)
                 {
                     Im0FilterDataDevice = new Im0FilterDataDevice(Buffer, bytesRead + StartOffset, Length - bytesRead);
                 }

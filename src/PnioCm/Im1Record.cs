@@ -20,7 +20,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         public Im1Record() : base(new byte[] { }, 0, 0)
         {
-            BlockHeader = new IodBlockHeader((ushort)BlockType.Im1, 56, 1, 0);
+            BlockHeader = new IodBlockHeader((ushort)CmBlockType.Im1, 56, 1, 0);
             ImTagFunction = string.Empty;
             ImTagLocation = string.Empty;
         }

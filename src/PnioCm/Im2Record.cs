@@ -17,7 +17,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         public Im2Record() : base(new byte[] { }, 0, 0)
         {
-            BlockHeader = new IodBlockHeader((ushort)BlockType.Im2, 18, 1, 0);
+            BlockHeader = new IodBlockHeader((ushort)CmBlockType.Im2, 18, 1, 0);
             ImDate = "2000-01-01";
         }
 

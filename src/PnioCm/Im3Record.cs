@@ -19,7 +19,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         public Im3Record() : base(new byte[] { }, 0, 0)
         {
-            BlockHeader = new IodBlockHeader((ushort)BlockType.Im3, 56, 1, 0);
+            BlockHeader = new IodBlockHeader((ushort)CmBlockType.Im3, 56, 1, 0);
             ImDescriptor = string.Empty;
         }
 

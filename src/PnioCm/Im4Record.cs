@@ -17,7 +17,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         public Im4Record() : base(new byte[] { }, 0, 0)
         {
-            BlockHeader = new IodBlockHeader((ushort)BlockType.Im4, 56, 0x01, 0x00);
+            BlockHeader = new IodBlockHeader((ushort)CmBlockType.Im4, 56, 0x01, 0x00);
             ImSignature = new byte[] { };
         }
 

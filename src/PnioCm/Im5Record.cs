@@ -63,7 +63,7 @@ namespace PcapDotNet.Packets.PnioCm
                     byte[] newBytes1 = this.ReadBytes(i, this.Length - i);
                     IodBlockHeader newBlockHeader = new IodBlockHeader(newBytes1, 0, 6);
 
-                    if (newBlockHeader.BlockType == (int)IMDataType.IM5Data)
+                    if (newBlockHeader.BlockType == (int)CmBlockType.Im5Data)
                     {
                         Im5Data im5Data = new Im5Data(newBytes1, 0, this.Length - i);
                         this.Im5Data.Add(im5Data);

@@ -1,4 +1,3 @@
-using PcapDotNet.Base;
 using PcapDotNet.Packets.IpV4;
 using PcapDotNet.Packets.Ethernet;
 using System.Linq;

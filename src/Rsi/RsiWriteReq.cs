@@ -47,7 +47,7 @@ namespace PcapDotNet.Packets.Rsi
             while (i + IodBlockHeader.Size <= length)
             {
                 var blockHeader = new IodBlockHeader(this.Buffer, i, IodBlockHeader.Size);
-                if (IodBlockType.PnioWriteReq == blockHeader.BlockType)
+                if ((ushort)CmBlockType.IodWriteReqHeader == blockHeader.BlockType)
                 {
                     // A write request header occupies a fixed 64 bytes; a truncated one ends
                     // parsing rather than throwing.

@@ -41,7 +41,7 @@ namespace PcapDotNet.Packets.Rsi
             {
                 var blockHeader = new IodBlockHeader(this.Buffer, i, IodBlockHeader.Size);
 
-                if (IodBlockType.PnioWriteRes == blockHeader.BlockType)
+                if ((ushort)CmBlockType.IodWriteResHeader == blockHeader.BlockType)
                 {
                     // A block that claims more bytes than remain ends parsing instead of reading
                     // out of range.
