@@ -24,7 +24,7 @@ namespace PcapDotNet.Packets.PnioCm
 
             this.Apis = new List<uint>();
 
-            IodBlockHeader iodBlockHeader = new IodBlockHeader(this.Buffer, pos, 6);
+            this.IodBlockHeader = new IodBlockHeader(this.Buffer, pos, 6);
             pos += 6;
             this.NumberOfApis = this.Buffer.ReadUShort(pos, Endianity.Big);
             pos += 2;
