@@ -12,7 +12,7 @@ namespace PcapDotNet.Packets.Rsi
     /// </summary>
     public class RsiReadRes : Datagram
     {
-        private Dictionary<PnioReadResHeader, byte[]> pnioReadRes;
+        private Dictionary<IodReadResHeader, byte[]> pnioReadRes;
         private DeviceDiagnosticRecord deviceDiagnosticRecord;
         private PortConfigurationRecord portConfigurationRecord;
         private PeIdentify peIdentify;
@@ -43,7 +43,7 @@ namespace PcapDotNet.Packets.Rsi
         /// </summary>
         public RsiReadRes(byte[] buffer, int offset, int length) : base(buffer, offset, length)
         {
-            PnioReadRes = new Dictionary<PnioReadResHeader, byte[]>();
+            PnioReadRes = new Dictionary<IodReadResHeader, byte[]>();
             ParseBlocks();
         }
 
@@ -54,7 +54,7 @@ namespace PcapDotNet.Packets.Rsi
         /// present, the value is a single zero byte rather than an empty array. Replacing the
         /// dictionary does not clear records that are already cached.
         /// </summary>
-        public Dictionary<PnioReadResHeader, byte[]> PnioReadRes
+        public Dictionary<IodReadResHeader, byte[]> PnioReadRes
         {
             get { return pnioReadRes; }
             set { pnioReadRes = value; }
@@ -461,7 +461,7 @@ namespace PcapDotNet.Packets.Rsi
                 {
                     // The header is read from the underlying buffer, so the datagram's start
                     // offset is added to the relative position.
-                    PnioReadResHeader pnioReadRes = new PnioReadResHeader(Buffer, i + StartOffset, blockSize);
+                    IodReadResHeader pnioReadRes = new IodReadResHeader(Buffer, i + StartOffset, blockSize);
                     byte[] pnioData = new byte[] { 0x00 };
 
                     // Record data follows directly after the header block and is then padded to a
