@@ -22,24 +22,17 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            Apis = new List<Im0FilterDataApi>();
             IodBlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
-            NumberOfApis = ReadUShort(Offset.NumberOfApis, Endianity.Big);
-
-            int bytesRead = Offset.Apis;
-            for (int i = 0; i < NumberOfApis; i++)
-            {
-                var api = new Im0FilterDataApi(Buffer, bytesRead + StartOffset, Length - bytesRead);
-                Apis.Add(api);
-                bytesRead += api.NumberOfBytes;
-            }
+            // After the header the record is laid out as the I&M0 filter data of a device.
+            var device = new Im0FilterDataDevice(Buffer, StartOffset + Offset.NumberOfApis, Length - Offset.NumberOfApis);
+            NumberOfApis = device.NumberOfApis;
+            Apis = device.Apis;
         }
 
         private static class Offset
         {
             public const int BlockHeader = 0;
             public const int NumberOfApis = BlockHeader + IodBlockHeader.Size;
-            public const int Apis = NumberOfApis + sizeof(ushort);
         }
     }
 }
