@@ -61,16 +61,13 @@ namespace PcapDotNet.Packets.Rsi
                     switch ((CmBlockType)controlBlockHeader.BlockType)
                     {
                         case CmBlockType.IodControlReq:
-                            // The structure length comes from header.Length, while the offset
-                            // advance below uses BlockLength. These two must stay consistent or
-                            // the parsed extent and the next offset will differ.
-                            PnioControlReq = new PnioControlReq(Buffer, controlReqOffset, controlBlockHeader.Length + 4);
+                            PnioControlReq = new PnioControlReq(Buffer, controlReqOffset, controlBlockHeader.BlockLength + 4);
                             break;
                         case CmBlockType.IodApplicationReadyReq:
-                            PnioControlReq = new PnioControlReq(Buffer, controlReqOffset, controlBlockHeader.Length + 4);
+                            PnioControlReq = new PnioControlReq(Buffer, controlReqOffset, controlBlockHeader.BlockLength + 4);
                             break;
                         case CmBlockType.ModuleDiffBlock:
-                            PnioModuleDiffBlock = new PnioModuleDiffBlockStructure(Buffer, controlReqOffset, controlBlockHeader.Length + 4);
+                            PnioModuleDiffBlock = new PnioModuleDiffBlockStructure(Buffer, controlReqOffset, controlBlockHeader.BlockLength + 4);
                             break;
                     }
 

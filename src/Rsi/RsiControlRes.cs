@@ -58,15 +58,13 @@ namespace PcapDotNet.Packets.Rsi
                     switch ((CmBlockType)controlBlockHeader.BlockType)
                     {
                         case CmBlockType.IodControlRes:
-                            // The constructed length uses header.Length + 4, while the advance
-                            // uses BlockLength + 4.
-                            PnioControlRes = new PnioControlRes(Buffer, controlResOffset, controlBlockHeader.Length + 4);
+                            PnioControlRes = new PnioControlRes(Buffer, controlResOffset, controlBlockHeader.BlockLength + 4);
                             break;
                         case CmBlockType.IodApplicationReadyRes:
-                            PnioControlRes = new PnioControlRes(Buffer, controlResOffset, controlBlockHeader.Length + 4);
+                            PnioControlRes = new PnioControlRes(Buffer, controlResOffset, controlBlockHeader.BlockLength + 4);
                             break;
                         case CmBlockType.ModuleDiffBlock:
-                            PnioModuleDiffBlock = new PnioModuleDiffBlockStructure(Buffer, controlResOffset, controlBlockHeader.Length + 4);
+                            PnioModuleDiffBlock = new PnioModuleDiffBlockStructure(Buffer, controlResOffset, controlBlockHeader.BlockLength + 4);
                             break;
                     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the packet library's host part (not part of this project): the 14-byte Ethernet II header.
 using PcapDotNet.Packets.Lldp;
+using PcapDotNet.Packets.Pn;
 
 namespace PcapDotNet.Packets.Ethernet
 {
@@ -61,7 +62,23 @@ namespace PcapDotNet.Packets.Ethernet
         /// <summary>The payload as LLDP, or null for another EtherType.</summary>
         public LldpDatagram Lldp
         {
-            get { return EtherType == EthernetType.Lldp ? new LldpDatagram(Buffer, StartOffset + EthernetLayer.HeaderLength, Length - EthernetLayer.HeaderLength) : null; }
+            get { return EtherType == EthernetType.Lldp ? new LldpDatagram(Buffer, PayloadOffset, PayloadLength) : null; }
+        }
+
+        /// <summary>The payload as a PROFINET real-time frame, or null for another EtherType.</summary>
+        public PnDatagram Pn
+        {
+            get { return EtherType == EthernetType.Profinet ? new PnDatagram(Buffer, PayloadOffset, PayloadLength) : null; }
+        }
+
+        private int PayloadOffset
+        {
+            get { return StartOffset + EthernetLayer.HeaderLength; }
+        }
+
+        private int PayloadLength
+        {
+            get { return Length - EthernetLayer.HeaderLength; }
         }
     }
 }
