@@ -27,10 +27,7 @@ namespace PcapDotNet.Packets.Pnio {
         public PnioStatus Status { get; set; }
 
         private void ParseBlocks() {
-            // The block header is built from the start of the whole buffer, not from this
-            // datagram's offset, unlike the ReadUShort calls below which are relative to the
-            // datagram.
-            BlockHeader = new IodBlockHeader(Buffer, 0, 6);
+            BlockHeader = new IodBlockHeader(Buffer, StartOffset, 6);
             AlarmType = ReadUShort(6, Endianity.Big);
             Api = ReadUInt(8, Endianity.Big);
             SlotNumber = ReadUShort(12, Endianity.Big);

@@ -21,9 +21,7 @@ namespace PcapDotNet.Packets.Pnio {
         public ushort AlarmSpecifier { get; private set; }
 
         private void ParseBlocks() {
-            // As in the acknowledgement PDU, the block header reads from the start of the whole
-            // buffer rather than this datagram's offset.
-            BlockHeader = new IodBlockHeader(Buffer, 0, 6);
+            BlockHeader = new IodBlockHeader(Buffer, StartOffset, 6);
             AlarmType = ReadUShort(6, Endianity.Big);
             Api = ReadUInt(8, Endianity.Big);
             Slot = ReadUShort(12, Endianity.Big);
