@@ -34,6 +34,21 @@ namespace PcapDotNet.Packets.Tests
             return this;
         }
 
+        /// <summary>Little-endian words, as an RPC body in that byte order has them.</summary>
+        public Bytes U32Le(params uint[] values)
+        {
+            foreach (uint value in values)
+                U8((int)value, (int)(value >> 8), (int)(value >> 16), (int)(value >> 24));
+            return this;
+        }
+
+        public Bytes U16Le(params int[] values)
+        {
+            foreach (int value in values)
+                U8(value, value >> 8);
+            return this;
+        }
+
         public Bytes Raw(byte[] values)
         {
             _bytes.AddRange(values);

@@ -52,14 +52,13 @@ namespace PcapDotNet.Packets.Tests
             };
         }
 
-        [Fact]
-        public void ConnectRequestReadsBackItsBlocks()
+        internal static RsiConnectReq ConnectRequest()
         {
             PnioExpSubmodule submodule = new PnioExpSubmodule { SubslotNumber = 1, SubmoduleIdentNumber = 0x100, SubmoduleProperties = 3 };
             submodule.DataDescriptions.Add(new PnioDataDescription { DataDescription = 1, SubmoduleDataLength = 2, LengthIocs = 1, LengthIops = 1 });
             submodule.DataDescriptions.Add(new PnioDataDescription { DataDescription = 2, SubmoduleDataLength = 4, LengthIocs = 1, LengthIops = 1 });
             PnioExpModule module = new PnioExpModule { SlotNumber = 1, ModuleIdentNumber = 0x20, Submodules = new List<PnioExpSubmodule> { submodule } };
-            RsiConnectReq connect = new RsiConnectReq
+            return new RsiConnectReq
             {
                 RspMaxLength = 4096, VendorId = 0x2A, DeviceId = 0x401, InstanceId = 1,
                 PnioArBlockReq = new PnioArBlockReqStructure
@@ -73,6 +72,12 @@ namespace PcapDotNet.Packets.Tests
                 PnioExpSubmodulesReq = new List<PnioExpSubmoduleBlockReqStructure> { new PnioExpSubmoduleBlockReqStructure { Modules = new List<PnioExpModule> { module } } },
                 PnioAlarmCrBlockReq = new PnioAlarmCrBlockReqStructure { IodBlockHeader = new IodBlockHeader(0x0103, 22, 1, 0), AlarmCrType = 1, Lt = 0x8892, RtaTimeoutFactor = 1, RtaRetries = 3, LocalAlarmReference = 7, MaxAlarmDataLength = 200 }
             };
+        }
+
+        [Fact]
+        public void ConnectRequestReadsBackItsBlocks()
+        {
+            RsiConnectReq connect = ConnectRequest();
 
             RsiConnectReq read = Send(RsiPduTypeType.RtaTypeFreq, RsiOpNum.Connect, connect.Write, rsi => rsi.ConnectReq = connect).Request.Connect;
 

@@ -52,8 +52,8 @@ namespace PcapDotNet.Packets.Rpc
             public const int FragmentLen = ActivityHint + sizeof(ushort);
             public const int FragmentNum = FragmentLen + sizeof(ushort);
             public const int AuthProto = FragmentNum + sizeof(ushort);
-            public const int SerialLow = AuthProto + sizeof(ushort);
-            public const int Payload = SerialLow + sizeof(ushort);
+            public const int SerialLow = AuthProto + sizeof(byte);
+            public const int Payload = SerialLow + sizeof(byte);
         }
 
         public byte Version

@@ -87,9 +87,7 @@ namespace PcapDotNet.Packets.Rpc
             endOfHeaderOffset += sizeof(ushort);
             buffer.Write(endOfHeaderOffset, FragmentNum, rpcDceEndianity);
             endOfHeaderOffset += sizeof(ushort);
-            // These two are single bytes, unlike the two-byte fields that the reader's offsets
-            // reserve. The written header therefore ends 2 bytes short of the 80 that Length
-            // reports.
+            // These two are single bytes, so the header ends at byte 80.
             buffer.Write(endOfHeaderOffset, AuthProto);
             endOfHeaderOffset += sizeof(byte);
             buffer.Write(endOfHeaderOffset, SerialLow);

@@ -1,4 +1,5 @@
 // Stand-in for the packet library's host part (not part of this project): the 14-byte Ethernet II header.
+using PcapDotNet.Packets.IpV4;
 using PcapDotNet.Packets.Lldp;
 using PcapDotNet.Packets.Pn;
 
@@ -69,6 +70,12 @@ namespace PcapDotNet.Packets.Ethernet
         public PnDatagram Pn
         {
             get { return EtherType == EthernetType.Profinet ? new PnDatagram(Buffer, PayloadOffset, PayloadLength) : null; }
+        }
+
+        /// <summary>The payload as IPv4, or null for another EtherType.</summary>
+        public IpV4Datagram IpV4
+        {
+            get { return EtherType == EthernetType.IpV4 ? new IpV4Datagram(Buffer, PayloadOffset, PayloadLength) : null; }
         }
 
         private int PayloadOffset
