@@ -31,15 +31,5 @@ namespace PcapDotNet.Packets
         {
             return ReferenceEquals(this, other);
         }
-
-        public override bool Equals(object obj)
-        {
-            return Equals(obj as Layer);
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
     }
 }

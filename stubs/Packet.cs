@@ -4,13 +4,13 @@ using PcapDotNet.Packets.Ethernet;
 
 namespace PcapDotNet.Packets
 {
+    /// <summary>A frame of the given data link; only Ethernet frames are read here.</summary>
     public sealed class Packet
     {
         public Packet(byte[] data, DateTime timestamp, DataLinkKind dataLink)
         {
             Buffer = data;
             Timestamp = timestamp;
-            DataLink = dataLink;
         }
 
         public byte[] Buffer { get; private set; }
@@ -21,8 +21,6 @@ namespace PcapDotNet.Packets
         }
 
         public DateTime Timestamp { get; private set; }
-
-        public DataLinkKind DataLink { get; private set; }
 
         public EthernetDatagram Ethernet
         {

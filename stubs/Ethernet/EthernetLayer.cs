@@ -21,11 +21,6 @@ namespace PcapDotNet.Packets.Ethernet
             get { return HeaderLength; }
         }
 
-        public override DataLinkKind? DataLink
-        {
-            get { return DataLinkKind.Ethernet; }
-        }
-
         public override void Write(byte[] buffer, int offset, int payloadLength, ILayer previousLayer, ILayer nextLayer)
         {
             EthernetType etherType = EtherType;

@@ -45,16 +45,6 @@ namespace PcapDotNet.Packets.Ethernet
             return _value.GetHashCode();
         }
 
-        public static bool operator ==(MacAddress left, MacAddress right)
-        {
-            return left.Equals(right);
-        }
-
-        public static bool operator !=(MacAddress left, MacAddress right)
-        {
-            return !left.Equals(right);
-        }
-
         public override string ToString()
         {
             ulong value = _value;

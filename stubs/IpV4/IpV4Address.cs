@@ -45,16 +45,6 @@ namespace PcapDotNet.Packets.IpV4
             return _value.GetHashCode();
         }
 
-        public static bool operator ==(IpV4Address left, IpV4Address right)
-        {
-            return left.Equals(right);
-        }
-
-        public static bool operator !=(IpV4Address left, IpV4Address right)
-        {
-            return !left.Equals(right);
-        }
-
         public override string ToString()
         {
             return string.Join(".", (_value >> 24) & 0xFF, (_value >> 16) & 0xFF, (_value >> 8) & 0xFF, _value & 0xFF);
