@@ -106,16 +106,23 @@ namespace PcapDotNet.Packets.Tests
         {
             byte[] record = new Bytes()
                 .Raw(DiagnosisBlock(0x8000, new Bytes().U16(3, 0x0800, 0x0001).U16(4, 0x0800, 0x0002)).ToArray())
+                .Raw(DiagnosisBlock(0x8002, new Bytes().U16(6, 0x0800, 0x0007, 0x8001).U32(0x11).U16(7, 0x0800, 0x0008, 0x8002).U32(0x22)).ToArray())
                 .Raw(DiagnosisBlock(0x8003, new Bytes().U16(5, 0x0800, 0x0006, 0x8000).U32(0x1234, 1 << 8)).ToArray())
                 .ToArray();
 
-            DeviceDiagnosticRecord diagnosis = new DeviceDiagnosticRecord(record, 0, record.Length);
+            DeviceDiagnosticRecord diagnosis = RsiReadResTests.Read(0xF80C, record).DeviceDiagnosticRecord;
 
-            Assert.Equal(2, diagnosis.DiagnosisData.Count);
+            Assert.Equal(new ushort[] { 28, 40, 32 }, diagnosis.DiagnosisData.ConvertAll(d => d.BlockHeader.BlockLength));
             DiagnosisDataStructure channel = diagnosis.DiagnosisData[0];
             Assert.Equal(2, channel.SubslotNumber);
             Assert.Equal(new ushort[] { 1, 2 }, channel.ChannelDiagnosisList.ConvertAll(c => c.ChannelErrorType));
-            ExtChannelDiagnosisStructure qualified = Assert.Single(diagnosis.DiagnosisData[1].QualifiedChannelDiagnosisList);
+            DiagnosisDataStructure extended = diagnosis.DiagnosisData[1];
+            Assert.Equal(new byte[] { 0, 6, 0x08, 0 }, extended.UserData);
+            Assert.Equal(2, extended.ExtChannelDiagnosisList.Count);
+            Assert.Equal(7, extended.ExtChannelDiagnosisList[1].ChannelNumber);
+            Assert.Equal(0x8002, extended.ExtChannelDiagnosisList[1].ExtChannelErrorType);
+            Assert.Equal(0x22u, extended.ExtChannelDiagnosisList[1].ExtChannelAddValue);
+            ExtChannelDiagnosisStructure qualified = Assert.Single(diagnosis.DiagnosisData[2].QualifiedChannelDiagnosisList);
             Assert.Equal(0x8000, qualified.ExtChannelErrorType);
             Assert.Equal(0x1234u, qualified.ExtChannelAddValue);
         }
@@ -130,7 +137,7 @@ namespace PcapDotNet.Packets.Tests
         }
 
         [Fact]
-        public void PdRealDataRecordReadsThePortDataReal()
+        public void PdRealDataRecordReadsEachSubBlock()
         {
             Bytes port = new Bytes().U16(0x020F, 68).U8(1, 0).Zeros(2).U16(0, 0x8001)
                 .U8(8).Text("port-001").U8(1).Align4()
@@ -138,11 +145,20 @@ namespace PcapDotNet.Packets.Tests
                 .U32(0x10000100).U8(2, 0, 0, 0, 0, 9).Align4()
                 .U16(0x0010).Align4().U32(1, 0).U8(2, 1).Align4().U32(1);
             Assert.Equal(72, port.Count);
-            byte[] record = new Bytes().Block(0x0400, new Bytes().Zeros(2).U32(0).U16(0, 0x8001).Raw(port.ToArray())).ToArray();
+            Bytes statistic = new Bytes().Block(0x0251, new Bytes().Zeros(2).U32(1, 2, 3, 4, 5, 6));
+            Bytes interfaceData = new Bytes().Block(0x0240, new Bytes().U8(5).Text("dev-a").U8(2, 0, 0, 0, 0, 1).Zeros(2).U32(0x7F000001, 0xFF000000, 0));
+            Bytes fibreOptic = new Bytes().Block(0x0220, new Bytes().Zeros(2).U32(1, 2).Block(0x0221, new Bytes().U8(0, 0x2A).U16(1).Zeros(2).U32(50)));
+            byte[] record = new Bytes().Block(0x0400, new Bytes().Zeros(2).U32(0).U16(0, 0x8001).Raw(port.ToArray())
+                .Raw(statistic.ToArray()).Raw(interfaceData.ToArray()).Raw(fibreOptic.ToArray())).ToArray();
 
-            PdRealDataRecord pdRealData = new PdRealDataRecord(record, 0, record.Length);
+            MultipleBlockDataStructure multiple = Assert.Single(RsiReadResTests.Read(0xF841, record).PdRealDataRecord.PdRealData);
 
-            PdPortDataRealStructure real = Assert.Single(pdRealData.PdRealData).PdPortDataRealStructure;
+            Assert.Equal(0x0251, multiple.PdPortStatisticStructure.BlockHeader.BlockType);
+            Assert.Equal(0x0240, multiple.PdInterfaceDataReal.BlockHeader.BlockType);
+            Assert.Equal(0x0220, multiple.PdPortFoDataRealStructure.BlockHeader.BlockType);
+            Assert.Equal(0x0221, multiple.PdPortFoDataRealStructure.ManufacturerSpecific.BlockHeader.BlockType);
+            PdPortDataRealStructure real = multiple.PdPortDataRealStructure;
+            Assert.Equal(0x020F, real.BlockHeader.BlockType);
             Assert.Equal(0x8001, real.SubslotNumber);
             Assert.Equal("port-001", real.OwnPortID);
             PdPortPeer peer = Assert.Single(real.PdPortPeers);

@@ -132,6 +132,7 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(0x8892, connect.PnioArBlockRes.CmResponderUdpRtPort);
             Assert.Equal(0x8001, Assert.Single(connect.PnioIoCrBlockRes).FrameId);
             Assert.Equal(200, connect.PnioAlarmCrBlockRes.MaxAlarmDataLength);
+            Assert.Equal(0x8103, connect.PnioAlarmCrBlockRes.IodBlockHeader.BlockType);
             Assert.Equal(0x20u, Assert.Single(connect.PnioModuleDiffBlock.Modules).ModuleIdentNumber);
         }
 

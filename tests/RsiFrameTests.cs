@@ -14,7 +14,7 @@ namespace PcapDotNet.Packets.Tests
     {
         internal const string ArUuid = "AABBCCDD-0001-0002-0304-050607080910";
 
-        private static RsiDatagram Send(RsiPduTypeType type, RsiOpNum? opNum, Func<byte[], int, Endianity, int> writeBody, Action<RsiLayer> setBody)
+        private static RsiDatagram Send(RsiPduTypeType type, RsiOpNum? opNum, Func<byte[], int, Endianity, int> writeBody, Action<RsiLayer> setBody, byte callSequence = 0)
         {
             RsiLayer rsi = new RsiLayer
             {
@@ -23,7 +23,7 @@ namespace PcapDotNet.Packets.Tests
                 PduType = new RsiPduType((byte)(0x10 | (int)type)),
                 AddFlags = new RsiAddFlags(0),
                 SendSeqNum = 1,
-                FOpnumOffset = opNum.HasValue ? new RsiFOpnumOffset { OpNum = opNum.Value } : null
+                FOpnumOffset = opNum.HasValue ? new RsiFOpnumOffset { OpNum = opNum.Value, CallSequence = callSequence } : null
             };
             setBody(rsi);
             int bodyLength = writeBody(new byte[4096], 0, Endianity.Big);
@@ -105,9 +105,11 @@ namespace PcapDotNet.Packets.Tests
             RsiReadReq readReq = new RsiReadReq { RspMaxLength = 4096, PnioReadReq = ReadHeader() };
             RsiReadImplicitReq implicitReq = new RsiReadImplicitReq { RspMaxLength = 4096, VendorId = 0x2A, DeviceId = 0x401, InstanceId = 1, PnioReadReq = ReadHeader() };
 
-            PnioReadReqHeader read = Send(RsiPduTypeType.RtaTypeFreq, RsiOpNum.Read, readReq.Write, rsi => rsi.ReadReq = readReq).Request.Read.PnioReadReq;
+            RsiDatagram readFrame = Send(RsiPduTypeType.RtaTypeFreq, RsiOpNum.Read, readReq.Write, rsi => rsi.ReadReq = readReq, 6);
+            PnioReadReqHeader read = readFrame.Request.Read.PnioReadReq;
             RsiReadImplicitReq readImplicit = Send(RsiPduTypeType.RtaTypeFreq, RsiOpNum.ReadImplicit, implicitReq.Write, rsi => rsi.ReadImplicitReq = implicitReq).Request.ReadImplicit;
 
+            Assert.Equal(6, readFrame.FOpnumOffset.CallSequence);
             Assert.Equal(0xAFF0, read.Index);
             Assert.Equal(4096u, read.RecordDataLength);
             Assert.Equal(ArUuid, read.ArUuid.Uuid);

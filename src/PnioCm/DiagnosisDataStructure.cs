@@ -56,7 +56,7 @@ namespace PcapDotNet.Packets.PnioCm
             int start = StartOffset + Offset.Data;
             int end = StartOffset + Length;
 
-            for (int i = start; i < end; i += Offset.ExtChannelDiagNumberOfBytes)
+            for (int i = start; i < end; i += Offset.ExtChannelDiagNumberOfBytes - 4)
             {
                 var extChannelDiagnosisStructure = new ExtChannelDiagnosisStructure(Buffer, i, Offset.ExtChannelDiagNumberOfBytes - 4);
                 ExtChannelDiagnosisList.Add(extChannelDiagnosisStructure);
@@ -80,7 +80,7 @@ namespace PcapDotNet.Packets.PnioCm
             get
             {
                 if (blockHeader == null)
-                    blockHeader = new IodBlockHeader(Buffer, 0, 6);
+                    blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
 
                 return blockHeader;
             }
@@ -106,7 +106,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         public List<ExtChannelDiagnosisStructure> QualifiedChannelDiagnosisList { get; set; }
 
-        public byte[] UserData { get { return Buffer.ReadBytes(Offset.Data, 4); } }
+        public byte[] UserData { get { return Buffer.ReadBytes(StartOffset + Offset.Data, 4); } }
 
         private static class Offset
         {

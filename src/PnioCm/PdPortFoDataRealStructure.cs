@@ -21,7 +21,7 @@ namespace PcapDotNet.Packets.PnioCm
             {
                 if (this.blockHeader == null)
                 {
-                    this.blockHeader = new IodBlockHeader(Buffer, Offset.BlockHeader, 6);
+                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
                 }
 
                 return this.blockHeader;
@@ -48,14 +48,14 @@ namespace PcapDotNet.Packets.PnioCm
 
             if ((Length - offsetData) > 6)
             {
-                IodBlockHeader newBlockHeader = new IodBlockHeader(Buffer, offsetData, 6);
+                IodBlockHeader newBlockHeader = new IodBlockHeader(Buffer, StartOffset + offsetData, 6);
                 switch ((DataBlockType)newBlockHeader.BlockType)
                 {
                     case DataBlockType.FOManufacturerSpecific:
-                        this.ManufacturerSpecific = new FoManufacturerSpecific(Buffer, offsetData, Length - 16);
+                        this.ManufacturerSpecific = new FoManufacturerSpecific(Buffer, StartOffset + offsetData, Length - 16);
                         break;
                     case DataBlockType.FODiagnosisInfo:
-                        this.DiagnosisInfo = new FoDiagnosisInfo(Buffer, offsetData, Length - 16);
+                        this.DiagnosisInfo = new FoDiagnosisInfo(Buffer, StartOffset + offsetData, Length - 16);
                         break;
                     default:
                         break;

@@ -31,9 +31,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            // The header is read from absolute position 0 of Buffer rather than StartOffset, so it
-            // matches the block only when the datagram starts at the buffer's beginning.
-            IodBlockHeader = new IodBlockHeader(Buffer, 0, 6);
+            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.Header, 6);
             AlarmCrType = ReadUShort(Offset.AlarmCrType, Endianity.Big);
             LocalAlarmReference = ReadUShort(Offset.LocalAlarmReference, Endianity.Big);
             MaxAlarmDataLength = ReadUShort(Offset.MaxAlarmDataLength, Endianity.Big);

@@ -5,10 +5,10 @@ namespace PcapDotNet.Packets.Rsi
         public RsiFOpnumOffset(uint fOpnumOffset)
         {
             // Low 24 bits are the fragment offset, bits 24-28 the opnum (5 bits), and bits 29-31
-            // the call sequence; bit 31 is cleared on parse.
+            // the call sequence.
             Offset = fOpnumOffset & 16777215;
             OpNum = (RsiOpNum)((fOpnumOffset & 520093696) >> 24);
-            CallSequence = (byte)((fOpnumOffset & 1879048192) >> 29);
+            CallSequence = (byte)((fOpnumOffset & 3758096384) >> 29);
         }
 
         public RsiFOpnumOffset()
