@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 using PcapDotNet.Packets.Ethernet;
 using PcapDotNet.Packets.Pn;
 using PcapDotNet.Packets.PnDcp;
@@ -24,6 +25,29 @@ namespace PcapDotNet.Packets.Tests
                 .U8(0xFF, 0xFF).U16(0)
                 .ToArray();
             Assert.Equal(expected, packet.Buffer);
+        }
+
+        [Fact]
+        public void IdentifyRequestFilteredByNameReadsBack()
+        {
+            Packet packet = new PacketBuilder(PnFrameTests.Ethernet(), new PnLayer { FrameId = PnioFrameId.DcpIdentifyRequest },
+                new PnDcpLayer
+                {
+                    DcpDataLength = 16,
+                    DcpBlockNameOfStation = new PnDcpBlockNameOfStation(DcpOption.DeviceProperties, DcpDevicePropsSuboption.NameOfStation, 11, 0, Encoding.ASCII.GetBytes("press-line2"), false)
+                }).Build(DateTime.Now);
+
+            Assert.Equal("press-line2", PnFrameTests.Read(packet).DcpIdentReq.BlockNameOfStation.NameOfStation);
+        }
+
+        [Fact]
+        public void GetResponseReadsTheMacAddressAfterTheBlockInfo()
+        {
+            Bytes block = new Bytes().U8(1, 1).U16(8).U16(0).U8(2, 0xaa, 0xbb, 0xcc, 0xdd, 0xee);
+
+            PnDcpDatagram dcp = PnFrameTests.Read(0xFEFD, new Bytes().U8(3, 1).U32(1).U16(0).U16(block.Count).Raw(block.ToArray())).DcpGetSet;
+
+            Assert.Equal("02:aa:bb:cc:dd:ee", dcp.BlockMacAddress.MacAddress.ToString());
         }
     }
 }

@@ -59,7 +59,8 @@ namespace PcapDotNet.Packets.Tests
                 {
                     ServiceId = DcpServiceId.Set,
                     Xid = 7,
-                    DcpDataLength = 16,
+                    DcpDataLength = 22,
+                    DcpBlockResetFactorySettings = new PnDcpBlockResetFactorySettings(DcpOption.Control, DcpControlSuboption.FactoryReset, 2, 0x0002),
                     DcpBlockNameOfStation = new PnDcpBlockNameOfStation(DcpOption.DeviceProperties, DcpDevicePropsSuboption.NameOfStation, 11, 1, name, true)
                 }).Build(DateTime.Now);
 
@@ -69,6 +70,7 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(DcpServiceType.Request, dcp.ServiceType);
             Assert.Equal(1, dcp.BlockNameOfStation.BlockInfo);
             Assert.Equal("io-device", dcp.BlockNameOfStation.NameOfStation);
+            Assert.Equal(0x0002, dcp.BlockFactoryReset.Data);
         }
 
         [Fact]
@@ -133,7 +135,7 @@ namespace PcapDotNet.Packets.Tests
                         SlotNumber = 1,
                         SubslotNumber = 1,
                         AlarmSpecifier = 0x0801,
-                        Status = new PnioStatus(0)
+                        Status = new PnioStatus(0xDE810000)
                     }
                 }
             }).Build(DateTime.Now);
@@ -143,12 +145,11 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(0x0001, alarm.AlarmData.BlockHeader.BlockType);
             Assert.Equal(0x20u, alarm.AlarmData.SubmoduleIdentNumber);
             Assert.Equal(0x0801, alarm.AlarmData.AlarmSpecifier);
-            // On the wire the 50-byte frame is padded to the Ethernet minimum of 60 bytes.
-            byte[] wire = new Bytes().Raw(ack.Buffer).Zeros(10).ToArray();
-            PnioAlarmDatagram readAck = new Packet(wire, ack.Timestamp, DataLinkKind.Ethernet).Ethernet.Pn.Alarm;
+            PnioAlarmDatagram readAck = Read(ack).Alarm;
             Assert.Equal(22, readAck.VarPartLen);
-            Assert.Equal(0x8002, readAck.AlarmData.BlockHeader.BlockType);
-            Assert.Equal(1, readAck.AlarmData.Subslot);
+            Assert.Null(readAck.AlarmData);
+            Assert.Equal(0x0801, readAck.AlarmAckLow.AlarmSpecifier);
+            Assert.Equal(0x81, readAck.AlarmAckLow.Status.ErrorDecode);
         }
 
         [Fact]

@@ -3,7 +3,7 @@ using PcapDotNet.Packets.Ethernet;
 namespace PcapDotNet.Packets.PnDcp
 {
     /// <summary>
-    /// The payload starts directly with the MAC address; there is no block info before it.
+    /// The payload holds the 2-byte block info, then the MAC address.
     /// </summary>
     public class PnDcpBlockMacAddress : Datagram
     {
@@ -27,7 +27,7 @@ namespace PcapDotNet.Packets.PnDcp
 
         private static class Offset
         {
-            public const int MacAddress = 0;
+            public const int MacAddress = 2;
         }
     }
 }

@@ -246,6 +246,14 @@ namespace PcapDotNet.Packets.PnDcp
                     payload = ReadBytes(offset, dcpBlockLength);
                     offset += dcpBlockLength;
 
+                    // The filter blocks of an Identify request carry no block info: hand them on
+                    // with the two bytes that a response block has before its data.
+                    if (ServiceId == (byte)DcpServiceId.Identify && ServiceType == DcpServiceType.Request && option != DcpOption.All)
+                    {
+                        payload = new byte[2].Concat(payload).ToArray();
+                        dcpBlockLength += 2;
+                    }
+
                     ResolveBlockType(option, suboption, dcpBlockLength, payload);
 
                     // padding
@@ -365,9 +373,7 @@ namespace PcapDotNet.Packets.PnDcp
                     BlockResponses.Add(new PnDcpBlockResponse(option, (DcpControlSuboption)subOption, dcpBlockLength, payload));
                     break;
                 case DcpControlSuboption.FactoryReset:
-                    // This reads at offset 0 of the whole datagram, not of the block payload, so
-                    // the value is the first two bytes of the DCP header.
-                    BlockFactoryReset = new PnDcpBlockResetFactorySettings(option, subOption, dcpBlockLength, ReadUShort(0, Endianity.Big));
+                    BlockFactoryReset = new PnDcpBlockResetFactorySettings(option, subOption, dcpBlockLength, payload.ReadUShort(0, Endianity.Big));
                     break;
                 case DcpControlSuboption.ResetToFactory:
                     BlockResetToFactory = new PnDcpBlockQualifier(option, (byte)subOption, dcpBlockLength, payload);

@@ -62,11 +62,21 @@ namespace PcapDotNet.Packets.Pnio {
                 Status = new PnioStatus(errorCode, errorDecode, errorCode1, errorCode2);
             }
 
-            // PDU type 0x01 carries alarm data starting at byte 12; the remaining length is handed
-            // over so that PDU reads within this frame.
+            // PDU type 0x01 carries alarm data or an acknowledgement starting at byte 12, told apart
+            // by the block type there; the remaining length is handed over so that PDU reads within
+            // this frame.
             if (PduType.Type == 0x01) {
-                // Alarm Data PDU Begin Offset
-                AlarmData = new PnioAlarmDataPdu(Buffer, StartOffset + 12, Length - 12);
+                switch (ReadUShort(Offset.BlockType, Endianity.Big)) {
+                    case 0x8001:
+                        AlarmAckHigh = new PnioAlarmAckPdu(Buffer, StartOffset + 12, Length - 12);
+                        break;
+                    case 0x8002:
+                        AlarmAckLow = new PnioAlarmAckPdu(Buffer, StartOffset + 12, Length - 12);
+                        break;
+                    default:
+                        AlarmData = new PnioAlarmDataPdu(Buffer, StartOffset + 12, Length - 12);
+                        break;
+                }
             }
         }
 
@@ -154,6 +164,7 @@ namespace PcapDotNet.Packets.Pnio {
             public const int StatusErrorDecode = 13;
             public const int StatusErrorCode1 = 14;
             public const int StatusErrorCode2 = 15;
+            public const int BlockType = 12;
 
         }
     }
