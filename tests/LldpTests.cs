@@ -18,13 +18,13 @@ namespace PcapDotNet.Packets.Tests
         {
             LldpLayer layer = new LldpLayer
             {
-                ChassisIdSubtype = new LldpChassisSubtype(7, "device-a"),
+                ChassisIdSubtype = new LldpChassisSubtype(7, "zähler-3"),
                 PortIdSubtype = new LldpPortSubtype(7, "port-001.device-a"),
                 TimeToLive = new LldpTimeToLive(20),
                 PortDescription = new LldpPortDescription("Port 1"),
                 SystemName = new LldpSystemName("plc"),
                 SystemDescription = new LldpSystemDescription("controller"),
-                ManagementAddress = new LldpManagementAddress(5, 1, "192.0.2.7", 2, 1, 8, new byte[] { 0x2b, 6, 1, 4, 1, 0x81, 0x9a, 0x22 }),
+                ManagementAddress = new LldpManagementAddress(5, 1, "192.0.2.7", 2, 1, 6, new byte[] { 0x2b, 6, 1, 4, 1, 0x81 }),
                 ProfinetPortStatus = new LldpProfinetPortStatus(0, 3),
                 ProfinetChassisMac = new LldpProfinetChassisMac("02:00:00:00:00:07")
             };
@@ -37,7 +37,7 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(EthernetType.Lldp, ethernet.EtherType);
             Assert.Equal("02:00:00:00:00:07", ethernet.Source.ToString());
             LldpDatagram lldp = ethernet.Lldp;
-            Assert.Equal("device-a", lldp.ChassisIdSubtype.ChassisId);
+            Assert.Equal("zähler-3", lldp.ChassisIdSubtype.ChassisId);
             Assert.Equal(7, lldp.ChassisIdSubtype.ChassisIdSubtype);
             Assert.Equal("port-001.device-a", lldp.PortIdSubtype.PortId);
             Assert.Equal(20, lldp.TimeToLive.TimeToLive);
@@ -45,6 +45,7 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal("plc", lldp.SystemName.SystemName);
             Assert.Equal("controller", lldp.SystemDescription.Description);
             Assert.Equal("192.0.2.7", lldp.ManagementAddress.ManagementAddress.ToString());
+            Assert.Equal(new byte[] { 0x2b, 6, 1, 4, 1, 0x81 }, lldp.ManagementAddress.ObjectIdentifier);
             Assert.Equal(3, lldp.ProfinetPortStatus.RtClass3PortStatus);
             Assert.Equal(new MacAddress("02:00:00:00:00:07"), lldp.ProfinetChassisMac.ChassisMac);
             Assert.Null(lldp.IeeeMaximumFrameSize);

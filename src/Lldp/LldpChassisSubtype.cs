@@ -15,10 +15,8 @@ namespace PcapDotNet.Packets.Lldp
         public LldpChassisSubtype(byte chassisIdSubtype, string chassisId)
             : base(new byte[0], 0, 0)
         {
-            // The TLV value length is the subtype byte plus chassisId.Length. That counts UTF-16
-            // characters, while Write emits UTF-8 bytes, so the two agree only when every
-            // character encodes to one byte.
-            int chassisIdSize = chassisId.Length + sizeof(byte);
+            // The TLV value length is the subtype byte plus the UTF-8 bytes that Write emits.
+            int chassisIdSize = Encoding.UTF8.GetByteCount(chassisId) + sizeof(byte);
             // TLV type 1 is the chassis ID.
             TlvHeader = new PnPtcp.PnPtcpTlvHeader(1, chassisIdSize);
             ChassisIdSubtype = chassisIdSubtype;

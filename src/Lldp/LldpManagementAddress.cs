@@ -21,13 +21,13 @@ namespace PcapDotNet.Packets.Lldp
         }
 
         /// <summary>
-        /// Builder for an IPv4 management address; the header length is fixed at 20 whatever the
-        /// arguments give.
+        /// Builder for an IPv4 management address; the TLV length counts the address string length
+        /// byte, the address string, the interface subtype and number (5), the OID length byte and the OID.
         /// </summary>
         public LldpManagementAddress(byte addressLength, byte addressSubtype, string address, byte interfaceSubtype,
             uint interfaceNumber, byte oidLength, byte[] objectInterface) : base(new byte[0], 0, 0)
         {
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(8,20);
+            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(8, 1 + addressLength + 5 + 1 + oidLength);
             AddressStringLength = addressLength;
             AddressSubtype = addressSubtype;
             // The address string must parse as IPv4; only 4 address bytes are ever read or
