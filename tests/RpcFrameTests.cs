@@ -185,19 +185,23 @@ namespace PcapDotNet.Packets.Tests
         }
 
         [Fact]
-        public void AckBuiltWithTheAckLayerReadsBack()
+        public void AckBuiltWithTheAckLayerEchoesTheCallsActivity()
         {
+            RpcDatagram call = Build(Rpc(RpcPacketType.Request, RpcOperation.Connect));
             RpcAckLayer ack = new RpcAckLayer
             {
                 Version = 4, PacketType = RpcPacketType.Ack, DataRepresentation = new RpcDataRepresentation(0x10, 0, 0),
                 ObjectUuid = new RpcObjectUuid(RsiFrameTests.ArUuid, Endianity.Small), Interface = new RpcObjectUuid(DeviceInterface, Endianity.Small),
-                Activity = new RpcObjectUuid(RsiFrameTests.ArUuid, Endianity.Small), SequenceNum = 9, OpNum = RpcOperation.Connect
+                Activity = call.Activity, SequenceNum = 9, OpNum = RpcOperation.Connect
             };
             RpcDatagram rpc = Build(ack);
 
             Assert.Equal(RpcPacketType.Ack, rpc.PacketType);
             Assert.Equal(9u, rpc.SequenceNum);
             Assert.Equal(DeviceInterface, rpc.Interface.Uuid);
+            Assert.Equal(RsiFrameTests.ArUuid, rpc.Activity.Uuid);
+            for (int i = 40; i < 56; ++i)
+                Assert.Equal(call[i], rpc[i]);
             Assert.Equal(0, rpc.FragmentLen);
             Assert.Null(rpc.PnioConnect);
         }

@@ -109,9 +109,9 @@ namespace PcapDotNet.Packets.Rpc
             byte[] tmp_data1 = new byte[4];
             Array.Copy(this.octets, 0, tmp_data1, 0, 4);
 
-            // Blocks are reversed only for non-big-endian input. BitConverter then reads them with
-            // the host's byte order.
-            if (this.endianity != Endianity.Big) {
+            // Big-endian blocks are reversed on a little-endian host, as the text constructor does,
+            // so that BitConverter gives the numbers that the text shows.
+            if (this.endianity == Endianity.Big) {
                 tmp_data1 = ReverseBytes(tmp_data1);
             }
 
@@ -120,7 +120,7 @@ namespace PcapDotNet.Packets.Rpc
             byte[] tmp_data2 = new byte[2];
             Array.Copy(this.octets, 4, tmp_data2, 0, 2); // 4 = Data1 length
 
-            if (this.endianity != Endianity.Big) {
+            if (this.endianity == Endianity.Big) {
                 tmp_data2 = ReverseBytes(tmp_data2);
             }
 
@@ -129,7 +129,7 @@ namespace PcapDotNet.Packets.Rpc
             byte[] tmp_data3 = new byte[2];
             Array.Copy(this.octets, 6, tmp_data3, 0, 2); // 6 = Data1 + Data2 length
 
-            if (this.endianity != Endianity.Big) {
+            if (this.endianity == Endianity.Big) {
                 tmp_data3 = ReverseBytes(tmp_data3);
             }
 
@@ -172,9 +172,9 @@ namespace PcapDotNet.Packets.Rpc
         /// A <see cref="System.String" /> that represents this instance.
         /// </returns>
         public new string ToString() {
-            String data1 = ReplaceNonPrintableCharacters(BitConverter.GetBytes(Data1));
-            String data2 = ReplaceNonPrintableCharacters(BitConverter.GetBytes(Data2));
-            String data3 = ReplaceNonPrintableCharacters(BitConverter.GetBytes(Data3));
+            String data1 = ReplaceNonPrintableCharacters(ReverseBytes(BitConverter.GetBytes(Data1)));
+            String data2 = ReplaceNonPrintableCharacters(ReverseBytes(BitConverter.GetBytes(Data2)));
+            String data3 = ReplaceNonPrintableCharacters(ReverseBytes(BitConverter.GetBytes(Data3)));
             String data4 = ReplaceNonPrintableCharacters(new byte[] { Data4 });
             String data5 = ReplaceNonPrintableCharacters(new byte[] { Data5 });
             String data6 = ReplaceNonPrintableCharacters(Data6);
@@ -335,7 +335,7 @@ namespace PcapDotNet.Packets.Rpc
         ///   <c>true</c> if the specified <see cref="RpcObjectUuid"/> is equal to this instance; otherwise, <c>false</c>.
         /// </returns>
         public override bool Equals(object uuid) {
-            // The cast throws for a non-UUID argument. Comparison uses the host-order hex text,
+            // The cast throws for a non-UUID argument. Comparison uses the hex text,
             // ignoring case.
             var t = (RpcObjectUuid)uuid;
             return t != null && t.ToString().Equals(this.ToString(), StringComparison.InvariantCultureIgnoreCase);
