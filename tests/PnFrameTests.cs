@@ -153,6 +153,15 @@ namespace PcapDotNet.Packets.Tests
         }
 
         [Fact]
+        public void MergedPayloadLayerTakesJustItsPayload()
+        {
+            Packet packet = new PacketBuilder(Ethernet(), new PnioCm.PnioMergedPacketLayer { Payload = new byte[] { 1, 2, 3 } }).Build(DateTime.Now);
+
+            Assert.Equal(14 + 3, packet.Length);
+            Assert.Equal(3, packet.Buffer[16]);
+        }
+
+        [Fact]
         public void UnknownFrameIdGivesNoViews()
         {
             PnDatagram pn = Read(0xFEFC, new Bytes().Zeros(40));

@@ -22,10 +22,19 @@ namespace PcapDotNet.Packets.Tests
                 .Text("V").U8(1, 2, 3).U16(0, 0x002A, 0x0301, 0).U16(5).U16(2));
         }
 
+        internal const int Before = 5;
+
+        /// <summary>The record behind <see cref="Before"/> other bytes and with more after it, as it lies inside a frame.</summary>
+        internal static byte[] Inside(byte[] record)
+        {
+            return new Bytes().U8(0xEE, 0xEE, 0xEE, 0xEE, 0xEE).Raw(record).U8(0xEE, 0xEE, 0xEE, 0xEE, 0xEE, 0xEE, 0xEE, 0xEE).ToArray();
+        }
+
         [Fact]
         public void Im0RecordReadsTheDeviceIdentity()
         {
             Im0Record im0 = new Im0Record(Im0Block().ToArray(), 0, 60);
+            Im0Record inside = new Im0Record(Inside(Im0Block().ToArray()), Before, 60);
 
             Assert.Equal(0x002A, im0.VendorId);
             Assert.Equal("6ES7 000-0AA00-0AA0", im0.OrderId);
@@ -35,6 +44,11 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal("1.1", im0.ImVersion);
             Assert.Equal(7, im0.RevisionCounter);
             Assert.Equal(0x001E, im0.ImSupported);
+            Assert.Equal(0x0020, inside.BlockHeader.BlockType);
+            Assert.Equal("6ES7 000-0AA00-0AA0", inside.OrderId);
+            Assert.Equal("S C-X4U12345", inside.SerialNumber);
+            Assert.Equal("V2.1.0", inside.SwRevision);
+            Assert.Equal("1.1", inside.ImVersion);
         }
 
         [Fact]
@@ -56,6 +70,10 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(0x63726331u, readIm4.UserStructureIdentifier);
             Assert.Equal(0x22222222u, readIm4.CheckOverallSubs);
             Assert.False(readIm4.IsEmpty);
+            Assert.Equal(0x0021, new Im1Record(Inside(im1), Before, im1.Length).BlockHeader.BlockType);
+            Assert.Equal(0x0022, new Im2Record(Inside(im2), Before, im2.Length).BlockHeader.BlockType);
+            Assert.Equal(0x0023, new Im3Record(Inside(im3), Before, im3.Length).BlockHeader.BlockType);
+            Assert.Equal(0x0024, new Im4Record(Inside(im4), Before, im4.Length).BlockHeader.BlockType);
         }
 
         [Fact]
@@ -79,6 +97,10 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal("HW 2", full.AmHardwareRevision);
             Assert.Equal(0x002A, full.AmDeviceIdentification.VendorId);
             Assert.Equal("01020304-0000-0000-0000-000000000000", full.ImUniqueIdentifier.Uuid);
+            Im5Record inside = new Im5Record(Inside(record), Before, record.Length);
+            Assert.Equal(0x0025, inside.BlockHeader.BlockType);
+            Assert.Equal("annotation", Assert.Single(inside.Im5Data).ImAnnotation);
+            Assert.Single(inside.AssetManagementBlocks);
         }
 
         [Fact]
@@ -125,6 +147,9 @@ namespace PcapDotNet.Packets.Tests
             ExtChannelDiagnosisStructure qualified = Assert.Single(diagnosis.DiagnosisData[2].QualifiedChannelDiagnosisList);
             Assert.Equal(0x8000, qualified.ExtChannelErrorType);
             Assert.Equal(0x1234u, qualified.ExtChannelAddValue);
+            DeviceDiagnosticRecord inside = new DeviceDiagnosticRecord(Inside(record), Before, record.Length);
+            Assert.Equal(new ushort[] { 28, 40, 32 }, inside.DiagnosisData.ConvertAll(d => d.BlockHeader.BlockLength));
+            Assert.Equal(2, inside.DiagnosisData[0].SubslotNumber);
         }
 
         [Fact]
@@ -170,6 +195,11 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(1u, real.DomainBoundary);
             Assert.Equal(1, (int)real.LinkState);
             Assert.Equal(1, (int)real.MediaType);
+            MultipleBlockDataStructure inside = new MultipleBlockDataStructure(Inside(record), Before, record.Length);
+            Assert.Equal(0x0400, inside.BlockHeader.BlockType);
+            Assert.Equal("port-001", inside.PdPortDataRealStructure.OwnPortID);
+            Assert.Equal(0x0251, inside.PdPortStatisticStructure.BlockHeader.BlockType);
+            Assert.Equal(0x0220, new PdRealDataRecord(Inside(record), Before, record.Length).PdRealData[0].PdPortFoDataRealStructure.BlockHeader.BlockType);
         }
 
         [Fact]
@@ -190,6 +220,7 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(0x8893, read.IoCrBlocks[0].ResponderUdprtPort);
             Assert.Equal(2, read.RemoteAlarmReference);
             Assert.Equal(new uint[] { 0 }, read.Apis);
+            Assert.Equal("ctrl", Assert.Single(new ArDataRecord(Inside(record), Before, record.Length).ArData.ArDataBlocks).InitiatorStationName);
         }
 
         [Fact]
@@ -212,6 +243,9 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(2, ioMapping.Ports[0].InputLength);
             Assert.Equal(2, ioMapping.Ports[1].InputOffsetByte);
             Assert.Equal(2, ioMapping.Ports[1].OutputLength);
+            Assert.Equal(new uint[] { 0, 0x4000 }, new ApiDataRecord(Inside(apis), Before, apis.Length).Apis);
+            IoLinkIoMappingRecord firstPortOnly = new IoLinkIoMappingRecord(Inside(mapping), Before, mapping.Length - 8);
+            Assert.Equal(2, Assert.Single(firstPortOnly.Ports).InputLength);
         }
 
         [Fact]

@@ -49,7 +49,9 @@ namespace PcapDotNet.Packets.Tests
         [Fact]
         public void RealIdentificationDataListsTheSlotsAndSubmodules()
         {
-            RealIdentificationDataRecord real = Read(0xF000, new Bytes().Block(0x0013, Apis()).ToArray()).RealIdentificationDataRecord;
+            byte[] record = new Bytes().Block(0x0013, Apis()).ToArray();
+            RsiReadRes response = Read(0xF000, record);
+            RealIdentificationDataRecord real = response.RealIdentificationDataRecord;
 
             Assert.Equal(0x0013, real.IodBlockHeader.BlockType);
             Im0FilterDataApi api = Assert.Single(real.Apis);
@@ -59,6 +61,7 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(2, api.Modules[0].SubmoduleIdentNumbers.Count);
             Assert.Equal(1, api.Modules[1].SlotNumber);
             Assert.Empty(api.Modules[1].SubmoduleIdentNumbers);
+            Assert.Equal(record, Assert.Single(response.PnioReadRes).Key.Record);
         }
 
         [Fact]
@@ -72,6 +75,8 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(2, filter.Im0FilterDataSubmodule.Apis[0].Modules.Count);
             RealIdentificationModule device = Assert.Single(Assert.Single(filter.Im0FilterDataDevice.Apis).Modules);
             Assert.Equal(0x11u, device.SubmoduleIdentNumbers[1]);
+            Im0FilterDataRecord inside = new Im0FilterDataRecord(RecordTests.Inside(record), RecordTests.Before, record.Length);
+            Assert.Equal(0x11u, Assert.Single(Assert.Single(inside.Im0FilterDataDevice.Apis).Modules).SubmoduleIdentNumbers[1]);
         }
 
         [Fact]
@@ -111,7 +116,7 @@ namespace PcapDotNet.Packets.Tests
         {
             byte[] configuration = new Bytes().U8(1, 2).U8(3, 0, 0, 0).U16(0x0136).U32(0x000102)
                 .U8(1, 0, 0, 0).U16(0).U32(0).ToArray();
-            byte[] status = new Bytes().U8(1, 2).U8(0x00, 0x80).U8(0x03, 0x00).U8(0x04, 0x07).U8(0x00, 0x02).ToArray();
+            byte[] status = new Bytes().U8(1, 2).U8(0x00, 0x84).U8(0x03, 0x00).U8(0x04, 0x07).U8(0x00, 0x02).ToArray();
 
             PortConfigurationRecord read = Read(0xDD, configuration).IoLinkMasterPortConfigurationRecord;
             MasterPortStatusRecord portStatus = new MasterPortStatusRecord(status);
@@ -122,6 +127,8 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(0x102u, read.PortsConfiguration[0].DeviceId);
             Assert.Equal(1, read.PortsConfiguration[1].PortMode);
             Assert.True(portStatus.MasterStatus.Activated);
+            Assert.True(portStatus.MasterStatus.MemoryAccess);
+            Assert.False(portStatus.MasterStatus.IParSupport);
             Assert.True(portStatus.MasterStatusDetail.PortConfig);
             Assert.True(portStatus.MasterStatusDetail.AdditionalPortConfig);
             Assert.Equal(2, portStatus.PortsStatus.Count);

@@ -47,7 +47,7 @@ namespace PcapDotNet.Packets.PnioCm
         /// <summary>
         /// UUID identifying the IM subslot
         /// </summary>
-        public RpcObjectUuid ImUniqueIdentifier { get { return new RpcObjectUuid(Buffer.ReadBytes(Offset.ImUniqueIdentifier, 16), Endianity.Small); } }
+        public RpcObjectUuid ImUniqueIdentifier { get { return new RpcObjectUuid(Buffer.ReadBytes(Offset.ImUniqueIdentifier, 16), Endianity.Big); } }
 
         /// <summary>
         /// Initializes an instance of AmHardwareOnly over an existing buffer.  

@@ -24,14 +24,14 @@ namespace PcapDotNet.Packets.PnioCm
 
             this.Apis = new List<uint>();
 
-            this.IodBlockHeader = new IodBlockHeader(this.Buffer, pos, 6);
+            this.IodBlockHeader = new IodBlockHeader(this.Buffer, StartOffset + pos, 6);
             pos += 6;
-            this.NumberOfApis = this.Buffer.ReadUShort(pos, Endianity.Big);
+            this.NumberOfApis = this.Buffer.ReadUShort(StartOffset + pos, Endianity.Big);
             pos += 2;
 
             while (pos < maxL)
             {
-                uint api = this.Buffer.ReadUInt(pos, Endianity.Big);
+                uint api = this.Buffer.ReadUInt(StartOffset + pos, Endianity.Big);
                 this.Apis.Add(api);
                 pos += 4;
             }

@@ -41,7 +41,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             get
             {
-                return this.ReadUShort(Offset.NumberOfArs + this.StartOffset, PcapDotNet.Packets.Endianity.Big);
+                return this.ReadUShort(Offset.NumberOfArs, PcapDotNet.Packets.Endianity.Big);
             }
         }
 
@@ -49,12 +49,12 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            int pos = 8 + this.StartOffset;
+            int pos = 8;
             this.ArDataBlocks = new List<ArDataStructure>();
 
             if (this.NumberOfArs > 0)
             {
-                while (pos < this.BlockHeader.BlockLength + this.StartOffset)
+                while (pos < this.BlockHeader.BlockLength)
                 {
                     ArDataStructure arDataBlock = new ArDataStructure(this.ReadBytes(pos, this.Length - pos), 0, this.Length - pos, this.BlockHeader.BlockVersionLow);
                     pos += arDataBlock.BlockLength;

@@ -10,8 +10,8 @@ namespace PcapDotNet.Packets.PnioCm
         {
             if (length >= 8)
             {
-                IodBlockHeader iodBlockHeader = new IodBlockHeader(this.Buffer, 0, 6);
-                this.ArData = new ArDataBlockStructure(this.Buffer, 0, iodBlockHeader.BlockLength + 4);
+                IodBlockHeader iodBlockHeader = new IodBlockHeader(this.Buffer, StartOffset, 6);
+                this.ArData = new ArDataBlockStructure(this.Buffer, StartOffset, iodBlockHeader.BlockLength + 4);
             }
         }
 

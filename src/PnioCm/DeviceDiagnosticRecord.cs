@@ -19,12 +19,12 @@ namespace PcapDotNet.Packets.PnioCm
 
                 while (start + (6 + 18) <= length)
                 {
-                    var blockHeader = new IodBlockHeader(Buffer, start, 6);
+                    var blockHeader = new IodBlockHeader(Buffer, StartOffset + start, 6);
 
                     if (blockHeader.BlockLength + 4 > length - start)
                         break;
 
-                    var diagnoseData = new DiagnosisDataStructure(Buffer, start, blockHeader.BlockLength + 4);
+                    var diagnoseData = new DiagnosisDataStructure(Buffer, StartOffset + start, blockHeader.BlockLength + 4);
                     DiagnosisData.Add(diagnoseData);
                     start = start + blockHeader.BlockLength + 4;
                 }

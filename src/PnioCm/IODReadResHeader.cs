@@ -106,7 +106,7 @@ namespace PcapDotNet.Packets.PnioCm
         /// </summary>
         public byte[] Record
         {
-            get { return this.ReadBytes(Offset.Record, this.BlockHeader.BlockLength); }
+            get { return this.ReadBytes(Offset.Record, (int)this.RecordDataLength); }
         }
 
         private static class Offset

@@ -19,7 +19,7 @@ namespace PcapDotNet.Packets.PnioCm
             get
             {
                 if (blockHeader == null)
-                    blockHeader = new IodBlockHeader(Buffer, 0, 6);
+                    blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
 
                 return blockHeader;
             }
@@ -33,12 +33,12 @@ namespace PcapDotNet.Packets.PnioCm
         /// <summary>
         /// Contains the manufacturer’s order number for the product
         /// </summary>
-        public string OrderId { get { return ValidateString(Encoding.UTF8.GetString(Buffer, Offset.OrderID, 20)); } }
+        public string OrderId { get { return ValidateString(Encoding.UTF8.GetString(Buffer, StartOffset + Offset.OrderID, 20)); } }
 
         /// <summary>
         /// Contains the product instance serial number
         /// </summary>
-        public string SerialNumber { get { return ValidateString(Encoding.UTF8.GetString(Buffer, Offset.IMSerialNumber, 16)); } }
+        public string SerialNumber { get { return ValidateString(Encoding.UTF8.GetString(Buffer, StartOffset + Offset.IMSerialNumber, 16)); } }
 
         /// <summary>
         /// Contains the product instance hardware revision
@@ -63,10 +63,10 @@ namespace PcapDotNet.Packets.PnioCm
                 // R: Advancement of functionality, 
                 // P: maintenance, 
                 // I: Change or optimization without changed functionality
-                var prefix = Encoding.UTF8.GetChars(Buffer, Offset.IMRevisionPrefix, 1)[0];
-                var functionalEnhancement = Buffer[Offset.IMSWRevisionFunctionalEnhancement].ToString();
-                var bugFix = Buffer[Offset.IMSWRevisionBugFix].ToString();
-                var internalChange = Buffer[Offset.IMSWRevisionInternalChange].ToString();
+                var prefix = Encoding.UTF8.GetChars(Buffer, StartOffset + Offset.IMRevisionPrefix, 1)[0];
+                var functionalEnhancement = Buffer[StartOffset + Offset.IMSWRevisionFunctionalEnhancement].ToString();
+                var bugFix = Buffer[StartOffset + Offset.IMSWRevisionBugFix].ToString();
+                var internalChange = Buffer[StartOffset + Offset.IMSWRevisionInternalChange].ToString();
 
                 return ValidateString(prefix.ToString() + functionalEnhancement + "." + bugFix + "." + internalChange);
             }
@@ -79,8 +79,8 @@ namespace PcapDotNet.Packets.PnioCm
         {
             get
             {
-                var imMajor = Buffer[Offset.IMVersionMajor].ToString();
-                var imMinor = Buffer[Offset.IMVersionMinor].ToString();
+                var imMajor = Buffer[StartOffset + Offset.IMVersionMajor].ToString();
+                var imMinor = Buffer[StartOffset + Offset.IMVersionMinor].ToString();
                 return ValidateString(imMajor + "." + imMinor);
             }
         }

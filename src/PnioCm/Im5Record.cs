@@ -50,10 +50,10 @@ namespace PcapDotNet.Packets.PnioCm
             Im5Data = new List<Im5Data>();
             this.AssetManagementBlocks = new List<AssetManagementBlock>(); 
 
-            this.BlockHeader = new IodBlockHeader(Buffer, 0, 6);
+            this.BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
             NumberOfEntries = ReadUShort(Offset.NumberOfEntries, Endianity.Big);
 
-            int i = this.StartOffset + Offset.NumberOfEntries + 2;
+            int i = Offset.NumberOfEntries + 2;
 
             for (int ii = 0; ii < NumberOfEntries; ii++)
             {

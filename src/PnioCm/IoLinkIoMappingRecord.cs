@@ -71,12 +71,12 @@ namespace PcapDotNet.Packets.PnioCm
             int offset = Offset.Ports;
             for (int i = 0; i < this.PortCount; i++)
             {
-                if (offset + 0x08 > this.Buffer.Length)
+                if (offset + 0x08 > this.Length)
                 {
                     break;
                 }
 
-                IoLinkIoMappingPort p = new IoLinkIoMappingPort(this.Buffer, offset, 0x08);
+                IoLinkIoMappingPort p = new IoLinkIoMappingPort(this.Buffer, StartOffset + offset, 0x08);
                 Ports.Add(p);
                 offset = offset + 0x08;
             }

@@ -84,7 +84,7 @@ namespace PcapDotNet.Packets.PnioCm
             this.Activated = masterStates.ReadBit(1, 7); //if the device is activated
             this.OdBehaviour = masterStates.ReadBit(1, 6); //if OD Behaviour is activated
             this.DsError = (DsError)((masterStates[1] >> 3) & 0x07); 
-
+            this.MemoryAccess = masterStates.ReadBit(1, 2);
             this.IParSupport = masterStates.ReadBit(1, 0); 
         }      
     }

@@ -28,7 +28,7 @@ namespace PcapDotNet.Packets.PnioCm
             {
                 if (this.blockHeader == null)
                 {
-                    this.blockHeader = new IodBlockHeader(Buffer, Offset.BlockHeader, 6);
+                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
                 }
 
                 return this.blockHeader;
@@ -85,7 +85,7 @@ namespace PcapDotNet.Packets.PnioCm
                     break;
                 }
 
-                IodBlockHeader newBlockHeader = new IodBlockHeader(Buffer, i, 6);
+                IodBlockHeader newBlockHeader = new IodBlockHeader(Buffer, StartOffset + i, 6);
                 if (newBlockHeader.BlockLength + 4 > this.Length - i)
                 {
                     break;
@@ -94,19 +94,19 @@ namespace PcapDotNet.Packets.PnioCm
                 switch ((DataBlockType)newBlockHeader.BlockType)
                 {
                     case DataBlockType.PDPortDataReal:
-                        this.PdPortDataRealStructure = new PdPortDataRealStructure(Buffer, i, newBlockHeader.BlockLength + 4);
+                        this.PdPortDataRealStructure = new PdPortDataRealStructure(Buffer, StartOffset + i, newBlockHeader.BlockLength + 4);
                         break;
                     case DataBlockType.PDPortStatistic:
-                        this.PdPortStatisticStructure = new PdPortStatisticStructure(Buffer, i, newBlockHeader.BlockLength + 4);
+                        this.PdPortStatisticStructure = new PdPortStatisticStructure(Buffer, StartOffset + i, newBlockHeader.BlockLength + 4);
                         break;                    
                     case DataBlockType.PDPortFODataReal:
-                        this.PdPortFoDataRealStructure = new PdPortFoDataRealStructure(Buffer, i, newBlockHeader.BlockLength + 4);
+                        this.PdPortFoDataRealStructure = new PdPortFoDataRealStructure(Buffer, StartOffset + i, newBlockHeader.BlockLength + 4);
                         break;
                     case DataBlockType.PDInterfaceMrpDataReal:
-                        PdInterfaceMrpDataReal = new PdInterfaceMrpDataRealStructure(Buffer, i, newBlockHeader.BlockLength + 4);
+                        PdInterfaceMrpDataReal = new PdInterfaceMrpDataRealStructure(Buffer, StartOffset + i, newBlockHeader.BlockLength + 4);
                         break;
                     case DataBlockType.PDInterfaceDataReal:
-                        PdInterfaceDataReal = new PdInterfaceDataRealStructure(Buffer, i, newBlockHeader.BlockLength + 4);
+                        PdInterfaceDataReal = new PdInterfaceDataRealStructure(Buffer, StartOffset + i, newBlockHeader.BlockLength + 4);
                         break;
                 }
 

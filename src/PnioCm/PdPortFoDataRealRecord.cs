@@ -10,8 +10,8 @@ namespace PcapDotNet.Packets.PnioCm
             if (length >= 16)
             {
                 int offsetData = 0;
-                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, offsetData, 6);
-                this.PdPortFoDataRealData = new PdPortFoDataRealStructure(this.Buffer, offsetData, blockHeader.BlockLength + 4);
+                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, StartOffset + offsetData, 6);
+                this.PdPortFoDataRealData = new PdPortFoDataRealStructure(this.Buffer, StartOffset + offsetData, blockHeader.BlockLength + 4);
             }
         }
 

@@ -24,7 +24,7 @@ namespace PcapDotNet.Packets.PnioCm
             {
                 if (this.blockHeader == null)
                 {
-                    this.blockHeader = new IodBlockHeader(Buffer, Offset.BlockHeader, 6);
+                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
                 }
 
                 return this.blockHeader;
@@ -45,7 +45,7 @@ namespace PcapDotNet.Packets.PnioCm
         public PdPortStatisticStructure(byte[] buffer, int offset, int length)
             : base(buffer, offset, length)
         {
-            if (length >= 16)
+            if (length >= Offset.IfOutErrors + 4)
             {
                 int offsetData = 0;
                 IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, offsetData, 6);

@@ -15,14 +15,14 @@ namespace PcapDotNet.Packets.PnioCm
                 int offsetData = 0;
                 while (offsetData + 24 <= length)
                 {
-                    IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, offsetData, 6);
+                    IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, StartOffset + offsetData, 6);
                     if (blockHeader.BlockLength + 4 > length - offsetData)
                     {
                         break;
                     }
 
                     MultipleBlockDataStructure multipleBlockDataStructure = new MultipleBlockDataStructure(
-                        this.Buffer.ReadBytes(offsetData, blockHeader.BlockLength + 4), 0, blockHeader.BlockLength + 4);
+                        this.Buffer.ReadBytes(StartOffset + offsetData, blockHeader.BlockLength + 4), 0, blockHeader.BlockLength + 4);
 
                     this.PdRealData.Add(multipleBlockDataStructure);
                     offsetData = offsetData + blockHeader.BlockLength + 4;

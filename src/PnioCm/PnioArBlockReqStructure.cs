@@ -124,10 +124,8 @@ namespace PcapDotNet.Packets.PnioCm
             buffer.Write((b), (StationNameLength), Endianity.Big);
             b += 2;
 
-            var sName = CmInitiatorStationName.ToArray();
-            // StationNameLength characters are encoded, so it must not exceed the string length or
-            // GetBytes throws.
-            var bn = Encoding.UTF8.GetBytes(sName, 0, StationNameLength);
+            // The first StationNameLength bytes of the UTF-8 name are written.
+            var bn = Encoding.UTF8.GetBytes(CmInitiatorStationName).Take(StationNameLength);
             foreach (var bt in bn)
             {
                 buffer.Write((b), (bt));

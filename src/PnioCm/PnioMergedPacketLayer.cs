@@ -12,18 +12,16 @@ namespace PcapDotNet.Packets.PnioCm
         public byte[] Payload { get; set; }
 
         /// <summary>
-        /// The length of the payload plus 84 bytes.
+        /// The length of the payload.
         /// </summary>
-        public override int Length { get { return Payload != null ? Payload.Length + 84 : 84; } }
+        public override int Length { get { return Payload != null ? Payload.Length : 0; } }
 
         /// <inheritdoc />
         public override void Write(byte[] buffer, int offset, int payloadLength, ILayer previousLayer, ILayer nextLayer)
         {
-            // A null Payload writes nothing, but Length still reports 84 bytes for it.
+            // A null Payload writes nothing.
             if (Payload != null)
             {
-                // Only the payload bytes are written, one at a time from offset; the other 84
-                // bytes counted in Length are never written here.
                 foreach (byte nextByte in Payload)
                 {
                     buffer.Write(offset, nextByte);
