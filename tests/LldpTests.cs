@@ -65,12 +65,15 @@ namespace PcapDotNet.Packets.Tests
         public void OrganizationSpecificTlvsAreDispatchedByCodeAndSubtype()
         {
             LldpDatagram lldp = Read(new Bytes()
+                .U16(8 << 9 | 14).U8(7, 6).U8(2, 0, 0, 0, 0, 7).U8(2).U32(3).U8(0)      // management address: a MAC
                 .U16(127 << 9 | 6).U8(0x00, 0x12, 0x0F, 4).U16(1518)       // IEEE 802.3 maximum frame size
                 .U16(127 << 9 | 8).U8(0x00, 0x0e, 0xcf, 2).U16(0, 3)       // PROFINET port status
                 .U16(127 << 9 | 8).U8(0x00, 0x99, 0x99, 2).U16(0, 1)       // another organization: ignored
                 .U16(0).ToArray());
 
             Assert.Equal(1518, lldp.IeeeMaximumFrameSize.MaxFrameSize);
+            Assert.Equal(3u, lldp.ManagementAddress.InterfaceNumber);
+            Assert.Empty(lldp.ManagementAddress.ObjectIdentifier);
             Assert.Equal(3, lldp.ProfinetPortStatus.RtClass3PortStatus);
         }
     }

@@ -119,26 +119,26 @@ namespace PcapDotNet.Packets.Tests
         {
             PnDatagram notification = Read(0xFC01, new Bytes().U16(1, 2).U8(0x11, 0).U16(1, 0, 26)
                 .U16(0x0001, 22).U8(1, 0).U16(1).U32(0).U16(1, 1).U32(0x10, 0x20).U16(0x0801));
-            Packet ack = new PacketBuilder(Ethernet(), new PnLayer { FrameId = PnioFrameId.AlarmLow }, new PnioAlarmLayer
+            PnioAlarmDatagram alarmAck = new PnioAlarmDatagram
             {
-                Alarm = new PnioAlarmDatagram
+                AlarmDstEndpoint = 2,
+                AlarmSrcEndpoint = 1,
+                PduType = new PnioPduType(0x11),
+                AddFlags = new PnioAddFlags(0),
+                SendSeqNum = 1,
+                AlarmAckLow = new PnioAlarmAckPdu
                 {
-                    AlarmDstEndpoint = 2,
-                    AlarmSrcEndpoint = 1,
-                    PduType = new PnioPduType(0x11),
-                    AddFlags = new PnioAddFlags(0),
-                    SendSeqNum = 1,
-                    AlarmAckLow = new PnioAlarmAckPdu
-                    {
-                        BlockHeader = new PnioCm.IodBlockHeader(0x8002, 18, 1, 0),
-                        AlarmType = 1,
-                        SlotNumber = 1,
-                        SubslotNumber = 1,
-                        AlarmSpecifier = 0x0801,
-                        Status = new PnioStatus(0xDE810000)
-                    }
+                    BlockHeader = new PnioCm.IodBlockHeader(0x8002, 18, 1, 0),
+                    AlarmType = 1,
+                    SlotNumber = 1,
+                    SubslotNumber = 1,
+                    AlarmSpecifier = 0x0801,
+                    Status = new PnioStatus(0xDE810000)
                 }
-            }).Build(DateTime.Now);
+            };
+            Packet ack = new PacketBuilder(Ethernet(), new PnLayer { FrameId = PnioFrameId.AlarmLow }, new PnioAlarmLayer { Alarm = alarmAck }).Build(DateTime.Now);
+            PnioAlarmDatagram alarmError = new PnioAlarmDatagram { PduType = new PnioPduType(0x14), AddFlags = new PnioAddFlags(0), VarPartLen = 4, Status = new PnioStatus(0xCF810000) };
+            Packet error = new PacketBuilder(Ethernet(), new PnLayer { FrameId = PnioFrameId.AlarmLow }, new PnioAlarmLayer { Alarm = alarmError }).Build(DateTime.Now);
 
             PnioAlarmDatagram alarm = notification.Alarm;
             Assert.Equal(1, alarm.PduType.Type);
@@ -150,6 +150,10 @@ namespace PcapDotNet.Packets.Tests
             Assert.Null(readAck.AlarmData);
             Assert.Equal(0x0801, readAck.AlarmAckLow.AlarmSpecifier);
             Assert.Equal(0x81, readAck.AlarmAckLow.Status.ErrorDecode);
+            Assert.Equal(14 + 2 + 16, error.Length);
+            Assert.Equal(0xCF, Read(error).Alarm.Status.ErrorCode);
+            alarmAck.Status = alarmError.Status;
+            Assert.Equal(14 + 2 + 38, new PacketBuilder(Ethernet(), new PnLayer { FrameId = PnioFrameId.AlarmLow }, new PnioAlarmLayer { Alarm = alarmAck }).Build(DateTime.Now).Length);
         }
 
         [Fact]

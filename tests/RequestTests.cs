@@ -22,6 +22,9 @@ namespace PcapDotNet.Packets.Tests
             RsiSecurityReq read = new RsiSecurityReq(bytes, 0, bytes.Length);
             Assert.Equal(SecurityOperationEnum.ImprintPrivateKey, read.SecurityOperation);
             Assert.Equal(new byte[] { 0xA1, 0xA2, 0xA3 }, read.ImprintPrivateKeyReq.PrivateKey);
+            RsiSecurityReq inside = new RsiSecurityReq(RecordTests.Inside(bytes), RecordTests.Before, bytes.Length);
+            Assert.Equal(282, inside.BlockHeader.BlockType);
+            Assert.Equal(new byte[] { 0xA1, 0xA2, 0xA3 }, inside.ImprintPrivateKeyReq.PrivateKey);
         }
 
         [Fact]

@@ -214,8 +214,9 @@ namespace PcapDotNet.Packets.Tests
                 InquiryType = 0, Object = new EpmObject(1, new RpcObjectUuid(new byte[16], Endianity.Small)),
                 Interface = new EpmInterface(2, new RpcObjectUuid(DeviceInterface, Endianity.Small), 1, 0), VersionOption = 1, Handle = new byte[20], MaxEntries = 1
             };
-            Bytes tower = new Bytes().U16Le(3)
+            Bytes tower = new Bytes().U16Le(4)
                 .U16Le(19).U8(0x0D).Raw(new RpcObjectUuid(DeviceInterface, Endianity.Small).GetBytes(Endianity.Small)).U16Le(1).U16Le(2).U16Le(0)
+                .U16Le(1).U8(0x07).U16Le(2).U16(102)
                 .U16Le(1).U8(0x08).U16Le(2).U16(0x8894)
                 .U16Le(1).U8(0x09).U16Le(4).U8(127, 0, 0, 2);
             RpcLayer response = Rpc(RpcPacketType.Response, RpcOperation.Read, interfaceUuid: EpmInterface);
@@ -229,9 +230,10 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(1u, request.MaxEntries);
             EpmEntry entry = Assert.Single(lookupResponse.Entries);
             Assert.Equal("plc1", entry.Annotation);
-            Assert.Equal(3, entry.Floors.Count);
+            Assert.Equal(4, entry.Floors.Count);
             Assert.Equal(DeviceInterface, entry.Floors[0].Uuid.Uuid);
-            Assert.Equal("127.0.0.2", entry.Floors[2].IpAddress.ToString());
+            Assert.Equal(2, entry.Floors[1].RhsLength);
+            Assert.Equal("127.0.0.2", entry.Floors[3].IpAddress.ToString());
             Assert.Equal(0x8894, lookupResponse.TargetUdpPort);
         }
 

@@ -131,7 +131,8 @@ namespace PcapDotNet.Packets.Tests
                 }
             };
 
-            RsiWriteReq read = Send(RsiPduTypeType.RtaTypeFreq, RsiOpNum.Write, write.Write, rsi => rsi.WriteReq = write).Request.Write;
+            RsiRequest request = Send(RsiPduTypeType.RtaTypeFreq, RsiOpNum.Write, write.Write, rsi => rsi.WriteReq = write).Request;
+            RsiWriteReq read = request.Write;
 
             Assert.Equal(2, read.PnioWriteReq.Count);
             List<KeyValuePair<PnioWriteReqHeader, byte[]>> records = new List<KeyValuePair<PnioWriteReqHeader, byte[]>>(read.PnioWriteReq);
@@ -139,6 +140,7 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, records[0].Value);
             Assert.Equal(0xAFF2, records[1].Key.Index);
             Assert.Equal(new byte[] { 6, 7 }, records[1].Value);
+            Assert.Null(request.PrmWriteEnd);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using PcapDotNet.Packets.PnioCm;
 using PcapDotNet.Packets.PnioCm.IoLink.Enums;
 using PcapDotNet.Packets.PnioCm.ProfiEnergy.Enums;
@@ -37,6 +38,22 @@ namespace PcapDotNet.Packets.Tests
             Assert.Equal("6ES7 000-0AA00-0AA0", response.Im0Record.OrderId);
             Assert.Null(Read(0xAFF0, notIm0).Im0Record);
             Assert.Null(response.Im1Record);
+            byte[] payload = new Bytes().U32(0).Raw(ReadResHeader(0xAFF0, 60).ToArray()).Raw(im0).ToArray();
+            RsiReadRes inside = new RsiReadRes(RecordTests.Inside(payload), RecordTests.Before, payload.Length);
+            Assert.Equal("6ES7 000-0AA00-0AA0", inside.Im0Record.OrderId);
+        }
+
+        [Fact]
+        public void RecordsAfterTheFirstAreReadInTurn()
+        {
+            byte[] payload = new Bytes().U32(0).Raw(ReadResHeader(0xAFF1, 5).ToArray()).U8(1, 2, 3, 4, 5).Zeros(3)
+                .Raw(ReadResHeader(0xAFF2, 2).ToArray()).U8(6, 7).ToArray();
+
+            RsiReadRes response = new RsiReadRes(payload, 0, payload.Length);
+
+            Assert.Equal(2, response.PnioReadRes.Count);
+            Assert.Equal(new[] { 0xAFF1, 0xAFF2 }, response.PnioReadRes.Keys.Select(h => (int)h.Index));
+            Assert.Equal(new byte[] { 6, 7 }, response.PnioReadRes.Values.Last());
         }
 
         private static Bytes Apis()

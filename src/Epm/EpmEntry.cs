@@ -61,7 +61,7 @@ namespace PcapDotNet.Packets.Epm
 
             for (int i = 0; i < NumberOfFloors; i++)
             {
-                EpmFloor floor = new EpmFloor(Buffer, id + StartOffset, Length, endianity);
+                EpmFloor floor = new EpmFloor(Buffer, id + StartOffset, Length - id, endianity);
                 Floors.Add(floor);
                 id += floor.FloorLength;
             }

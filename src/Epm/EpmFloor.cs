@@ -65,6 +65,12 @@ namespace PcapDotNet.Packets.Epm
                     IpAddress = ReadIpV4Address(id, Endianity.Big);
                     id += 4;
                     break;
+                default:
+                    // Another protocol: its left-hand data and right-hand data are skipped.
+                    id = 2 + LhsLength;
+                    RhsLength = ReadUShort(id, Endianity.Small);
+                    id += 2 + RhsLength;
+                    break;
             }
 
             FloorLength = id;

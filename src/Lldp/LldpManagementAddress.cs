@@ -110,7 +110,8 @@ namespace PcapDotNet.Packets.Lldp
             AddressSubtype = ReadBytes(offset, 1).First();
             offset++;
             ManagementAddress = ReadIpV4Address(offset, Endianity.Big);
-            offset += 4;
+            // The address string length counts the subtype byte and the address.
+            offset += AddressStringLength - 1;
             InterfaceSubtype = ReadBytes(offset,1).First();
             offset++;
             InterfaceNumber = ReadUInt(offset, Endianity.Big);

@@ -10,19 +10,18 @@ namespace PcapDotNet.Packets.Pnio {
         public PnioAlarmDatagram Alarm { get; set; }
 
         /// <summary>
-        /// The order here mirrors Write: an acknowledgement (12 header + 22) gives 34 ahead of any
-        /// Status, otherwise Status gives 44, otherwise just the 12-byte header; a null Alarm gives
-        /// 0.
+        /// The order here mirrors Write: an acknowledgement (12 header + 22) gives 34, otherwise just
+        /// the 12-byte header; a Status adds its 4 bytes to either. A null Alarm gives 0.
         /// </summary>
         public override int Length {
             get {
                 if (Alarm != null) {
                     if (Alarm.AlarmAckLow != null) {
-                        return 34;
+                        return Alarm.Status != null ? 38 : 34;
                     } else if (Alarm.AlarmAckHigh != null) {
-                        return 34;
+                        return Alarm.Status != null ? 38 : 34;
                     } else if(Alarm.Status != null) {
-                        return 44;
+                        return 16;
                     } else {
                         return 12;
                     }

@@ -13,9 +13,8 @@ namespace PcapDotNet.Packets.Pnio {
         public PnioCyclicData CyclicData {
             get {
                 if (cyclicData == null) {
-                    // Length is taken from the full buffer minus the start offset, not from
-                    // Length, so the user data ends 4 bytes before the buffer's end.
-                    var data = ReadBytes(0, (Buffer.Length - EndOffset.CycleCounter - StartOffset));
+                    // The user data ends 4 bytes before the end of the datagram.
+                    var data = ReadBytes(0, Length - EndOffset.CycleCounter);
                     cyclicData = new PnioCyclicData(data);
                 }
                 return cyclicData;

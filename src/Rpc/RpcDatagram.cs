@@ -298,9 +298,7 @@ namespace PcapDotNet.Packets.Rpc
         {
             get
             {
-                // The length guard here is the bare value 32, not an offset past the header like
-                // the others. The comment counts the body as 20 plus 12.
-                if (this.pnioRelease == null && Length >= 32 && this.FragmentLen >= 32 /* Header 20 + 12 */ && this.OpNum == RpcOperation.Release)
+                if (this.pnioRelease == null && Length >= Offset.Payload + 4 && this.FragmentLen >= 32 /* Header 20 + 12 */ && this.OpNum == RpcOperation.Release)
                 {
                     byte[] fragmentData = this.Payload;
                     if (fragmentData != null)

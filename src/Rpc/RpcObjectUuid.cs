@@ -335,9 +335,8 @@ namespace PcapDotNet.Packets.Rpc
         ///   <c>true</c> if the specified <see cref="RpcObjectUuid"/> is equal to this instance; otherwise, <c>false</c>.
         /// </returns>
         public override bool Equals(object uuid) {
-            // The cast throws for a non-UUID argument. Comparison uses the hex text,
-            // ignoring case.
-            var t = (RpcObjectUuid)uuid;
+            // Anything but a UUID is not equal. Comparison uses the hex text, ignoring case.
+            var t = uuid as RpcObjectUuid;
             return t != null && t.ToString().Equals(this.ToString(), StringComparison.InvariantCultureIgnoreCase);
         }
 

@@ -59,7 +59,7 @@ namespace PcapDotNet.Packets.Rsi
             // Needs 6 bytes to read a block header; shorter trailing bytes are ignored.
             while (connectReqOffset + 6 <= length)
             {
-                var header = new IodBlockHeader(Buffer, connectReqOffset, 6);
+                var header = new IodBlockHeader(Buffer, StartOffset + connectReqOffset, 6);
                 // The full block is BlockLength plus 4 bytes. A block running past the end stops
                 // parsing instead of reading out of range. The long cast keeps the sum from
                 // wrapping.
@@ -71,21 +71,21 @@ namespace PcapDotNet.Packets.Rsi
                 // every occurrence.
                 switch((CmBlockType)header.BlockType) {
                     case CmBlockType.ArBlockReq:
-                        PnioArBlockReq = new PnioArBlockReqStructure(Buffer, connectReqOffset, (int)header.BlockLength + 4);
+                        PnioArBlockReq = new PnioArBlockReqStructure(Buffer, StartOffset + connectReqOffset, (int)header.BlockLength + 4);
                         break;
                     case CmBlockType.IoCrBlockReq:{
-                        var pnioIoCrBlockReq = new PnioIoCrBlockReqStructure(Buffer, connectReqOffset, (int)header.BlockLength + 4);
+                        var pnioIoCrBlockReq = new PnioIoCrBlockReqStructure(Buffer, StartOffset + connectReqOffset, (int)header.BlockLength + 4);
                         PnioIoCrBlockReq.Add(pnioIoCrBlockReq);
                         break;
                     }
                     case CmBlockType.AlarmCrBlockReq:
-                        PnioAlarmCrBlockReq = new PnioAlarmCrBlockReqStructure(Buffer, connectReqOffset, (int)header.BlockLength + 4);
+                        PnioAlarmCrBlockReq = new PnioAlarmCrBlockReqStructure(Buffer, StartOffset + connectReqOffset, (int)header.BlockLength + 4);
                         break;
                     case CmBlockType.SrInfoBlock:
-                        PnioSrInfoBlockReq = new PnioSrInfoBlockReqStructure(Buffer, connectReqOffset, (int)header.BlockLength + 4);
+                        PnioSrInfoBlockReq = new PnioSrInfoBlockReqStructure(Buffer, StartOffset + connectReqOffset, (int)header.BlockLength + 4);
                         break;
                     case CmBlockType.ExpectedSubmoduleBlockReq:{
-                        var expSubmodReq = new PnioExpSubmoduleBlockReqStructure(Buffer, connectReqOffset, (int)header.BlockLength + 4);
+                        var expSubmodReq = new PnioExpSubmoduleBlockReqStructure(Buffer, StartOffset + connectReqOffset, (int)header.BlockLength + 4);
                         PnioExpSubmodulesReq.Add(expSubmodReq);
                         break;
                     }

@@ -36,27 +36,27 @@ namespace PcapDotNet.Packets.Rsi
 
             while (connectResOffset + 6 <= length)
             {
-                var header = new IodBlockHeader(Buffer, connectResOffset, 6);
+                var header = new IodBlockHeader(Buffer, StartOffset + connectResOffset, 6);
                 if ((long)header.BlockLength + 4 > length - connectResOffset)
                     break;
 
                 switch ((CmBlockType)header.BlockType)
                 {
                     case CmBlockType.ArBlockRes:
-                        PnioArBlockRes = new PnioArBlockResStructure(Buffer, connectResOffset, (int)header.BlockLength + 4);
+                        PnioArBlockRes = new PnioArBlockResStructure(Buffer, StartOffset + connectResOffset, (int)header.BlockLength + 4);
                         break;
                     case CmBlockType.IoCrBlockRes:
                         {
-                            var pnioIoCrBlockRes = new PnioIoCrBlockResStructure(Buffer, connectResOffset, (int)header.BlockLength + 4);
+                            var pnioIoCrBlockRes = new PnioIoCrBlockResStructure(Buffer, StartOffset + connectResOffset, (int)header.BlockLength + 4);
 
                             PnioIoCrBlockRes.Add(pnioIoCrBlockRes);
                             break;
                         }
                     case CmBlockType.AlarmCrBlockRes:
-                        PnioAlarmCrBlockRes = new PnioAlarmCrBlockResStructure(Buffer, connectResOffset, (int)header.BlockLength + 4);
+                        PnioAlarmCrBlockRes = new PnioAlarmCrBlockResStructure(Buffer, StartOffset + connectResOffset, (int)header.BlockLength + 4);
                         break;
                     case CmBlockType.ModuleDiffBlock:
-                        PnioModuleDiffBlock = new PnioModuleDiffBlockStructure(Buffer, connectResOffset, (int)header.BlockLength + 4);
+                        PnioModuleDiffBlock = new PnioModuleDiffBlockStructure(Buffer, StartOffset + connectResOffset, (int)header.BlockLength + 4);
                         break;
                 }
 

@@ -55,19 +55,19 @@ namespace PcapDotNet.Packets.Rsi
 
                 while (controlReqOffset + 6 <= length)
                 {
-                    var controlBlockHeader = new IodBlockHeader(Buffer, controlReqOffset, 6);
+                    var controlBlockHeader = new IodBlockHeader(Buffer, StartOffset + controlReqOffset, 6);
                     if ((long)controlBlockHeader.BlockLength + 4 > length - controlReqOffset)
                         break;
                     switch ((CmBlockType)controlBlockHeader.BlockType)
                     {
                         case CmBlockType.IodControlReq:
-                            PnioControlReq = new PnioControlReq(Buffer, controlReqOffset, controlBlockHeader.BlockLength + 4);
+                            PnioControlReq = new PnioControlReq(Buffer, StartOffset + controlReqOffset, controlBlockHeader.BlockLength + 4);
                             break;
                         case CmBlockType.IodApplicationReadyReq:
-                            PnioControlReq = new PnioControlReq(Buffer, controlReqOffset, controlBlockHeader.BlockLength + 4);
+                            PnioControlReq = new PnioControlReq(Buffer, StartOffset + controlReqOffset, controlBlockHeader.BlockLength + 4);
                             break;
                         case CmBlockType.ModuleDiffBlock:
-                            PnioModuleDiffBlock = new PnioModuleDiffBlockStructure(Buffer, controlReqOffset, controlBlockHeader.BlockLength + 4);
+                            PnioModuleDiffBlock = new PnioModuleDiffBlockStructure(Buffer, StartOffset + controlReqOffset, controlBlockHeader.BlockLength + 4);
                             break;
                     }
 

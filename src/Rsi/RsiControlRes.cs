@@ -52,19 +52,19 @@ namespace PcapDotNet.Packets.Rsi
 
                 while (controlResOffset + 6 <= length)
                 {
-                    var controlBlockHeader = new IodBlockHeader(Buffer, controlResOffset, 6);
+                    var controlBlockHeader = new IodBlockHeader(Buffer, StartOffset + controlResOffset, 6);
                     if ((long)controlBlockHeader.BlockLength + 4 > length - controlResOffset)
                         break;
                     switch ((CmBlockType)controlBlockHeader.BlockType)
                     {
                         case CmBlockType.IodControlRes:
-                            PnioControlRes = new PnioControlRes(Buffer, controlResOffset, controlBlockHeader.BlockLength + 4);
+                            PnioControlRes = new PnioControlRes(Buffer, StartOffset + controlResOffset, controlBlockHeader.BlockLength + 4);
                             break;
                         case CmBlockType.IodApplicationReadyRes:
-                            PnioControlRes = new PnioControlRes(Buffer, controlResOffset, controlBlockHeader.BlockLength + 4);
+                            PnioControlRes = new PnioControlRes(Buffer, StartOffset + controlResOffset, controlBlockHeader.BlockLength + 4);
                             break;
                         case CmBlockType.ModuleDiffBlock:
-                            PnioModuleDiffBlock = new PnioModuleDiffBlockStructure(Buffer, controlResOffset, controlBlockHeader.BlockLength + 4);
+                            PnioModuleDiffBlock = new PnioModuleDiffBlockStructure(Buffer, StartOffset + controlResOffset, controlBlockHeader.BlockLength + 4);
                             break;
                     }
 

@@ -40,7 +40,8 @@ namespace PcapDotNet.Packets.Rsi
         }
 
         /// <summary>
-        /// skipHeader drops the 12-byte header plus the 4-byte opnum word, leaving only the body.
+        /// skipHeader drops the 12-byte header plus the 4-byte opnum word where one is written,
+        /// leaving only the body.
         /// </summary>
         public byte[] GetBytes(bool skipHeader = false)
         {
@@ -48,7 +49,7 @@ namespace PcapDotNet.Packets.Rsi
             var data = new byte[Length];
             WriteBytes(data, 0, Endianity.Big);
             if (skipHeader)
-                return data.Skip(16).ToArray();
+                return data.Skip(FOpnumOffset != null ? 16 : 12).ToArray();
             return data;
         }
 

@@ -17,7 +17,7 @@ namespace PcapDotNet.Packets.Rsi
         {
             // The 6-byte block header is followed by 2 padding bytes, then the slot at 8 and the
             // subslot at 10, matching Offset below.
-            IodBlockHeader = new IodBlockHeader(Buffer, 0, 6);
+            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.Header, 6);
             SlotNumber = ReadUShort(8, Endianity.Big);
             SubslotNumber = ReadUShort(10, Endianity.Big);
         }

@@ -87,7 +87,7 @@ namespace PcapDotNet.Packets.Rsi
                  if (Length - offset < 6)
                      break;
 
-                 IodBlockHeader blockHeader =new IodBlockHeader(Buffer,offset,6);
+                 IodBlockHeader blockHeader =new IodBlockHeader(Buffer,StartOffset + offset,6);
 
                  // The block's length excludes its first 4 bytes, so it spans BlockLength + 4
                  // bytes. A block that overruns the datagram stops parsing.
@@ -97,7 +97,7 @@ namespace PcapDotNet.Packets.Rsi
                  // Only type-9 blocks are kept, and a later one replaces an earlier one.
                  if (blockHeader.BlockType == 9)
                  {
-                     PnioReadReq =new PnioReadReqHeader(Buffer,offset,blockHeader.BlockLength+4);
+                     PnioReadReq =new PnioReadReqHeader(Buffer,StartOffset + offset,blockHeader.BlockLength+4);
                  }
                  
                  // Example: with BlockLength 60 at offset 12, the next block starts at 76.

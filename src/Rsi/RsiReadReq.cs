@@ -56,7 +56,7 @@ namespace PcapDotNet.Packets.Rsi
                 if (Length - offset < 6)
                     break;
 
-                IodBlockHeader blockHeader = new IodBlockHeader(Buffer, offset, 6);
+                IodBlockHeader blockHeader = new IodBlockHeader(Buffer, StartOffset + offset, 6);
 
                 // A block spans BlockLength + 4 bytes. If it would overrun the datagram, parsing
                 // stops.
@@ -67,7 +67,7 @@ namespace PcapDotNet.Packets.Rsi
                 {
                     // There is no default header here, so it stays null when no type-9 block is
                     // found. Write then emits only the length.
-                    PnioReadReq = new PnioReadReqHeader(Buffer, offset, blockHeader.BlockLength + 4);
+                    PnioReadReq = new PnioReadReqHeader(Buffer, StartOffset + offset, blockHeader.BlockLength + 4);
                 }
                 offset = offset + blockHeader.BlockLength + 4;
 

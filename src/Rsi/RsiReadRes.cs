@@ -447,7 +447,7 @@ namespace PcapDotNet.Packets.Rsi
                 if (end - i < 6)
                     break;
 
-                IodBlockHeader block = new IodBlockHeader(Buffer, i, 6);
+                IodBlockHeader block = new IodBlockHeader(Buffer, StartOffset + i, 6);
 
                 int blockSize = block.BlockLength + 4;
                 // A block that claims more bytes than remain ends parsing. Blocks already stored
@@ -465,18 +465,17 @@ namespace PcapDotNet.Packets.Rsi
                     byte[] pnioData = new byte[] { 0x00 };
 
                     // Record data follows directly after the header block and is then padded to a
-                    // 4-byte boundary before the next block.
+                    // 4-byte boundary before the next block; the header's own size is added below.
                     if (pnioReadRes.RecordDataLength > 0)
                     {
-                        i += blockSize;
                         // If the record data would run past the end of the payload, parsing stops
                         // and this header is not stored.
-                        if (pnioReadRes.RecordDataLength > (uint)(end - i))
+                        if (pnioReadRes.RecordDataLength > (uint)(end - i - blockSize))
                             break;
-                        pnioData = ReadBytes(i, (int)pnioReadRes.RecordDataLength);
+                        pnioData = ReadBytes(i + blockSize, (int)pnioReadRes.RecordDataLength);
                         i += (int)pnioReadRes.RecordDataLength;
 
-                        i += GetPadding(i);
+                        i += GetPadding(i + blockSize);
                     }
                     // The indexer is used rather than Add, so a header that compares equal to an
                     // earlier one replaces its data instead of throwing.

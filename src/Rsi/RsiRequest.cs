@@ -13,6 +13,7 @@ namespace PcapDotNet.Packets.Rsi
         private RsiWriteReq prmWriteEnd = null;
         private RsiReadReq read = null;
         private RsiWriteReq prmWriteMore = null;
+        private RsiWriteReq write = null;
         private RsiControlReq control = null;
         private RsiReadImplicitReq readImplicit;
         private RsiReadImplicitReq readConnectionless;
@@ -141,10 +142,6 @@ namespace PcapDotNet.Packets.Rsi
             }
         }
 
-        /// <summary>
-        /// Shares the prmWriteEnd cache field, so Write and PrmWriteEnd hand back the same
-        /// instance.
-        /// </summary>
         public RsiWriteReq Write
         {
             get
@@ -152,9 +149,9 @@ namespace PcapDotNet.Packets.Rsi
                 if (this.FOpnumOffset.OpNum == RsiOpNum.Write)
                 {
                     byte[] rpcBody = this.ReadBytes(Offset.Payload, this.Length - Offset.Payload);
-                    this.prmWriteEnd = this.prmWriteEnd ?? new RsiWriteReq(rpcBody, 0, rpcBody.Length);
+                    this.write = this.write ?? new RsiWriteReq(rpcBody, 0, rpcBody.Length);
                 }
-                return this.prmWriteEnd;
+                return this.write;
             }
         }
 

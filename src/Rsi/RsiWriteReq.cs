@@ -46,7 +46,7 @@ namespace PcapDotNet.Packets.Rsi
             // Stops once fewer bytes remain than a block header needs; trailing bytes are ignored.
             while (i + IodBlockHeader.Size <= length)
             {
-                var blockHeader = new IodBlockHeader(this.Buffer, i, IodBlockHeader.Size);
+                var blockHeader = new IodBlockHeader(this.Buffer, StartOffset + i, IodBlockHeader.Size);
                 if ((ushort)CmBlockType.IodWriteReqHeader == blockHeader.BlockType)
                 {
                     // A write request header occupies a fixed 64 bytes; a truncated one ends
@@ -56,7 +56,7 @@ namespace PcapDotNet.Packets.Rsi
                         break;
                     }
 
-                    var writeReqHeader = new PnioWriteReqHeader(Buffer, i, blockHeader.BlockLength + 4);
+                    var writeReqHeader = new PnioWriteReqHeader(Buffer, StartOffset + i, blockHeader.BlockLength + 4);
                     i += 64;
                     var record = new byte[]{};
                     // Record data is read only for a non-zero length with neither slot nor subslot

@@ -39,7 +39,7 @@ namespace PcapDotNet.Packets.Rsi
             this.PnioWriteRes = new List<PnioWriteResHeader>();
             while (i + IodBlockHeader.Size <= length)
             {
-                var blockHeader = new IodBlockHeader(this.Buffer, i, IodBlockHeader.Size);
+                var blockHeader = new IodBlockHeader(this.Buffer, StartOffset + i, IodBlockHeader.Size);
 
                 if ((ushort)CmBlockType.IodWriteResHeader == blockHeader.BlockType)
                 {
@@ -50,7 +50,7 @@ namespace PcapDotNet.Packets.Rsi
                         break;
                     }
 
-                    var writeResHeader = new PnioWriteResHeader(this.Buffer, i, blockHeader.BlockLength + 4);
+                    var writeResHeader = new PnioWriteResHeader(this.Buffer, StartOffset + i, blockHeader.BlockLength + 4);
                     i = i + blockHeader.BlockLength + 4;
                     this.PnioWriteRes.Add(writeResHeader);
                 }

@@ -87,7 +87,7 @@ namespace PcapDotNet.Packets.Rsi.RsiSecurity
         private void ParseBlocks()
         {
             int i = 0;
-            this.BlockHeader = new IodBlockHeader(Buffer, 0, IodBlockHeader.Size);
+            this.BlockHeader = new IodBlockHeader(Buffer, StartOffset, IodBlockHeader.Size);
             i += IodBlockHeader.Size;
             this.SecurityOperation = (SecurityOperationEnum)this.ReadUShort(i, Endianity.Big);
             i += 2;
@@ -95,13 +95,13 @@ namespace PcapDotNet.Packets.Rsi.RsiSecurity
             switch (this.SecurityOperation)
             {
                 case SecurityOperationEnum.ImprintPrivateKey:
-                    this.ImprintPrivateKeyReq = new ImprintPrivateKeyReq(Buffer, i, Length - i);
+                    this.ImprintPrivateKeyReq = new ImprintPrivateKeyReq(Buffer, StartOffset + i, Length - i);
                     break;
                 case SecurityOperationEnum.ImprintEECertificationPath:
-                    this.ImprintEECertificationPathReq = new ImprintEECertificationPathReq(Buffer, i, Length - i);
+                    this.ImprintEECertificationPathReq = new ImprintEECertificationPathReq(Buffer, StartOffset + i, Length - i);
                     break;
                 case SecurityOperationEnum.ImprintTrustedCACertificate:
-                    this.ImprintTrustedCaCertificateReq = new ImprintTrustedCaCertificateReq(Buffer, i, Length - i);
+                    this.ImprintTrustedCaCertificateReq = new ImprintTrustedCaCertificateReq(Buffer, StartOffset + i, Length - i);
                     break;
                 case SecurityOperationEnum.RemoveEECertificationPathAndPrivateKey:
                     break;
