@@ -17,12 +17,11 @@ namespace PcapDotNet.Packets
         /// <returns>A new value with the bit value set.</returns>
         public static byte SetBit(this byte input, int bitOffset, byte value)
         {
-            byte newValue = input;
             if (value != 1 && value != 0)
                 throw new ArgumentOutOfRangeException("Value must be 0 or 1, passed value was " + value);
             // Clears the target bit, then ORs in the new one, so setting bit 3 of 0b1111_1111 to 0
             // gives 0b1111_0111.
-            return (byte)((newValue & ~(1 << bitOffset)) | (value << bitOffset));
+            return (byte)((input & ~(1 << bitOffset)) | (value << bitOffset));
         }
 
         /// <summary>
@@ -74,7 +73,6 @@ namespace PcapDotNet.Packets
             result >>= bitOffset;
             return result;
         }
-    
 
         /// <summary>
         /// Gets a bit at the given bit position (0 = least significant) of the byte at the given index.

@@ -172,13 +172,12 @@ namespace PcapDotNet.Packets.Pn
         }
 
         /// <summary>
-        /// All three DCP frame ids share one cached datagram. The literal 2 is the identifier
-        /// length.
+        /// All three DCP frame ids share one cached datagram.
         /// </summary>
         private PnDcpDatagram ResolveDcpDatagram()
         {
             if (this.dcpDatagram == null)
-                this.dcpDatagram = new PnDcpDatagram(Buffer, 2 + StartOffset, Length - 2);
+                this.dcpDatagram = new PnDcpDatagram(Buffer, StartOffset + DataLength.FrameId, Length - DataLength.FrameId);
             
             return this.dcpDatagram;
         }

@@ -29,10 +29,8 @@ namespace PcapDotNet.Packets.Pn
 
         public override void Write(byte[] buffer, int startOffset, int payloadLength, ILayer previousLayer, ILayer nextLayer)
         {
-            int headerStart = startOffset;
             // The identifier is big-endian, matching how PnDatagram reads it.
-            buffer.Write(headerStart, (ushort)FrameId, Endianity.Big);
-            headerStart += sizeof(ushort);
+            buffer.Write(startOffset, (ushort)FrameId, Endianity.Big);
         }
 
         public override void Finalize(byte[] buffer, int offset, int payloadLength, ILayer nextLayer)

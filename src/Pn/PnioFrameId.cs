@@ -33,11 +33,11 @@ namespace PcapDotNet.Packets.Pn
         DelayFuRes = 0xFF42,
 
         // 2.2.3.3.1
-           AlarmLow = 0xFE01,
+        AlarmLow = 0xFE01,
         // 2.2.3.3.1
         AlarmHigh = 0xFC01,
 
         // 2.2.3.3.3
-        Rsi =0xFE02
+        Rsi = 0xFE02
     }
 }

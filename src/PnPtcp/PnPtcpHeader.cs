@@ -13,9 +13,9 @@ namespace PcapDotNet.Packets.PnPtcp {
         public byte[] Padding => ReadBytes(Offset.Padding, DataLength.Padding);
 
         /// <summary>
-        /// Identifieris used as referenced in other records (port parameter/synctime) and is
+        /// Identifier used as referenced in other records (port parameter/synctime) and is
         /// used to pair the result of the two messages.
-        /// If Sequence Id = 0 of the follow up message this was a error in TST calculation and in
+        /// If Sequence Id = 0 of the follow up message this was an error in TST calculation and in
         /// this case the follow up contains no data.
         /// </summary>
         public int SequenceId => ReadUShort(Offset.SequenceId, Endianity.Big);

@@ -60,7 +60,7 @@ namespace PcapDotNet.Packets.PnPtcp {
         /// &amp; 0x1FF = 12.
         /// </summary>
         private int GetData(int offset, int bitMask) {
-            return (int)((headerData >> offset) & bitMask);
+            return (headerData >> offset) & bitMask;
         }
 
         private static class BitMask {

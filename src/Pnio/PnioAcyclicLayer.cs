@@ -37,7 +37,7 @@ namespace PcapDotNet.Packets.Pnio {
 
         public MacAddress? PreviousLayerDefaultDestination => null;
 
-        public bool Equals(PnioCyclicLayer other) {
+        public bool Equals(PnioAcyclicLayer other) {
             return false;
         }
 

@@ -28,18 +28,18 @@ namespace PcapDotNet.Packets.Pnio {
 
         private void ParseBlocks() {
             BlockHeader = new IodBlockHeader(Buffer, StartOffset, 6);
-            AlarmType = ReadUShort(6, Endianity.Big);
-            Api = ReadUInt(8, Endianity.Big);
-            SlotNumber = ReadUShort(12, Endianity.Big);
-            SubslotNumber = ReadUShort(14, Endianity.Big);
-            AlarmSpecifier = ReadUShort(16, Endianity.Big);
+            AlarmType = ReadUShort(Offset.AlarmType, Endianity.Big);
+            Api = ReadUInt(Offset.Api, Endianity.Big);
+            SlotNumber = ReadUShort(Offset.SlotNumber, Endianity.Big);
+            SubslotNumber = ReadUShort(Offset.SubslotNumber, Endianity.Big);
+            AlarmSpecifier = ReadUShort(Offset.AlarmSpecifier, Endianity.Big);
 
             // FirstOrDefault turns a missing byte into 0 instead of throwing, so a truncated frame
             // yields zero status bytes.
-            var errorCode = ReadBytes(18, 1).FirstOrDefault();
-            var errorDecode = ReadBytes(19, 1).FirstOrDefault();
-            var errorCode1 = ReadBytes(20, 1).FirstOrDefault();
-            var errorCode2 = ReadBytes(21, 1).FirstOrDefault();
+            var errorCode = ReadBytes(Offset.StatusErrorCode, 1).FirstOrDefault();
+            var errorDecode = ReadBytes(Offset.StatusErrorDecode, 1).FirstOrDefault();
+            var errorCode1 = ReadBytes(Offset.StatusErrorCode1, 1).FirstOrDefault();
+            var errorCode2 = ReadBytes(Offset.StatusErrorCode2, 1).FirstOrDefault();
             Status = new PnioStatus(errorCode, errorDecode, errorCode1, errorCode2);
         }
 

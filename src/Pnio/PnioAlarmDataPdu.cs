@@ -22,13 +22,13 @@ namespace PcapDotNet.Packets.Pnio {
 
         private void ParseBlocks() {
             BlockHeader = new IodBlockHeader(Buffer, StartOffset, 6);
-            AlarmType = ReadUShort(6, Endianity.Big);
-            Api = ReadUInt(8, Endianity.Big);
-            Slot = ReadUShort(12, Endianity.Big);
-            Subslot = ReadUShort(14, Endianity.Big);
-            ModuleIdentNumber = ReadUInt(16, Endianity.Big);
-            SubmoduleIdentNumber = ReadUInt(20, Endianity.Big);
-            AlarmSpecifier = ReadUShort(24, Endianity.Big);
+            AlarmType = ReadUShort(Offset.AlarmType, Endianity.Big);
+            Api = ReadUInt(Offset.Api, Endianity.Big);
+            Slot = ReadUShort(Offset.SlotNumber, Endianity.Big);
+            Subslot = ReadUShort(Offset.SubslotNumber, Endianity.Big);
+            ModuleIdentNumber = ReadUInt(Offset.ModuleIdentNumber, Endianity.Big);
+            SubmoduleIdentNumber = ReadUInt(Offset.SubmoduleIdentNumber, Endianity.Big);
+            AlarmSpecifier = ReadUShort(Offset.AlarmSpecifier, Endianity.Big);
         }
 
         private static class DataLength {

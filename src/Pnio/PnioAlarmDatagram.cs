@@ -94,7 +94,7 @@ namespace PcapDotNet.Packets.Pnio {
             index += 2;
 
             buffer.Write(index, PduType.Value);
-            index += DataLength.AddFlags;
+            index += DataLength.PduType;
 
             buffer.Write(index, AddFlags.Value);
             index += DataLength.AddFlags;

@@ -61,7 +61,7 @@ namespace PcapDotNet.Packets.Pnio {
 
         public MacAddress? PreviousLayerDefaultDestination => null;
 
-        public bool Equals(PnioCyclicLayer other) {
+        public bool Equals(PnioAlarmLayer other) {
             return false;
         }
 

@@ -1,6 +1,6 @@
 namespace PcapDotNet.Packets.Pnio {
     /// <summary>
-    /// Holds only the user data bytes; the status fields are never set by the shown constructor.
+    /// Holds only the user data bytes; the status fields are never set.
     /// </summary>
     public class PnioCyclicData {
         private byte ioxs;

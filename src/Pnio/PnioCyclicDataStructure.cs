@@ -13,8 +13,7 @@ namespace PcapDotNet.Packets.Pnio {
         public byte[] IoData { get; set; }
 
         public int Write(byte[] buffer, int startOffset, Endianity endianity) {
-            var offset = startOffset;
-            return offset;
+            return startOffset;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PcapDotNet.Packets;
 using PcapDotNet.Packets.Ethernet;
 
 namespace PcapDotNet.Packets.Pnio {

@@ -8,8 +8,8 @@ namespace PcapDotNet.Packets.Pnio {
         }
 
         /// <summary>
-        /// Splits the value into four bytes via ToBytes(false); the first of them becomes
-        /// ErrorCode, so the order depends on what the false flag selects.
+        /// Splits the value into four bytes, most significant first: the top byte becomes
+        /// ErrorCode.
         /// </summary>
         public PnioStatus(uint status) {
             ErrorCode = status.ToBytes(false)[0];

@@ -1,6 +1,6 @@
 namespace PcapDotNet.Packets.Transport
 {
-    public enum UdpPorts : int
+    public enum UdpPorts
     {
         /// <summary>
         /// 0x8894 is port 34964 in decimal.
