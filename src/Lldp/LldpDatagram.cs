@@ -10,8 +10,6 @@ namespace PcapDotNet.Packets.Lldp
     /// </summary>
     public sealed class LldpDatagram : Datagram
     {
-        private byte[] buffer2;
-        private int length2;
         /// <summary>
         /// Initializes a new instance of the <see cref="LldpDatagram"/> class.
         /// </summary>
@@ -60,15 +58,15 @@ namespace PcapDotNet.Packets.Lldp
                     break;
                 // The type and length sit in one big-endian 16-bit word, which the PnPtcp header
                 // type splits into type and length.
-                ushort chassisHeader = ReadUShort(offset, Endianity.Big);
-                PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader chassisIdTlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(chassisHeader);
+                ushort tlvHeaderValue = ReadUShort(offset, Endianity.Big);
+                PnPtcpTlvHeader tlvHeader = new PnPtcpTlvHeader(tlvHeaderValue);
                 // The header's length field counts only the value, so 2 is added for the header
                 // itself; a length of 4 gives a 6 byte step.
-                bytesCount = chassisIdTlvHeader.Length + 2;
+                bytesCount = tlvHeader.Length + 2;
 
                 // An all-zero word is the end TLV; continue skips it with the 2 byte step just
                 // computed, so any bytes that follow are still read.
-                if (chassisHeader == 0)
+                if (tlvHeaderValue == 0)
                     continue;
 
                 // A TLV that claims more bytes than remain is truncated, and parsing stops rather
@@ -78,8 +76,8 @@ namespace PcapDotNet.Packets.Lldp
 
                 // The copy holds the header as well as the value, so every TLV class parses its
                 // own header from byte 0.
-                byte[] ChassisId = ReadBytes(offset, bytesCount);
-                TlvType type = (TlvType)chassisIdTlvHeader.Type;
+                byte[] tlvBytes = ReadBytes(offset, bytesCount);
+                TlvType type = (TlvType)tlvHeader.Type;
                 switch (type)
                 {
                     case TlvType.End:
@@ -91,30 +89,30 @@ namespace PcapDotNet.Packets.Lldp
                     // If a TLV type appears more than once, the last one wins, because each case
                     // overwrites its property.
                     case TlvType.ChassisId:
-                        ChassisIdSubtype = new LldpChassisSubtype(ChassisId, 0, ChassisId.Length);
+                        ChassisIdSubtype = new LldpChassisSubtype(tlvBytes, 0, tlvBytes.Length);
                         break;
                     case TlvType.PortId:
-                        PortIdSubtype = new LldpPortSubtype(ChassisId, 0, ChassisId.Length);
+                        PortIdSubtype = new LldpPortSubtype(tlvBytes, 0, tlvBytes.Length);
                         break;
                     case TlvType.TimeToLive:
-                        TimeToLive = new LldpTimeToLive(ChassisId, 0, ChassisId.Length);
+                        TimeToLive = new LldpTimeToLive(tlvBytes, 0, tlvBytes.Length);
                         break;
                     case TlvType.PortDescription:
-                        PortDescription = new LldpPortDescription(ChassisId, 0, ChassisId.Length);
+                        PortDescription = new LldpPortDescription(tlvBytes, 0, tlvBytes.Length);
                         break;
                     case TlvType.SystemName:
-                        SystemName = new LldpSystemName(ChassisId, 0, ChassisId.Length);
+                        SystemName = new LldpSystemName(tlvBytes, 0, tlvBytes.Length);
                         break;
                     case TlvType.SystemDescription:
-                        SystemDescription = new LldpSystemDescription(ChassisId, 0, ChassisId.Length);
+                        SystemDescription = new LldpSystemDescription(tlvBytes, 0, tlvBytes.Length);
                         break;
                     case TlvType.ManagementAddress:
-                        ManagementAddress = new LldpManagementAddress(ChassisId, 0, ChassisId.Length);
+                        ManagementAddress = new LldpManagementAddress(tlvBytes, 0, tlvBytes.Length);
                         break;
                     case TlvType.OrganizationSpecific:
                         // offset is the TLV start in this datagram, not in the copy; the
                         // organization code and subtype are read through it from the datagram.
-                        ParseOrganizationSpecific(ChassisId,offset,chassisIdTlvHeader);
+                        ParseOrganizationSpecific(tlvBytes,offset,tlvHeader);
                         break;
                     default:
                         break;
@@ -125,7 +123,7 @@ namespace PcapDotNet.Packets.Lldp
 
         }
 
-        private void ParseOrganizationSpecific(byte[] buffer, int offset, PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader tlvHeader)
+        private void ParseOrganizationSpecific(byte[] buffer, int offset, PnPtcpTlvHeader tlvHeader)
         {
             //TLV header, organization code and subtype take 6 bytes
             if (buffer.Length < 6)
@@ -156,7 +154,7 @@ namespace PcapDotNet.Packets.Lldp
             }
         }
 
-        private void ParseProfinetBlocks(byte[] buffer, int offset, PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader tlvHeader, OrganizationCode organizationCode)
+        private void ParseProfinetBlocks(byte[] buffer, int offset, PnPtcpTlvHeader tlvHeader, OrganizationCode organizationCode)
         {
             //Get the subtype
             ProfinetSubtype subtype = (ProfinetSubtype)ReadBytes(offset + 5, 1).First();
@@ -179,7 +177,7 @@ namespace PcapDotNet.Packets.Lldp
 
         }
 
-        private void ParseIeeeBlocks(byte[] buffer, int offset, PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader tlvHeader, OrganizationCode organizationCode)
+        private void ParseIeeeBlocks(byte[] buffer, int offset, PnPtcpTlvHeader tlvHeader, OrganizationCode organizationCode)
         {
             IeeeSubtype subtype = (IeeeSubtype)ReadBytes(offset + 5, 1).First();
             switch (subtype)

@@ -10,7 +10,7 @@ namespace PcapDotNet.Packets.Lldp
     /// </summary>
     public class LldpIeeeMacPhyConfiguration : Datagram
     {
-        public LldpIeeeMacPhyConfiguration(byte[] buffer, int offset, int length, PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader header, OrganizationCode organizationCode, IeeeSubtype subtype) : base(buffer, offset, length)
+        public LldpIeeeMacPhyConfiguration(byte[] buffer, int offset, int length, PnPtcpTlvHeader header, OrganizationCode organizationCode, IeeeSubtype subtype) : base(buffer, offset, length)
         {
             TlvHeader = header;
             OrganizationCode = organizationCode;
@@ -18,7 +18,7 @@ namespace PcapDotNet.Packets.Lldp
             ParseBlocks();
         }
 
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
 
         public OrganizationCode OrganizationCode { get; private set; }
         public IeeeSubtype Subtype { get; private set; }

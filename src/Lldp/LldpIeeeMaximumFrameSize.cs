@@ -8,7 +8,7 @@ namespace PcapDotNet.Packets.Lldp
     /// </summary>
     public class LldpIeeeMaximumFrameSize : Datagram
     {
-        public LldpIeeeMaximumFrameSize(byte[] buffer, int offset, int length, PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader header, OrganizationCode organizationCode, IeeeSubtype subtype) : base(buffer, offset, length)
+        public LldpIeeeMaximumFrameSize(byte[] buffer, int offset, int length, PnPtcpTlvHeader header, OrganizationCode organizationCode, IeeeSubtype subtype) : base(buffer, offset, length)
         {
             TlvHeader = header;
             OrganizationCode = organizationCode;
@@ -16,7 +16,7 @@ namespace PcapDotNet.Packets.Lldp
             ParseBlocks();
         }
 
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
 
         public OrganizationCode OrganizationCode { get; private set; }
         public IeeeSubtype Subtype { get; private set; }

@@ -79,8 +79,6 @@ namespace PcapDotNet.Packets.Lldp
         /// </summary>
         public override void Write(byte[] buffer, int offset, int payloadLength, ILayer previousLayer, ILayer nextLayer)
         {
-            Endianity Endianity = Endianity.Big;
-
             if (ChassisIdSubtype != null)
                 ChassisIdSubtype.Write(buffer, ref offset);
             if (PortIdSubtype != null)
@@ -109,7 +107,7 @@ namespace PcapDotNet.Packets.Lldp
                 IeeeMaximumFrameSize.Write(buffer, ref offset);
 
             //Write the "END" tlv
-            buffer.Write(offset, (ushort)0, Endianity);
+            buffer.Write(offset, (ushort)0, Endianity.Big);
 
         }
 

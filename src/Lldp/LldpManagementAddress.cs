@@ -25,9 +25,9 @@ namespace PcapDotNet.Packets.Lldp
         /// byte, the address string, the interface subtype and number (5), the OID length byte and the OID.
         /// </summary>
         public LldpManagementAddress(byte addressLength, byte addressSubtype, string address, byte interfaceSubtype,
-            uint interfaceNumber, byte oidLength, byte[] objectInterface) : base(new byte[0], 0, 0)
+            uint interfaceNumber, byte oidLength, byte[] objectIdentifier) : base(new byte[0], 0, 0)
         {
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(8, 1 + addressLength + 5 + 1 + oidLength);
+            TlvHeader = new PnPtcpTlvHeader(8, 1 + addressLength + 5 + 1 + oidLength);
             AddressStringLength = addressLength;
             AddressSubtype = addressSubtype;
             // The address string must parse as IPv4; only 4 address bytes are ever read or
@@ -36,13 +36,13 @@ namespace PcapDotNet.Packets.Lldp
             InterfaceSubtype = interfaceSubtype;
             InterfaceNumber = interfaceNumber;
             OidStringLength = oidLength;
-            ObjectIdentifier = objectInterface;
+            ObjectIdentifier = objectIdentifier;
         }
 
         /// <summary>
-        /// 2byte TLV Header ot this TLV
+        /// 2byte TLV Header of this TLV
         /// </summary>
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
 
         /// <summary>
         /// 1byte Address string length
@@ -95,9 +95,8 @@ namespace PcapDotNet.Packets.Lldp
         private void ParseBlocks()
         {
             int offset = 0;
-            //Code
-            ushort TlvTypeLength = ReadUShort(offset, Endianity.Big);
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(TlvTypeLength);
+            ushort tlvTypeLength = ReadUShort(offset, Endianity.Big);
+            TlvHeader = new PnPtcpTlvHeader(tlvTypeLength);
             offset += 2;
 
             // Needs the 12 fixed bytes: 1 length, 1 subtype, 4 address, 1 interface subtype, 4

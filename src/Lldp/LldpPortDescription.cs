@@ -17,12 +17,12 @@ namespace PcapDotNet.Packets.Lldp
         {
             // The byte count, not the character count, goes in the header, since multibyte
             // characters take more than one byte.
-            int TlvLength = Encoding.UTF8.GetByteCount(description);
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(4, TlvLength); //len is the total length of the tlv minus 2 bytes
+            int tlvLength = Encoding.UTF8.GetByteCount(description);
+            TlvHeader = new PnPtcpTlvHeader(4, tlvLength); //len is the total length of the tlv minus 2 bytes
             Description = description;
         }
 
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
 
         /// <summary>
         /// 1-255 bytes Port Description: e.g. "FastEthernet0/3" etc.
@@ -39,16 +39,14 @@ namespace PcapDotNet.Packets.Lldp
         private void ParseBlocks()
         {
             int offset = 0;
-            //Code
-            ushort chassisIdTypeLength = ReadUShort(offset, Endianity.Big);
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(chassisIdTypeLength);
+            ushort tlvTypeLength = ReadUShort(offset, Endianity.Big);
+            TlvHeader = new PnPtcpTlvHeader(tlvTypeLength);
             offset += 2;
 
             // A truncated TLV leaves Description null.
             if (Length < offset + TlvHeader.Length)
                 return;
 
-            //Code
             Description = Encoding.UTF8.GetString(ReadBytes(offset, TlvHeader.Length));
             
         }

@@ -24,15 +24,15 @@ namespace PcapDotNet.Packets.Lldp
         public LldpPortSubtype(byte portIdSubtype, string portId) : base(new byte[0], 0, 0)
         {
             //TLV Len = subtype + port id length
-            int TlvLength = Encoding.UTF8.GetByteCount(portId) + 1;
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(2, TlvLength); //len is the total length of the tlv minus 2 bytes
+            int tlvLength = Encoding.UTF8.GetByteCount(portId) + 1;
+            TlvHeader = new PnPtcpTlvHeader(2, tlvLength); //len is the total length of the tlv minus 2 bytes
             PortIdSubtype = portIdSubtype;
             PortId = portId;
 
 
         }
 
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
         public byte PortIdSubtype { get; private set; }
 
         public string PortId { get; private set; }
@@ -48,16 +48,14 @@ namespace PcapDotNet.Packets.Lldp
         private void ParseBlocks()
         {
             int offset = 0;
-            //Code
-            ushort chassisIdTypeLength = ReadUShort(offset, Endianity.Big);
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(chassisIdTypeLength);
+            ushort tlvTypeLength = ReadUShort(offset, Endianity.Big);
+            TlvHeader = new PnPtcpTlvHeader(tlvTypeLength);
             offset += 2;
 
             // A zero length has no room for the subtype byte, so both fields keep their defaults.
             if (TlvHeader.Length < 1 || Length < offset + TlvHeader.Length)
                 return;
 
-            //Code
             PortIdSubtype = ReadBytes(offset, 1).First();
             offset++;
             // The subtype byte is already consumed, so the id takes the remaining length - 1

@@ -9,7 +9,7 @@ namespace PcapDotNet.Packets.Lldp
     /// </summary>
     public class LldpProfinetChassisMac : Datagram
     {
-        public LldpProfinetChassisMac(byte[] buffer, int offset, int length, PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader header, OrganizationCode organizationCode, ProfinetSubtype subtype) : base(buffer, offset, length)
+        public LldpProfinetChassisMac(byte[] buffer, int offset, int length, PnPtcpTlvHeader header, OrganizationCode organizationCode, ProfinetSubtype subtype) : base(buffer, offset, length)
         {
             TlvHeader = header;
             OrganizationCode = organizationCode;
@@ -20,7 +20,7 @@ namespace PcapDotNet.Packets.Lldp
         public LldpProfinetChassisMac(string chassisMac) : base(new byte[0], 0, 0)
         {
             // Length 10 is 3 bytes of code, 1 of subtype and 6 of MAC.
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(0x7F,10);
+            TlvHeader = new PnPtcpTlvHeader(0x7F,10);
             OrganizationCode = OrganizationCode.Profinet;
             Subtype = ProfinetSubtype.ChassisMac;
             ChassisMac = new MacAddress(chassisMac);
@@ -28,7 +28,7 @@ namespace PcapDotNet.Packets.Lldp
         }
 
 
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
 
         public OrganizationCode OrganizationCode { get; private set; }
         public ProfinetSubtype Subtype { get; private set; }

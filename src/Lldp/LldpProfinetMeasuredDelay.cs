@@ -11,7 +11,7 @@ namespace PcapDotNet.Packets.Lldp
         /// <summary>
         /// This type has no builder constructor, so it is only produced by parsing.
         /// </summary>
-        public LldpProfinetMeasuredDelay(byte[] buffer, int offset, int length, PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader header, OrganizationCode organizationCode, ProfinetSubtype subtype) : base(buffer, offset, length)
+        public LldpProfinetMeasuredDelay(byte[] buffer, int offset, int length, PnPtcpTlvHeader header, OrganizationCode organizationCode, ProfinetSubtype subtype) : base(buffer, offset, length)
         {
             TlvHeader = header;
             OrganizationCode = organizationCode;
@@ -19,7 +19,7 @@ namespace PcapDotNet.Packets.Lldp
             ParseBlocks();
         }
 
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
 
         public OrganizationCode OrganizationCode { get; private set; }
         public ProfinetSubtype Subtype { get; private set; }

@@ -8,7 +8,7 @@ namespace PcapDotNet.Packets.Lldp
     /// </summary>
     public class LldpProfinetPortStatus : Datagram
     {
-        public LldpProfinetPortStatus(byte[] buffer, int offset, int length, PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader header, OrganizationCode organizationCode, ProfinetSubtype subtype) : base(buffer, offset, length)
+        public LldpProfinetPortStatus(byte[] buffer, int offset, int length, PnPtcpTlvHeader header, OrganizationCode organizationCode, ProfinetSubtype subtype) : base(buffer, offset, length)
         {
             TlvHeader = header;
             OrganizationCode = organizationCode;
@@ -19,14 +19,14 @@ namespace PcapDotNet.Packets.Lldp
         public LldpProfinetPortStatus(ushort rtClass2PortStatus, ushort rtClass3PortStatus) : base(new byte[0], 0, 0)
         {
             // Length 8 is 3 bytes of code, 1 of subtype and 2 × 2 status bytes.
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(0x7f, 8);
+            TlvHeader = new PnPtcpTlvHeader(0x7f, 8);
             OrganizationCode = OrganizationCode.Profinet;
             Subtype = ProfinetSubtype.PortStatus;
             RtClass2PortStatus = rtClass2PortStatus;
             RtClass3PortStatus = rtClass3PortStatus;
         }
 
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
         public OrganizationCode OrganizationCode { get; private set; }
         public ProfinetSubtype Subtype { get; private set; }
         public ushort RtClass2PortStatus { get; private set; }

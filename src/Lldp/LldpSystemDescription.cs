@@ -17,11 +17,11 @@ namespace PcapDotNet.Packets.Lldp
         {
             // The byte count is used because the header length is in bytes, not characters.
             int tlvLength = Encoding.UTF8.GetByteCount(systemDescription);
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(6, tlvLength); //len is the total length of the tlv minus 2 bytes
+            TlvHeader = new PnPtcpTlvHeader(6, tlvLength); //len is the total length of the tlv minus 2 bytes
             Description = systemDescription;
         }
 
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
 
         /// <summary>
         /// 1-255 System Description: textual description of the system, e.g. hardware model and software version
@@ -38,16 +38,14 @@ namespace PcapDotNet.Packets.Lldp
         private void ParseBlocks()
         {
             int offset = 0;
-            //Code
-            ushort chassisIdTypeLength = ReadUShort(offset, Endianity.Big);
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(chassisIdTypeLength);
+            ushort tlvTypeLength = ReadUShort(offset, Endianity.Big);
+            TlvHeader = new PnPtcpTlvHeader(tlvTypeLength);
             offset += 2;
 
             // A truncated TLV leaves Description null.
             if (Length < offset + TlvHeader.Length)
                 return;
 
-            //Code
             Description = Encoding.UTF8.GetString(ReadBytes(offset, TlvHeader.Length));
             
         }

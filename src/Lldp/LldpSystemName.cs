@@ -16,12 +16,12 @@ namespace PcapDotNet.Packets.Lldp
         public LldpSystemName(string systemName) : base(new byte[0], 0, 0)
         {
             // A name of 5 ASCII characters gives length 5, so the TLV takes 7 bytes.
-            int TlvLength = Encoding.UTF8.GetByteCount(systemName);
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(5, TlvLength); //len is the total length of the tlv minus 2 bytes
+            int tlvLength = Encoding.UTF8.GetByteCount(systemName);
+            TlvHeader = new PnPtcpTlvHeader(5, tlvLength); //len is the total length of the tlv minus 2 bytes
             SystemName = systemName;
         }
 
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
 
         /// <summary>
         /// 1-255 System Name: SNMP administrative string (contains the hostname)
@@ -39,8 +39,8 @@ namespace PcapDotNet.Packets.Lldp
         {
             int offset = 0;
 
-            ushort chassisIdTypeLength = ReadUShort(offset, Endianity.Big);
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(chassisIdTypeLength);
+            ushort tlvTypeLength = ReadUShort(offset, Endianity.Big);
+            TlvHeader = new PnPtcpTlvHeader(tlvTypeLength);
             offset += 2;
 
             // A truncated TLV leaves SystemName null.

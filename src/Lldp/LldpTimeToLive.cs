@@ -15,11 +15,11 @@ namespace PcapDotNet.Packets.Lldp
         public LldpTimeToLive(ushort timeToLive) : base(new byte[0], 0, 0)
         {
             // Length is always 2, so the TLV takes 4 bytes.
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(3, 2); //len is the total length of the tlv minus 2 bytes
+            TlvHeader = new PnPtcpTlvHeader(3, 2); //len is the total length of the tlv minus 2 bytes
             TimeToLive = timeToLive;
         }
 
-        public PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader TlvHeader { get; private set; }
+        public PnPtcpTlvHeader TlvHeader { get; private set; }
         
         /// <summary>
         /// 2 bytes TTL: packet time in SECONDS (e.g. 120sec.)
@@ -37,8 +37,8 @@ namespace PcapDotNet.Packets.Lldp
         {
             int offset = 0;
 
-            ushort chassisIdTypeLength = ReadUShort(offset, Endianity.Big);
-            TlvHeader = new PcapDotNet.Packets.PnPtcp.PnPtcpTlvHeader(chassisIdTypeLength);
+            ushort tlvTypeLength = ReadUShort(offset, Endianity.Big);
+            TlvHeader = new PnPtcpTlvHeader(tlvTypeLength);
             offset += 2;
 
             // Only the 2 TTL bytes are read; a longer length field is accepted and any extra bytes

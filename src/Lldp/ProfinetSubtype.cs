@@ -18,6 +18,6 @@ namespace PcapDotNet.Packets.Lldp
         /// <summary>
         /// A unique identifier of an Ethernet interface controller.
         /// </summary>
-       ChassisMac = 5
+        ChassisMac = 5
     }
 }
