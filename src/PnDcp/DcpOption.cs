@@ -10,7 +10,7 @@ namespace PcapDotNet.Packets.PnDcp
         Reserved4 = 0x04,
         Control = 0x05,
         DeviceInitiative = 0x06,
-        NmeDomainOption = 0X07,
+        NmeDomainOption = 0x07,
         All = 0xFF
     }
 }

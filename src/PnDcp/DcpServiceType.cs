@@ -1,5 +1,3 @@
-using System;
-
 namespace PcapDotNet.Packets.PnDcp
 {
     //Table 506 – Service-Type Values

@@ -54,8 +54,7 @@ namespace PcapDotNet.Packets.PnDcp
                             byte suboption = ReadBytes(offset, 1).FirstOrDefault();
                             offset++;
 
-                            var entry = new PnDcpBlockDeviceOption((DcpOption)option, suboption);
-                            Options.Add(entry);
+                            Options.Add(new PnDcpBlockDeviceOption((DcpOption)option, suboption));
                         }
                     }
                 }

@@ -38,9 +38,9 @@ namespace PcapDotNet.Packets.PnDcp
         {
             BlockInfo = ReadUShort(Offset.BlockInfo, Endianity.Big);
 
-            // DcpBlockLength counts the 2-byte block info, so 2 is subtracted to get the client ID
+            // DcpBlockLength counts the 2-byte block info, which is subtracted to get the client ID
             // size. If the payload is shorter than that, the read fails.
-            byte[] data = ReadBytes(Offset.ClientId, DcpBlockLength - 2);
+            byte[] data = ReadBytes(Offset.ClientId, DcpBlockLength - DataLength.BlockInfo);
             // The first 3 characters of the decoded text are dropped. Text shorter than 3
             // characters becomes empty. Exactly 3 characters also gives an empty string through
             // Substring.

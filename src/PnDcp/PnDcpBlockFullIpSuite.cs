@@ -23,10 +23,10 @@ namespace PcapDotNet.Packets.PnDcp
         public byte Suboption { get; set; }
         public ushort DcpBlockLength { get; set; }
         public ushort BlockInfo { get; set; }
-        public IpV4.IpV4Address IpAddress { get; set; }
-        public IpV4.IpV4Address SubnetMask { get; set; }
-        public IpV4.IpV4Address StandardGateway { get; set; }
-        public IpV4.IpV4Address[] DnsAdresses { get; set; }
+        public IpV4Address IpAddress { get; set; }
+        public IpV4Address SubnetMask { get; set; }
+        public IpV4Address StandardGateway { get; set; }
+        public IpV4Address[] DnsAdresses { get; set; }
 
         private void ParseBlocks()
         {
@@ -36,14 +36,14 @@ namespace PcapDotNet.Packets.PnDcp
             StandardGateway = ReadIpV4Address(Offset.StandardGateway, Endianity.Big);
 
             int offset = Offset.DnsAddresses;
-            List<IpV4.IpV4Address> list = new List<IpV4.IpV4Address>();
+            List<IpV4Address> list = new List<IpV4Address>();
             // A DNS address is read only while at least 4 bytes remain within DcpBlockLength. For
             // example, a length of 22 yields 2 addresses and a length of 16 yields none, so the
             // array may be empty.
-            while (DcpBlockLength - offset >= 4) // worst case wait for the end of the packet - check minimum of 4 bytes left (length of an IPv4 address)
+            while (DcpBlockLength - offset >= IpV4Address.SizeOf) // worst case wait for the end of the packet - check minimum of 4 bytes left (length of an IPv4 address)
             {
                 list.Add(ReadIpV4Address(offset, Endianity.Big));
-                offset += 4;
+                offset += IpV4Address.SizeOf;
             }
             DnsAdresses = list.ToArray();
         }

@@ -25,7 +25,7 @@ namespace PcapDotNet.Packets.PnDcp
             BlockInfo = ReadUShort(Offset.BlockInfo, Endianity.Big);
             // The 2-byte block info is taken out of DcpBlockLength to get the size of the vendor
             // value.
-            byte[] data = ReadBytes(Offset.DeviceVendorValue, DcpBlockLength - 2);
+            byte[] data = ReadBytes(Offset.DeviceVendorValue, DcpBlockLength - DataLength.BlockInfo);
             DeviceVendorValue = ValidateString(System.Text.Encoding.UTF8.GetString(data));
         }
 

@@ -44,7 +44,7 @@ namespace PcapDotNet.Packets.PnDcp
 
             // The name fills DcpBlockLength minus the 2-byte block info. It is decoded as UTF-8
             // with no trimming, so any padding stays in the string.
-            byte[] data = ReadBytes(Offset.NameOfStation, DcpBlockLength - 2);
+            byte[] data = ReadBytes(Offset.NameOfStation, DcpBlockLength - DataLength.BlockInfo);
             NameOfStation = Encoding.UTF8.GetString(data);
         }
 

@@ -65,11 +65,6 @@ namespace PcapDotNet.Packets.PnDcp
                 Priority = NmePriority.Highest;
             }
 
-            if (PriorityValue == 0)
-            {
-                Priority = NmePriority.Highest;
-            }
-
             // Any value outside 0, 1..12288, 12289..40959 and 40960 (for example 50000) matches no
             // branch, so Priority keeps its default enum value.
             if (PriorityValue >= 1 && PriorityValue <= 12288)

@@ -17,9 +17,8 @@ namespace PcapDotNet.Packets.PnDcp
             Suboption = suboption;
             DcpBlockLength = dcpBlockLength;
             BlockQualifier = ReadUShort(Offset.BlockQualifier, Endianity.Big);
-            // payload.Length - 2 assumes at least two payload bytes; with exactly two, Data is
-            // empty.
-            Data = ReadBytes(Offset.Data, payload.Length - 2);
+            // Assumes at least two payload bytes; with exactly two, Data is empty.
+            Data = ReadBytes(Offset.Data, payload.Length - Offset.Data);
         }
 
         /// <summary>

@@ -9,15 +9,6 @@ namespace PcapDotNet.Packets.PnDcp
     /// </summary>
     public class PnDcpDatagram : Datagram
     {
-        /// <summary>
-        /// These fields are never assigned here; the parsed blocks live in the public properties.
-        /// </summary>
-        private PnDcpBlockAll blockAll;
-        private PnDcpBlockIpParameter blockIpParameter;
-        private PnDcpBlockDeviceOptions blockDeviceOptions;
-        private PnDcpBlockManufacturerSpecific blockManufacturerSpecific;
-        private PnDcpBlockNameOfStation blockNameOfStation;
-
         internal PnDcpDatagram(byte[] buffer, int offset, int length)
             : base(buffer, offset, length)
         {
@@ -164,7 +155,7 @@ namespace PcapDotNet.Packets.PnDcp
         public PnDcpBlockEmpty BlockDeviceInitiative { get; private set; }
 
         /// <summary>
-        /// PN-DCP Control Block Manufactuer Specific Option (ManufacturerSpecificOption)
+        /// PN-DCP Control Block Manufacturer Specific Option (ManufacturerSpecificOption)
         /// </summary>
         public PnDcpBlockUnknownValues BlockManufacturerSpecificOption { get; private set; }
 
@@ -367,10 +358,10 @@ namespace PcapDotNet.Packets.PnDcp
                     BlockStop = new PnDcpBlockEmpty(option, (byte)subOption, dcpBlockLength, payload);
                     break;
                 case DcpControlSuboption.Signal:
-                    BlockSignal = new PnDcpBlockSignal(option, (DcpControlSuboption)subOption, dcpBlockLength, payload);
+                    BlockSignal = new PnDcpBlockSignal(option, subOption, dcpBlockLength, payload);
                     break;
                 case DcpControlSuboption.Response:
-                    BlockResponses.Add(new PnDcpBlockResponse(option, (DcpControlSuboption)subOption, dcpBlockLength, payload));
+                    BlockResponses.Add(new PnDcpBlockResponse(option, subOption, dcpBlockLength, payload));
                     break;
                 case DcpControlSuboption.FactoryReset:
                     BlockFactoryReset = new PnDcpBlockResetFactorySettings(option, subOption, dcpBlockLength, payload.ReadUShort(0, Endianity.Big));
@@ -411,8 +402,8 @@ namespace PcapDotNet.Packets.PnDcp
         /// </summary>
         private void ResolveDhcpSubtype(DcpOption option, byte subOption, ushort dcpBlockLength, byte[] payload)
         {
-            // Only suboption 0x3D is decoded; other DHCP suboptions are ignored.
-            if (0x3D == subOption)
+            // Only the client identifier suboption is decoded; other DHCP suboptions are ignored.
+            if (subOption == (byte)DcpDhcpSuboption.DhcpClientIdentifier)
             {
                 BlockDhcpOption = new PnDcpBlockDhcpClientId(option, (DcpDhcpSuboption)subOption, dcpBlockLength, payload);
             }

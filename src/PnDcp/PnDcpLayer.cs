@@ -459,7 +459,7 @@ namespace PcapDotNet.Packets.PnDcp
         }
 
         /// <summary>
-        /// Determines whether the specified PN-DCP layers are indetical (every field of one equals the corresponding field of the other)
+        /// Determines whether the specified PN-DCP layers are identical (every field of one equals the corresponding field of the other)
         /// </summary>
         /// <param name="other">
         /// The layer to compare to.
