@@ -1,5 +1,3 @@
-using System;
-using PcapDotNet.Packets.IpV4;
 using PcapDotNet.Packets.Rpc;
 
 namespace PcapDotNet.Packets.Epm

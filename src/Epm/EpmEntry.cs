@@ -36,34 +36,34 @@ namespace PcapDotNet.Packets.Epm
         private void ParseBlocks(Endianity endianity)
         {
             Floors = new List<EpmFloor>();
-            int id = 0;
+            int offset = 0;
             
-            Object = new RpcObjectUuid(ReadBytes(id, 16), endianity);
-            id += 16;
+            Object = new RpcObjectUuid(ReadBytes(offset, 16), endianity);
+            offset += 16;
             
-            id += 4; // Tower Pointer
+            offset += 4; // Tower Pointer
 
             // Annotation
-            AnnotationOffset = ReadUInt(id, endianity);
-            id += 4;
-            AnnotationLength = ReadUInt(id, endianity);
-            id += 4;
-            Annotation = Encoding.UTF8.GetString(ReadBytes(id, (int) AnnotationLength));
-            id += (int) AnnotationLength + GetPadding((int) AnnotationLength);
+            AnnotationOffset = ReadUInt(offset, endianity);
+            offset += 4;
+            AnnotationLength = ReadUInt(offset, endianity);
+            offset += 4;
+            Annotation = Encoding.UTF8.GetString(ReadBytes(offset, (int) AnnotationLength));
+            offset += (int) AnnotationLength + GetPadding((int) AnnotationLength);
 
-            Length1 = ReadUInt(id, endianity);
-            id += 4;
-            Length2 = ReadUInt(id, endianity);
-            id += 4;
+            Length1 = ReadUInt(offset, endianity);
+            offset += 4;
+            Length2 = ReadUInt(offset, endianity);
+            offset += 4;
 
-            NumberOfFloors = ReadUShort(id, Endianity.Small);
-            id += 2;
+            NumberOfFloors = ReadUShort(offset, Endianity.Small);
+            offset += 2;
 
             for (int i = 0; i < NumberOfFloors; i++)
             {
-                EpmFloor floor = new EpmFloor(Buffer, id + StartOffset, Length - id, endianity);
+                EpmFloor floor = new EpmFloor(Buffer, offset + StartOffset, Length - offset, endianity);
                 Floors.Add(floor);
-                id += floor.FloorLength;
+                offset += floor.FloorLength;
             }
         }
 

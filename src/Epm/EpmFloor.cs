@@ -17,7 +17,7 @@ namespace PcapDotNet.Packets.Epm
 
         public UInt16 LhsLength { get; private set; }
         public EpmFloorProtocol Protocol { get; private set; }
-        public PcapDotNet.Packets.Rpc.RpcObjectUuid Uuid { get; private set; }
+        public RpcObjectUuid Uuid { get; private set; }
         public UInt16 Version { get; private set; }
         public UInt16 RhsLength { get; private set; }
         public UInt16 VersionMinor { get; private set; }
@@ -28,52 +28,51 @@ namespace PcapDotNet.Packets.Epm
 
         private void ParseBlocks(Endianity endianity)
         {
-            int id = 0;
-            LhsLength = ReadUShort(id, Endianity.Small);
-            id += 2;
-            Protocol =
-                (EpmFloorProtocol) ReadBytes(id, 1).First();
-            id += 1;
+            int offset = 0;
+            LhsLength = ReadUShort(offset, Endianity.Small);
+            offset += 2;
+            Protocol = (EpmFloorProtocol) ReadBytes(offset, 1).First();
+            offset += 1;
 
             switch (Protocol)
             {
                 case EpmFloorProtocol.Uuid:
-                    Uuid = new RpcObjectUuid(ReadBytes(id, 16), Endianity.Small);
-                    id += 16;
-                    Version = ReadUShort(id, Endianity.Small);
-                    id += 2;
-                    RhsLength = ReadUShort(id, Endianity.Small);
-                    id += 2;
-                    VersionMinor = ReadUShort(id, Endianity.Small);
-                    id += 2;
+                    Uuid = new RpcObjectUuid(ReadBytes(offset, 16), Endianity.Small);
+                    offset += 16;
+                    Version = ReadUShort(offset, Endianity.Small);
+                    offset += 2;
+                    RhsLength = ReadUShort(offset, Endianity.Small);
+                    offset += 2;
+                    VersionMinor = ReadUShort(offset, Endianity.Small);
+                    offset += 2;
                     break;
                 case EpmFloorProtocol.Rpc:
-                    RhsLength = ReadUShort(id, Endianity.Small);
-                    id += 2;
-                    VersionMinor = ReadUShort(id, Endianity.Small);
-                    id += 2;
+                    RhsLength = ReadUShort(offset, Endianity.Small);
+                    offset += 2;
+                    VersionMinor = ReadUShort(offset, Endianity.Small);
+                    offset += 2;
                     break;
                 case EpmFloorProtocol.Udp:
-                    RhsLength = ReadUShort(id, Endianity.Small);
-                    id += 2;
-                    UdpPort = ReadUShort(id, Endianity.Big);
-                    id += 2;
+                    RhsLength = ReadUShort(offset, Endianity.Small);
+                    offset += 2;
+                    UdpPort = ReadUShort(offset, Endianity.Big);
+                    offset += 2;
                     break;
                 case EpmFloorProtocol.Ip:
-                    RhsLength = ReadUShort(id, Endianity.Small);
-                    id += 2;
-                    IpAddress = ReadIpV4Address(id, Endianity.Big);
-                    id += 4;
+                    RhsLength = ReadUShort(offset, Endianity.Small);
+                    offset += 2;
+                    IpAddress = ReadIpV4Address(offset, Endianity.Big);
+                    offset += 4;
                     break;
                 default:
                     // Another protocol: its left-hand data and right-hand data are skipped.
-                    id = 2 + LhsLength;
-                    RhsLength = ReadUShort(id, Endianity.Small);
-                    id += 2 + RhsLength;
+                    offset = 2 + LhsLength;
+                    RhsLength = ReadUShort(offset, Endianity.Small);
+                    offset += 2 + RhsLength;
                     break;
             }
 
-            FloorLength = id;
+            FloorLength = offset;
         }
     }
 

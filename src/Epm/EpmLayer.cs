@@ -23,7 +23,7 @@ namespace PcapDotNet.Packets.Epm
         public override void Write(byte[] buffer, int startOffset, int payloadLength, ILayer previousLayer,
                                    ILayer nextLayer)
         {
-            int id = startOffset;
+            int offset = startOffset;
             RpcLayer rpc = previousLayer as RpcLayer;
             Endianity endianity = Endianity.Big;
             if (rpc != null) {
@@ -31,33 +31,33 @@ namespace PcapDotNet.Packets.Epm
                                     ? Endianity.Small
                                     : Endianity.Big;
             }
-            buffer.Write(id, InquiryType, endianity);
-            id += 4;
+            buffer.Write(offset, InquiryType, endianity);
+            offset += 4;
 
-            buffer.Write(id, Object.ReferentId, endianity);
-            id += 4;
-            id = Object.Object.Write(buffer, id, endianity);
+            buffer.Write(offset, Object.ReferentId, endianity);
+            offset += 4;
+            offset = Object.Object.Write(buffer, offset, endianity);
 
-            buffer.Write(id, Interface.ReferentId, endianity);
-            id += 4;
-            id = Interface.Interface.Write(buffer, id, endianity);
-            buffer.Write(id, Interface.VersionMajor, endianity);
-            id += 2;
-            buffer.Write(id, Interface.VersionMinor, endianity);
-            id += 2;
+            buffer.Write(offset, Interface.ReferentId, endianity);
+            offset += 4;
+            offset = Interface.Interface.Write(buffer, offset, endianity);
+            buffer.Write(offset, Interface.VersionMajor, endianity);
+            offset += 2;
+            buffer.Write(offset, Interface.VersionMinor, endianity);
+            offset += 2;
 
 
-            buffer.Write(id, VersionOption, endianity);
-            id += 4;
+            buffer.Write(offset, VersionOption, endianity);
+            offset += 4;
 
             foreach (byte b in Handle)
             {
-                buffer.Write(id, b);
-                id++;
+                buffer.Write(offset, b);
+                offset++;
             }
 
-            buffer.Write(id, MaxEntries, endianity);
-            id += 4;
+            buffer.Write(offset, MaxEntries, endianity);
+            offset += 4;
         }
 
         public override int Length
@@ -95,12 +95,12 @@ namespace PcapDotNet.Packets.Epm
         /// <summary>
         /// The referent ID for the object
         /// </summary>
-         public uint ReferentId { get; private set; }
+        public uint ReferentId { get; private set; }
 
         /// <summary>
         /// A UUID of the object
         /// </summary>
-         public RpcObjectUuid Object { get; private set; }
+        public RpcObjectUuid Object { get; private set; }
 
     }
 }

@@ -9,8 +9,7 @@ namespace PcapDotNet.Packets.Epm
     {
         public UInt32 InquiryType { get; private set; }
         public EpmObject Object { get; private set; }
-        public EpmInterface
-            Interface { get; private set; }
+        public EpmInterface Interface { get; private set; }
         public UInt32 VersionOption { get; private set; }
         public Byte[] Handle { get; private set; }
         public UInt32 MaxEntries { get; private set; }
@@ -28,34 +27,34 @@ namespace PcapDotNet.Packets.Epm
         /// </summary>
         private void ParseBlocks(Endianity endianity)
         {
-            int id = 0;
+            int offset = 0;
 
 
-            InquiryType = ReadUInt(id, endianity);
-            id += 4;
+            InquiryType = ReadUInt(offset, endianity);
+            offset += 4;
 
             
             
-            uint referentId = ReadUInt(id, endianity);
-            id += 4;
-            RpcObjectUuid uuid = new RpcObjectUuid(ReadBytes(id, 16), endianity);
-            id += 16;
+            uint referentId = ReadUInt(offset, endianity);
+            offset += 4;
+            RpcObjectUuid uuid = new RpcObjectUuid(ReadBytes(offset, 16), endianity);
+            offset += 16;
             Object = new EpmObject(referentId, uuid);
 
-            referentId = ReadUInt(id, endianity);
-            id += 4;
-            uuid = new RpcObjectUuid(ReadBytes(id, 16), endianity);
-            id += 16;
-            ushort major = ReadUShort(id, endianity);
-            id += 2;
-            ushort minor= ReadUShort(id, endianity);
-            id += 2;
+            referentId = ReadUInt(offset, endianity);
+            offset += 4;
+            uuid = new RpcObjectUuid(ReadBytes(offset, 16), endianity);
+            offset += 16;
+            ushort major = ReadUShort(offset, endianity);
+            offset += 2;
+            ushort minor = ReadUShort(offset, endianity);
+            offset += 2;
             Interface = new EpmInterface(referentId, uuid, major, minor);
-            VersionOption = ReadUInt(id, endianity);
-            id += 4;
-            Handle = ReadBytes(id, 20);
-            id += 20;
-            MaxEntries = ReadUInt(id, endianity);
+            VersionOption = ReadUInt(offset, endianity);
+            offset += 4;
+            Handle = ReadBytes(offset, 20);
+            offset += 20;
+            MaxEntries = ReadUInt(offset, endianity);
 
 
         }

@@ -59,7 +59,7 @@ namespace PcapDotNet.Packets.Epm
                         return udpResult.UdpPort;
                     }
                 }
-                return new UInt16();
+                return 0;
 
             }
         }
@@ -72,30 +72,30 @@ namespace PcapDotNet.Packets.Epm
         private void ParseBlocks(Endianity endianity)
         {
             Entries = new List<EpmEntry>();
-            int id = 0;
-            Handle = ReadBytes(id, 20);
-            id += 20;
+            int offset = 0;
+            Handle = ReadBytes(offset, 20);
+            offset += 20;
 
-            NumberOfEntries = ReadUInt(id, endianity);
-            id += 4;
+            NumberOfEntries = ReadUInt(offset, endianity);
+            offset += 4;
 
-            MaxCount = ReadUInt(id, endianity);
-            id += 4;
+            MaxCount = ReadUInt(offset, endianity);
+            offset += 4;
 
-            Offset = ReadUInt(id, endianity);
-            id += 4;
+            Offset = ReadUInt(offset, endianity);
+            offset += 4;
 
-            ActualCount = ReadUInt(id, endianity);
-            id += 4;
+            ActualCount = ReadUInt(offset, endianity);
+            offset += 4;
 
             // each entry takes at least the object uuid, tower pointer, annotation offset and length,
             // the two tower lengths and the floor count, so the remaining bytes bound the entry count
             const int minimumEntryLength = 16 + 4 + 4 + 4 + 4 + 4 + 2;
-            long maxEntries = Math.Max(0, Length - id) / minimumEntryLength;
+            long maxEntries = Math.Max(0, Length - offset) / minimumEntryLength;
 
             for (int i = 0; i < NumberOfEntries && i < maxEntries; i++)
             {
-                EpmEntry entry = new EpmEntry(Buffer, id + StartOffset, Length - id, endianity);
+                EpmEntry entry = new EpmEntry(Buffer, offset + StartOffset, Length - offset, endianity);
                 Entries.Add(entry);
             }
         }

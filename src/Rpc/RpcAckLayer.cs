@@ -34,71 +34,70 @@ namespace PcapDotNet.Packets.Rpc
             // none.
             var endianity = this.DataRepresentation.IntegerRepresentation == RpcByteOrder.LittleEndian ? Endianity.Small : Endianity.Big;
 
-            var localStartOffset = startOffset;
+            var offset = startOffset;
 
-            buffer.Write(localStartOffset, this.Version);
-            localStartOffset += 1;
+            buffer.Write(offset, this.Version);
+            offset += 1;
 
-            buffer.Write(localStartOffset, (byte) this.PacketType);
-            localStartOffset += 1;
+            buffer.Write(offset, (byte) this.PacketType);
+            offset += 1;
 
-            buffer.Write(localStartOffset, this.Flags1);
-            localStartOffset += 1;
-
-
-            buffer.Write(localStartOffset, this.Flags2);
-            localStartOffset += 1;
+            buffer.Write(offset, this.Flags1);
+            offset += 1;
 
 
-            localStartOffset = this.DataRepresentation.Write(buffer, localStartOffset);
+            buffer.Write(offset, this.Flags2);
+            offset += 1;
 
-            buffer.Write(localStartOffset, this.SerialHigh);
-            localStartOffset += 1;
+
+            offset = this.DataRepresentation.Write(buffer, offset);
+
+            buffer.Write(offset, this.SerialHigh);
+            offset += 1;
 
             // objectUuid
-            localStartOffset = this.ObjectUuid.Write(buffer, localStartOffset, endianity);
+            offset = this.ObjectUuid.Write(buffer, offset, endianity);
 
             // interfaceUuid
-            localStartOffset = this.Interface.Write(buffer, localStartOffset, endianity);
+            offset = this.Interface.Write(buffer, offset, endianity);
 
             // activityUuid
-            localStartOffset = this.Activity.Write(buffer, localStartOffset, endianity);
+            offset = this.Activity.Write(buffer, offset, endianity);
            
             
-            buffer.Write(localStartOffset, this.ServerBootTime, endianity);
-            localStartOffset += 4;
+            buffer.Write(offset, this.ServerBootTime, endianity);
+            offset += 4;
 
 
-            buffer.Write(localStartOffset, this.InterfaceVersion, endianity);
-            localStartOffset += 4;
+            buffer.Write(offset, this.InterfaceVersion, endianity);
+            offset += 4;
 
 
-            buffer.Write(localStartOffset, this.SequenceNum, endianity);
-            localStartOffset += 4;
+            buffer.Write(offset, this.SequenceNum, endianity);
+            offset += 4;
 
 
-            // Narrowed through byte, so op numbers above 255 lose their high bits.
-            buffer.Write(localStartOffset, (ushort) (byte) this.OpNum, endianity);
-            localStartOffset += 2;
+            buffer.Write(offset, (ushort) (byte) this.OpNum, endianity);
+            offset += 2;
 
-            buffer.Write(localStartOffset, this.InterfaceHint, endianity);
-            localStartOffset += 2;
+            buffer.Write(offset, this.InterfaceHint, endianity);
+            offset += 2;
 
-            buffer.Write(localStartOffset, this.ActivityHint, endianity);
-            localStartOffset += 2;
+            buffer.Write(offset, this.ActivityHint, endianity);
+            offset += 2;
 
-            buffer.Write(localStartOffset, this.FragmentLength, endianity);
-            localStartOffset += 2;
+            buffer.Write(offset, this.FragmentLength, endianity);
+            offset += 2;
 
-            buffer.Write(localStartOffset, this.FragmentNum, endianity);
-            localStartOffset += 2;
+            buffer.Write(offset, this.FragmentNum, endianity);
+            offset += 2;
 
 
-            buffer.Write(localStartOffset, this.AuthProto);
-            localStartOffset += 1;
+            buffer.Write(offset, this.AuthProto);
+            offset += 1;
 
-            buffer.Write(localStartOffset, this.SerialLow);
-            localStartOffset += 1;
+            buffer.Write(offset, this.SerialLow);
+            offset += 1;
         }
 
         /// <summary>

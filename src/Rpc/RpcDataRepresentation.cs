@@ -43,11 +43,11 @@ namespace PcapDotNet.Packets.Rpc
         /// Returns the offset just past the three bytes, so offset + 3.
         /// </summary>
         public int Write(byte[] buffer, int offset) {
-            buffer.Write(offset, (byte)this.byte0);
+            buffer.Write(offset, this.byte0);
             offset += 1;
-            buffer.Write(offset, (byte) this.byte1);
+            buffer.Write(offset, this.byte1);
             offset += 1;
-            buffer.Write(offset, (byte)this.byte2);
+            buffer.Write(offset, this.byte2);
             offset += 1;
             return offset;
         }

@@ -9,16 +9,12 @@ namespace PcapDotNet.Packets.Rpc
     /// Read view over one RPC datagram header, 80 bytes, followed by its fragment body. Multi-byte
     /// fields use the byte order that the data representation field announces.
     /// </summary>
-    public  sealed class RpcDatagram : Datagram
+    public sealed class RpcDatagram : Datagram
     {
 
 
-        private byte[] buffer2;
-        private int length2;
         private Endianity endianity;
         internal RpcDatagram(byte[] buffer, int offset, int length) : base(buffer, offset, length) { 
-            this.buffer2 = buffer;
-            this.length2 = length;
             // DataRepresentation is null when fewer than 7 bytes are present. In that case the
             // header is read as big-endian.
             if (DataRepresentation != null) {
@@ -251,9 +247,7 @@ namespace PcapDotNet.Packets.Rpc
         {
             get
             {
-                // Only the low byte of the operation number is compared here. The other getters
-                // compare the full value.
-                if (this.pnioConnect == null && Length >= Offset.Payload + 4 && this.FragmentLen >= 20 && (byte) this.OpNum == (byte) RpcOperation.Connect)
+                if (this.pnioConnect == null && Length >= Offset.Payload + 4 && this.FragmentLen >= 20 && this.OpNum == RpcOperation.Connect)
                 {
                     byte[] fragmentData = this.Payload;
                     if (fragmentData != null)
@@ -346,20 +340,20 @@ namespace PcapDotNet.Packets.Rpc
 
 
 
-        private PnioImplicitReadResponse _pnioCmImplicitRead;
+        private PnioImplicitReadResponse pnioCmImplicitRead;
         public PnioImplicitReadResponse PnioCmImplicitRead {
             get {
 
                 // Implicit reads require at least 84 bytes of fragment, the same minimum as
                 // explicit read and write.
-                if (this._pnioCmImplicitRead == null && Length >= Offset.Payload + 4 && this.FragmentLen >= 84 /* minimum length */ && this.OpNum == RpcOperation.ReadImplicit)
+                if (this.pnioCmImplicitRead == null && Length >= Offset.Payload + 4 && this.FragmentLen >= 84 /* minimum length */ && this.OpNum == RpcOperation.ReadImplicit)
                 {
                     byte[] fragmentData = this.Payload;
                     if (fragmentData != null)
-                        this._pnioCmImplicitRead = new PnioImplicitReadResponse(fragmentData, 0, this.FragmentLen, this.endianity);
+                        this.pnioCmImplicitRead = new PnioImplicitReadResponse(fragmentData, 0, this.FragmentLen, this.endianity);
                 }
 
-                return this._pnioCmImplicitRead;
+                return this.pnioCmImplicitRead;
             }
         }
     }

@@ -7,9 +7,9 @@ namespace PcapDotNet.Packets.Rpc
     /// Builder for the 80-byte RPC header plus an optional fragment body. DataRepresentation,
     /// ObjectUuid, Interface and Activity must be non-null before Write is called.
     /// </summary>
-    public class RpcLayer :  Layer
+    public class RpcLayer : Layer
     {
-        #region Header Fieldss
+        #region Header Fields
         public byte Version { get; set; }
         public RpcPacketType PacketType { get; set; }
         public byte Flags1 { get; set; }
@@ -49,55 +49,52 @@ namespace PcapDotNet.Packets.Rpc
 
         public override void Write(byte[] buffer, int startOffset, int payloadLength, ILayer previousLayer, ILayer nextLayer)
         {
-
-
-
             // The byte order of every multi-byte field and UUID block follows DataRepresentation.
             // Changing it changes the layout on the wire.
             Endianity rpcDceEndianity = DataRepresentation.IntegerRepresentation == RpcByteOrder.LittleEndian ? Endianity.Small : Endianity.Big;
 
-            int endOfHeaderOffset = startOffset;
-            buffer.Write(endOfHeaderOffset, Version);
-            endOfHeaderOffset += sizeof(byte);
-            buffer.Write(endOfHeaderOffset, (byte)PacketType);
-            endOfHeaderOffset += sizeof(byte);
-            buffer.Write(endOfHeaderOffset, Flags1);
-            endOfHeaderOffset += sizeof(byte);
-            buffer.Write(endOfHeaderOffset, Flags2);
-            endOfHeaderOffset += sizeof(byte);
-            endOfHeaderOffset = DataRepresentation.Write(buffer, endOfHeaderOffset);
-            buffer.Write(endOfHeaderOffset, SerialHigh);
-            endOfHeaderOffset += sizeof(byte);
-            endOfHeaderOffset = ObjectUuid.Write(buffer, endOfHeaderOffset, rpcDceEndianity);
-            endOfHeaderOffset = Interface.Write(buffer, endOfHeaderOffset, rpcDceEndianity);
-            endOfHeaderOffset = Activity.Write(buffer, endOfHeaderOffset, rpcDceEndianity);
-            buffer.Write(endOfHeaderOffset, ServerBootTime, rpcDceEndianity);
-            endOfHeaderOffset += sizeof(uint);
-            buffer.Write(endOfHeaderOffset, InterfaceVersion, rpcDceEndianity);
-            endOfHeaderOffset += sizeof(uint);
-            buffer.Write(endOfHeaderOffset, SequenceNum, rpcDceEndianity);
-            endOfHeaderOffset += sizeof(uint);
-            buffer.Write(endOfHeaderOffset, (ushort)OpNum, rpcDceEndianity);
-            endOfHeaderOffset += sizeof(ushort);
-            buffer.Write(endOfHeaderOffset, InterfaceHint, rpcDceEndianity);
-            endOfHeaderOffset += sizeof(ushort);
-            buffer.Write(endOfHeaderOffset, ActivityHint, rpcDceEndianity);
-            endOfHeaderOffset += sizeof(ushort);
-            buffer.Write(endOfHeaderOffset, FragmentLength, rpcDceEndianity);
-            endOfHeaderOffset += sizeof(ushort);
-            buffer.Write(endOfHeaderOffset, FragmentNum, rpcDceEndianity);
-            endOfHeaderOffset += sizeof(ushort);
+            int offset = startOffset;
+            buffer.Write(offset, Version);
+            offset += sizeof(byte);
+            buffer.Write(offset, (byte)PacketType);
+            offset += sizeof(byte);
+            buffer.Write(offset, Flags1);
+            offset += sizeof(byte);
+            buffer.Write(offset, Flags2);
+            offset += sizeof(byte);
+            offset = DataRepresentation.Write(buffer, offset);
+            buffer.Write(offset, SerialHigh);
+            offset += sizeof(byte);
+            offset = ObjectUuid.Write(buffer, offset, rpcDceEndianity);
+            offset = Interface.Write(buffer, offset, rpcDceEndianity);
+            offset = Activity.Write(buffer, offset, rpcDceEndianity);
+            buffer.Write(offset, ServerBootTime, rpcDceEndianity);
+            offset += sizeof(uint);
+            buffer.Write(offset, InterfaceVersion, rpcDceEndianity);
+            offset += sizeof(uint);
+            buffer.Write(offset, SequenceNum, rpcDceEndianity);
+            offset += sizeof(uint);
+            buffer.Write(offset, (ushort)OpNum, rpcDceEndianity);
+            offset += sizeof(ushort);
+            buffer.Write(offset, InterfaceHint, rpcDceEndianity);
+            offset += sizeof(ushort);
+            buffer.Write(offset, ActivityHint, rpcDceEndianity);
+            offset += sizeof(ushort);
+            buffer.Write(offset, FragmentLength, rpcDceEndianity);
+            offset += sizeof(ushort);
+            buffer.Write(offset, FragmentNum, rpcDceEndianity);
+            offset += sizeof(ushort);
             // These two are single bytes, so the header ends at byte 80.
-            buffer.Write(endOfHeaderOffset, AuthProto);
-            endOfHeaderOffset += sizeof(byte);
-            buffer.Write(endOfHeaderOffset, SerialLow);
-            endOfHeaderOffset += sizeof(byte);
+            buffer.Write(offset, AuthProto);
+            offset += sizeof(byte);
+            buffer.Write(offset, SerialLow);
+            offset += sizeof(byte);
 
             // Apply fragmented data.
             if (FragmentData != null && FragmentData.Any()) {
                 foreach (byte b in FragmentData) {
-                    buffer.Write(endOfHeaderOffset, b);
-                    endOfHeaderOffset += 1;
+                    buffer.Write(offset, b);
+                    offset += 1;
                 }
             }
         }

@@ -106,45 +106,45 @@ namespace PcapDotNet.Packets.Rpc
         /// </summary>
         private void ParseBlocks() {
 
-            byte[] tmp_data1 = new byte[4];
-            Array.Copy(this.octets, 0, tmp_data1, 0, 4);
+            byte[] data1Bytes = new byte[4];
+            Array.Copy(this.octets, 0, data1Bytes, 0, 4);
 
             // Big-endian blocks are reversed on a little-endian host, as the text constructor does,
             // so that BitConverter gives the numbers that the text shows.
             if (this.endianity == Endianity.Big) {
-                tmp_data1 = ReverseBytes(tmp_data1);
+                data1Bytes = ReverseBytes(data1Bytes);
             }
 
-            Data1 = BitConverter.ToUInt32(tmp_data1, 0);
+            Data1 = BitConverter.ToUInt32(data1Bytes, 0);
 
-            byte[] tmp_data2 = new byte[2];
-            Array.Copy(this.octets, 4, tmp_data2, 0, 2); // 4 = Data1 length
+            byte[] data2Bytes = new byte[2];
+            Array.Copy(this.octets, 4, data2Bytes, 0, 2); // 4 = Data1 length
 
             if (this.endianity == Endianity.Big) {
-                tmp_data2 = ReverseBytes(tmp_data2);
+                data2Bytes = ReverseBytes(data2Bytes);
             }
 
-            Data2 = BitConverter.ToUInt16(tmp_data2, 0);
+            Data2 = BitConverter.ToUInt16(data2Bytes, 0);
 
-            byte[] tmp_data3 = new byte[2];
-            Array.Copy(this.octets, 6, tmp_data3, 0, 2); // 6 = Data1 + Data2 length
+            byte[] data3Bytes = new byte[2];
+            Array.Copy(this.octets, 6, data3Bytes, 0, 2); // 6 = Data1 + Data2 length
 
             if (this.endianity == Endianity.Big) {
-                tmp_data3 = ReverseBytes(tmp_data3);
+                data3Bytes = ReverseBytes(data3Bytes);
             }
 
-            Data3 = BitConverter.ToUInt16(tmp_data3, 0);
+            Data3 = BitConverter.ToUInt16(data3Bytes, 0);
 
-            byte[] tmp_data4 = new byte[2];
-            Array.Copy(this.octets, 8, tmp_data4, 0, 2); // 8 = Data1 + Data2 + Data3 length
+            byte[] data4Bytes = new byte[2];
+            Array.Copy(this.octets, 8, data4Bytes, 0, 2); // 8 = Data1 + Data2 + Data3 length
 
-            Data4 = tmp_data4[0];
-            Data5 = tmp_data4[1];
+            Data4 = data4Bytes[0];
+            Data5 = data4Bytes[1];
 
-            byte[] tmp_data6 = new byte[6];
-            Array.Copy(this.octets, 10, tmp_data6, 0, 6); // 10 = Data1 + Data2 + Data3 + (Data 4 + Data5) length
+            byte[] data6Bytes = new byte[6];
+            Array.Copy(this.octets, 10, data6Bytes, 0, 6); // 10 = Data1 + Data2 + Data3 + (Data 4 + Data5) length
 
-            Data6 = tmp_data6;
+            Data6 = data6Bytes;
 
             // Uuid is always formatted by the plain ToString, whatever byte order was used to
             // parse.
@@ -172,12 +172,12 @@ namespace PcapDotNet.Packets.Rpc
         /// A <see cref="System.String" /> that represents this instance.
         /// </returns>
         public new string ToString() {
-            String data1 = ReplaceNonPrintableCharacters(ReverseBytes(BitConverter.GetBytes(Data1)));
-            String data2 = ReplaceNonPrintableCharacters(ReverseBytes(BitConverter.GetBytes(Data2)));
-            String data3 = ReplaceNonPrintableCharacters(ReverseBytes(BitConverter.GetBytes(Data3)));
-            String data4 = ReplaceNonPrintableCharacters(new byte[] { Data4 });
-            String data5 = ReplaceNonPrintableCharacters(new byte[] { Data5 });
-            String data6 = ReplaceNonPrintableCharacters(Data6);
+            String data1 = ToHex(ReverseBytes(BitConverter.GetBytes(Data1)));
+            String data2 = ToHex(ReverseBytes(BitConverter.GetBytes(Data2)));
+            String data3 = ToHex(ReverseBytes(BitConverter.GetBytes(Data3)));
+            String data4 = ToHex(new byte[] { Data4 });
+            String data5 = ToHex(new byte[] { Data5 });
+            String data6 = ToHex(Data6);
 
             this.Uuid = data1 + "-" + data2 + "-" + data3 + "-" + data4 + data5 + "-" + data6;
 
@@ -191,30 +191,30 @@ namespace PcapDotNet.Packets.Rpc
         {
             byte[] d1 = BitConverter.GetBytes(Data1);
             Array.Reverse(d1);
-            String data1 = ReplaceNonPrintableCharacters(d1);
+            String data1 = ToHex(d1);
 
             byte[] d2 = BitConverter.GetBytes(Data2);
             Array.Reverse(d2);
-            String data2 = ReplaceNonPrintableCharacters(d2);
+            String data2 = ToHex(d2);
 
             byte[] d3 = BitConverter.GetBytes(Data3);
             Array.Reverse(d3);
-            String data3 = ReplaceNonPrintableCharacters(d3);
+            String data3 = ToHex(d3);
 
             byte[] d4 = new byte[] { Data4 };
-            String data4 = ReplaceNonPrintableCharacters(d4);
+            String data4 = ToHex(d4);
 
             byte[] d5 = new byte[] { Data5 };
-            String data5 = ReplaceNonPrintableCharacters(d5);
+            String data5 = ToHex(d5);
 
-            String data6 = ReplaceNonPrintableCharacters(Data6);
+            String data6 = ToHex(Data6);
 
             this.Uuid = data1 + "-" + data2 + "-" + data3 + "-" + data4 + data5 + "-" + data6;
 
             return this.Uuid;
         }
 
-        private string ReplaceNonPrintableCharacters(byte[] bytes) {
+        private string ToHex(byte[] bytes) {
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < bytes.Length; i++) {
                 sb.Append(bytes[i].ToString("X2"));
@@ -238,7 +238,7 @@ namespace PcapDotNet.Packets.Rpc
         /// <param name="endianity">The endianity</param>
         /// <returns>The offset of the end of the object.</returns>
         public int Write(byte[] buffer, int startOffset, Endianity endianity) {
-        // each uuid has 16 bytes
+            // each uuid has 16 bytes
             int start = startOffset;
             buffer.Write(start, Data1, endianity);
             start += sizeof(uint);		
