@@ -1,18 +1,15 @@
-using System.Numerics;
-
 namespace PcapDotNet.Packets.Rsi
 {
     /// <summary>
     /// Specifies the opnum, the identifier of the operation invoked on the target server for the remote
-	/// procedure call
+    /// procedure call
     /// </summary>
-	// RsiOpNum
-    public enum RsiOpNum : int
+    public enum RsiOpNum
     {
         Connect = 0,
         Reserved = 1,
         Read = 2,
-		Write = 3,
+        Write = 3,
         /// <summary>
         /// Members from here on take implicit values continuing after Write = 3, so Control is 4
         /// and PrmWriteEnd is 9. Inserting or reordering members shifts every later opnum.
@@ -25,8 +22,7 @@ namespace PcapDotNet.Packets.Rsi
         PrmWriteEnd
     }
   
-    // RsiPduTypeType
-    public enum RsiPduTypeType : int
+    public enum RsiPduTypeType
     {
         Reserved = 0,
         RtaTypeData = 1,
@@ -37,8 +33,7 @@ namespace PcapDotNet.Packets.Rsi
         RtaTypeFrsp = 6
     }
 
-    // RsiPduTypeVersion
-    public enum RsiPduTypeVersion : int
+    public enum RsiPduTypeVersion
     {
         /// <summary>
         /// Zero is also the value of an unset version field.

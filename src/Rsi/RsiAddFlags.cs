@@ -8,10 +8,10 @@ namespace PcapDotNet.Packets.Rsi
     {
         public RsiAddFlags(byte addFlags)
         {
-            WindowSize = (RsiFlagsWindowSize)(addFlags & (byte)0b111);
-            Tack = (RsiFlagsTack)((addFlags & (byte)0b10000) >> 4);
-            MoreFrag = (RsiFlagsMoreFrag)((addFlags & (byte)0b100000) >> 5);
-            Notification = (RsiFlagsNotification)((addFlags & (byte)0b1000000) >> 6);
+            WindowSize = (RsiFlagsWindowSize)(addFlags & 0b111);
+            Tack = (RsiFlagsTack)((addFlags & 0b10000) >> 4);
+            MoreFrag = (RsiFlagsMoreFrag)((addFlags & 0b100000) >> 5);
+            Notification = (RsiFlagsNotification)((addFlags & 0b1000000) >> 6);
         }
 
         /// <summary>

@@ -57,9 +57,9 @@ namespace PcapDotNet.Packets.Rsi
             PnioExpSubmodulesReq = new List<PnioExpSubmoduleBlockReqStructure>();
 
             // Needs 6 bytes to read a block header; shorter trailing bytes are ignored.
-            while (connectReqOffset + 6 <= length)
+            while (connectReqOffset + IodBlockHeader.Size <= length)
             {
-                var header = new IodBlockHeader(Buffer, StartOffset + connectReqOffset, 6);
+                var header = new IodBlockHeader(Buffer, StartOffset + connectReqOffset, IodBlockHeader.Size);
                 // The full block is BlockLength plus 4 bytes. A block running past the end stops
                 // parsing instead of reading out of range. The long cast keeps the sum from
                 // wrapping.
@@ -98,7 +98,6 @@ namespace PcapDotNet.Packets.Rsi
             }
         }
 
-        //Getters & Setters
         public uint RspMaxLength { get; set; }
         public ushort VendorId { get; set; }
         public ushort DeviceId { get; set; }
@@ -148,17 +147,17 @@ namespace PcapDotNet.Packets.Rsi
         public int Write(byte[] buffer, int startOffset, Endianity endianity)
         {
             int bufferOffset = startOffset;
-            ByteArrayExtensions.Write(buffer, bufferOffset, RspMaxLength, endianity);
+            buffer.Write(bufferOffset, RspMaxLength, endianity);
             bufferOffset += 4;
-            ByteArrayExtensions.Write(buffer, bufferOffset, VendorId, endianity);
+            buffer.Write(bufferOffset, VendorId, endianity);
             bufferOffset += 2;
-            ByteArrayExtensions.Write(buffer, bufferOffset, DeviceId, endianity);
+            buffer.Write(bufferOffset, DeviceId, endianity);
             bufferOffset += 2;
-            ByteArrayExtensions.Write(buffer, bufferOffset, InstanceId, endianity);
+            buffer.Write(bufferOffset, InstanceId, endianity);
             bufferOffset += 2;
-            ByteArrayExtensions.Write(buffer, bufferOffset, (byte)RsiInterface);
+            buffer.Write(bufferOffset, (byte)RsiInterface);
             bufferOffset += 1;
-            ByteArrayExtensions.Write(buffer, bufferOffset, (byte)0);
+            buffer.Write(bufferOffset, (byte)0);
             bufferOffset += 1;
 
             // Blocks are emitted in a fixed order (AR, IOCRs, expected submodules, alarm CR, SR

@@ -34,9 +34,9 @@ namespace PcapDotNet.Packets.Rsi
             // Only IOCR blocks can repeat; the other block kinds keep the last occurrence.
             PnioIoCrBlockRes = new List<PnioIoCrBlockResStructure>();
 
-            while (connectResOffset + 6 <= length)
+            while (connectResOffset + IodBlockHeader.Size <= length)
             {
-                var header = new IodBlockHeader(Buffer, StartOffset + connectResOffset, 6);
+                var header = new IodBlockHeader(Buffer, StartOffset + connectResOffset, IodBlockHeader.Size);
                 if ((long)header.BlockLength + 4 > length - connectResOffset)
                     break;
 

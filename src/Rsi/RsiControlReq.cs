@@ -53,9 +53,9 @@ namespace PcapDotNet.Packets.Rsi
                 var controlReqOffset = Offset.Payload;
                 var length = Length;
 
-                while (controlReqOffset + 6 <= length)
+                while (controlReqOffset + IodBlockHeader.Size <= length)
                 {
-                    var controlBlockHeader = new IodBlockHeader(Buffer, StartOffset + controlReqOffset, 6);
+                    var controlBlockHeader = new IodBlockHeader(Buffer, StartOffset + controlReqOffset, IodBlockHeader.Size);
                     if ((long)controlBlockHeader.BlockLength + 4 > length - controlReqOffset)
                         break;
                     switch ((CmBlockType)controlBlockHeader.BlockType)
@@ -84,7 +84,7 @@ namespace PcapDotNet.Packets.Rsi
         public int Write(byte[] buffer, int startOffset, Endianity endianity)
         {
             var bufferOffset = startOffset;
-            ByteArrayExtensions.Write(buffer, bufferOffset, RspMaxLength, Endianity.Big);
+            buffer.Write(bufferOffset, RspMaxLength, Endianity.Big);
             bufferOffset += 4;
             if (PnioControlReq != null)
             {

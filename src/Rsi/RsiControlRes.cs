@@ -50,9 +50,9 @@ namespace PcapDotNet.Packets.Rsi
                 var controlResOffset = Offset.Payload;
                 var length = Length;
 
-                while (controlResOffset + 6 <= length)
+                while (controlResOffset + IodBlockHeader.Size <= length)
                 {
-                    var controlBlockHeader = new IodBlockHeader(Buffer, StartOffset + controlResOffset, 6);
+                    var controlBlockHeader = new IodBlockHeader(Buffer, StartOffset + controlResOffset, IodBlockHeader.Size);
                     if ((long)controlBlockHeader.BlockLength + 4 > length - controlResOffset)
                         break;
                     switch ((CmBlockType)controlBlockHeader.BlockType)
@@ -81,7 +81,7 @@ namespace PcapDotNet.Packets.Rsi
         public int Write(byte[] buffer, int startOffset, Endianity endianity)
         {
             var bufferOffset = startOffset;
-            ByteArrayExtensions.Write(buffer, bufferOffset, RspMaxLength, Endianity.Big);
+            buffer.Write(bufferOffset, RspMaxLength, Endianity.Big);
             bufferOffset += 4;
             if (PnioControlRes != null)
             {

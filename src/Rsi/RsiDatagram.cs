@@ -1,5 +1,4 @@
 using System;
-using PcapDotNet.Packets.Rsi;
 
 namespace PcapDotNet.Packets.Rsi
 {

@@ -32,10 +32,8 @@ namespace PcapDotNet.Packets.Rsi
         /// </summary>
         public int Write(byte[] buffer, int startOffset, Endianity endianity)
         {
-            var bufferOffset = startOffset;
-            ByteArrayExtensions.Write(buffer, bufferOffset, Status.Status, endianity);
-            bufferOffset += sizeof(uint);
-            return bufferOffset;
+            buffer.Write(startOffset, Status.Status, endianity);
+            return startOffset + sizeof(uint);
         }
     }
 }

@@ -6,9 +6,9 @@ namespace PcapDotNet.Packets.Rsi
         {
             // Low 24 bits are the fragment offset, bits 24-28 the opnum (5 bits), and bits 29-31
             // the call sequence.
-            Offset = fOpnumOffset & 16777215;
-            OpNum = (RsiOpNum)((fOpnumOffset & 520093696) >> 24);
-            CallSequence = (byte)((fOpnumOffset & 3758096384) >> 29);
+            Offset = fOpnumOffset & 0x00FFFFFF;
+            OpNum = (RsiOpNum)((fOpnumOffset & 0x1F000000) >> 24);
+            CallSequence = (byte)((fOpnumOffset & 0xE0000000) >> 29);
         }
 
         public RsiFOpnumOffset()

@@ -60,26 +60,26 @@ namespace PcapDotNet.Packets.Rsi
         public void WriteBytes(byte[] buffer, int startOffset, Endianity endianity)
         {
             var bufferOffset = startOffset;
-            ByteArrayExtensions.Write(buffer, bufferOffset, DestinationServiceAccessPoint, endianity);
-            bufferOffset += +2;
-            ByteArrayExtensions.Write(buffer, bufferOffset, SourceServiceAccessPoint, endianity);
-            bufferOffset += +2;
-            ByteArrayExtensions.Write(buffer, bufferOffset, PduType.PduType);
-            bufferOffset += +1;
-            ByteArrayExtensions.Write(buffer, bufferOffset, AddFlags.AddFlags);
-            bufferOffset += +1;
-            ByteArrayExtensions.Write(buffer, bufferOffset, SendSeqNum, endianity);
-            bufferOffset += +2;
-            ByteArrayExtensions.Write(buffer, bufferOffset, AckSeqNum, endianity);
-            bufferOffset += +2;
-            ByteArrayExtensions.Write(buffer, bufferOffset, VarPartLen, endianity);
-            bufferOffset += +2;
+            buffer.Write(bufferOffset, DestinationServiceAccessPoint, endianity);
+            bufferOffset += 2;
+            buffer.Write(bufferOffset, SourceServiceAccessPoint, endianity);
+            bufferOffset += 2;
+            buffer.Write(bufferOffset, PduType.PduType);
+            bufferOffset += 1;
+            buffer.Write(bufferOffset, AddFlags.AddFlags);
+            bufferOffset += 1;
+            buffer.Write(bufferOffset, SendSeqNum, endianity);
+            bufferOffset += 2;
+            buffer.Write(bufferOffset, AckSeqNum, endianity);
+            bufferOffset += 2;
+            buffer.Write(bufferOffset, VarPartLen, endianity);
+            bufferOffset += 2;
 
             // When FOpnumOffset is null the opnum word is omitted, and bodies start right after
             // the 12-byte header.
             if (FOpnumOffset != null)
             {
-                ByteArrayExtensions.Write(buffer, bufferOffset, FOpnumOffset.FOpnumOffset, endianity);
+                buffer.Write(bufferOffset, FOpnumOffset.FOpnumOffset, endianity);
                 bufferOffset += 4;
             }
 
@@ -131,7 +131,7 @@ namespace PcapDotNet.Packets.Rsi
             // Raw fragment bytes go after any typed body.
             if (FragmentData != null && FragmentData.Length != 0)
             {
-                ByteArrayExtensions.Write(buffer, ref bufferOffset, FragmentData);
+                buffer.Write(ref bufferOffset, FragmentData);
             }
         }
 

@@ -17,9 +17,9 @@ namespace PcapDotNet.Packets.Rsi
         {
             // The 6-byte block header is followed by 2 padding bytes, then the slot at 8 and the
             // subslot at 10, matching Offset below.
-            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.Header, 6);
-            SlotNumber = ReadUShort(8, Endianity.Big);
-            SubslotNumber = ReadUShort(10, Endianity.Big);
+            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.Header, IodBlockHeader.Size);
+            SlotNumber = ReadUShort(Offset.SlotNumber, Endianity.Big);
+            SubslotNumber = ReadUShort(Offset.SubslotNumber, Endianity.Big);
         }
 
         public IodBlockHeader IodBlockHeader { get; set; }
@@ -29,7 +29,7 @@ namespace PcapDotNet.Packets.Rsi
         private static class Offset
         {
             public const int Header = 0;
-            public const int Padding = Header + 6;
+            public const int Padding = Header + IodBlockHeader.Size;
             public const int SlotNumber = Padding + 2;
             public const int SubslotNumber = SlotNumber + 2;
         }

@@ -10,35 +10,32 @@ namespace PcapDotNet.Packets.Rsi
     public class RsiReadImplicitReq : Datagram
     {
         public RsiReadImplicitReq(byte[] buffer, int offset, int length) :
-            base(buffer,offset,length)
+            base(buffer, offset, length)
         {
             ParseBlocks();
         }
 
-        public RsiReadImplicitReq() : base(new byte[0],0,0)
+        public RsiReadImplicitReq() : base(new byte[0], 0, 0)
         { }
-
-
 
         public PnioReadReqHeader PnioReadReq
         {
-            get=>pnioReadReq;
+            get => pnioReadReq;
             set => pnioReadReq = value;
         }
 
-       public uint  RspMaxLength { get; set; }
+        public uint RspMaxLength { get; set; }
 
-       public UInt16 VendorId { get; set; }
+        public UInt16 VendorId { get; set; }
 
-       public UInt16 DeviceId { get; set; }
+        public UInt16 DeviceId { get; set; }
 
-       public UInt16 InstanceId { get; set; }
+        public UInt16 InstanceId { get; set; }
 
-       public RsiInterfaceType RsiInterface { get; set; }
+        public RsiInterfaceType RsiInterface { get; set; }
 
-       static class Offset
+        static class Offset
         {
-
             public const int RspMaxLength = 0;
 
             public const int VendorId = 4;
@@ -50,27 +47,24 @@ namespace PcapDotNet.Packets.Rsi
             public const int RsiInterface = 10;
 
             public const int Payload = 12;
-
-
         }
 
         PnioReleaseRes pnioReleaseRes;
 
         PnioReleaseReq pnioReleaseReq;
-        
+
         PnioReadReqHeader pnioReadReq;
 
         IodReadResHeader readResHeader;
 
         void ParseBlocks()
-
         {
             // Starts with an empty header so the property is never null after parsing, even when
-            // no type-9 block is present.
-            PnioReadReq =new PnioReadReqHeader();
+            // no read request header block is present.
+            PnioReadReq = new PnioReadReqHeader();
 
             RspMaxLength = ReadUInt(Offset.RspMaxLength, Endianity.Big);
-            
+
             VendorId = ReadUShort(Offset.VendorId, Endianity.Big);
 
             DeviceId = ReadUShort(Offset.DeviceId, Endianity.Big);
@@ -80,32 +74,29 @@ namespace PcapDotNet.Packets.Rsi
             RsiInterface = (RsiInterfaceType)ReadByte(Offset.RsiInterface);
 
             int offset = Offset.Payload;
-            
+
             while (offset < Length)
             {
-                 // A block header needs 6 bytes, so a shorter tail is ignored.
-                 if (Length - offset < 6)
-                     break;
+                // A block header needs 6 bytes, so a shorter tail is ignored.
+                if (Length - offset < IodBlockHeader.Size)
+                    break;
 
-                 IodBlockHeader blockHeader =new IodBlockHeader(Buffer,StartOffset + offset,6);
+                IodBlockHeader blockHeader = new IodBlockHeader(Buffer, StartOffset + offset, IodBlockHeader.Size);
 
-                 // The block's length excludes its first 4 bytes, so it spans BlockLength + 4
-                 // bytes. A block that overruns the datagram stops parsing.
-                 if (blockHeader.BlockLength + 4 > Length - offset)
-                     break;
+                // The block's length excludes its first 4 bytes, so it spans BlockLength + 4
+                // bytes. A block that overruns the datagram stops parsing.
+                if (blockHeader.BlockLength + 4 > Length - offset)
+                    break;
 
-                 // Only type-9 blocks are kept, and a later one replaces an earlier one.
-                 if (blockHeader.BlockType == 9)
-                 {
-                     PnioReadReq =new PnioReadReqHeader(Buffer,StartOffset + offset,blockHeader.BlockLength+4);
-                 }
-                 
-                 // Example: with BlockLength 60 at offset 12, the next block starts at 76.
-                 offset = offset + blockHeader.BlockLength + 4;
+                // Only read request header blocks are kept, and a later one replaces an earlier one.
+                if (blockHeader.BlockType == (ushort)CmBlockType.IodReadReqHeader)
+                {
+                    PnioReadReq = new PnioReadReqHeader(Buffer, StartOffset + offset, blockHeader.BlockLength + 4);
+                }
+
+                // Example: with BlockLength 60 at offset 12, the next block starts at 76.
+                offset = offset + blockHeader.BlockLength + 4;
             }
-
-
-
         }
 
         public int Write(byte[] buffer, int startOffset, Endianity endianity)
@@ -124,24 +115,14 @@ namespace PcapDotNet.Packets.Rsi
             buffer.Write(offset, InstanceId, endianity);
             offset = offset + 2;
 
-            buffer.Write(offset, (byte)RsiInterface );
+            buffer.Write(offset, (byte)RsiInterface);
             offset = offset + 2;
-            
+
             // The header is always written big-endian, whatever endianity is passed in.
-            if (PnioReadReq!=null)
-                offset=PnioReadReq.Write(buffer,offset,Endianity.Big);
-
-
+            if (PnioReadReq != null)
+                offset = PnioReadReq.Write(buffer, offset, Endianity.Big);
 
             return offset;
-
-
         }
-
-
-
-
     }
-
-
 }

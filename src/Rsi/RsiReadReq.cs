@@ -21,10 +21,7 @@ namespace PcapDotNet.Packets.Rsi
 
         public uint RspMaxLength { get; set; }
 
-
         private PnioReadReqHeader pnioReadReq;
-
-
 
         public PnioReadReqHeader PnioReadReq
         {
@@ -32,12 +29,8 @@ namespace PcapDotNet.Packets.Rsi
             set => pnioReadReq = value;
         }
 
-
-
-
         static class Offset
         {
-
             public const int RspMaxLength = 0;
 
             public const int Payload = 4;
@@ -47,33 +40,30 @@ namespace PcapDotNet.Packets.Rsi
         {
             RspMaxLength = ReadUInt(Offset.RspMaxLength, Endianity.Big);
 
-
             int offset = Offset.Payload;
 
             while (offset < Length)
             {
                 // A tail shorter than one 6-byte block header is ignored.
-                if (Length - offset < 6)
-                    break;
+                if (Length - offset < IodBlockHeader.Size)
+                   break;
 
-                IodBlockHeader blockHeader = new IodBlockHeader(Buffer, StartOffset + offset, 6);
+                IodBlockHeader blockHeader = new IodBlockHeader(Buffer, StartOffset + offset, IodBlockHeader.Size);
 
                 // A block spans BlockLength + 4 bytes. If it would overrun the datagram, parsing
                 // stops.
                 if (blockHeader.BlockLength + 4 > Length - offset)
-                    break;
+                   break;
 
-                if (blockHeader.BlockType == 9)
+                if (blockHeader.BlockType == (ushort)CmBlockType.IodReadReqHeader)
                 {
-                    // There is no default header here, so it stays null when no type-9 block is
-                    // found. Write then emits only the length.
-                    PnioReadReq = new PnioReadReqHeader(Buffer, StartOffset + offset, blockHeader.BlockLength + 4);
+                   // There is no default header here, so it stays null when no read request
+                   // header block is found. Write then emits only the length.
+                   PnioReadReq = new PnioReadReqHeader(Buffer, StartOffset + offset, blockHeader.BlockLength + 4);
                 }
                 offset = offset + blockHeader.BlockLength + 4;
-
             }
         }
-
 
         public int Write(byte[] buffer, int startOffset, Endianity endianity)
         {
@@ -87,23 +77,12 @@ namespace PcapDotNet.Packets.Rsi
                 offset = PnioReadReq.Write(buffer, offset, Endianity.Big);
 
             return offset;
-
-
         }
-
-
-
-
-
-
 
         private int GetPadding(int offset)
         {
             // Bytes needed to reach a 4-byte boundary. Offset 13 gives 3, and offset 16 gives 0.
             return ((4 - offset % 4) % 4);
         }
-
-
-
     }
 }

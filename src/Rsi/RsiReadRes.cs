@@ -73,9 +73,9 @@ namespace PcapDotNet.Packets.Rsi
                 {
                     // Any() is checked first because FirstOrDefault on a dictionary returns a
                     // default pair whose Value is null, and reading its Length would throw.
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xF80C || p.Key.Index == 0xC00C))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.Diagnosis || p.Key.Index == (ushort)ResponseTypes.ModuleDiagnosis))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xF80C || p.Key.Index == 0xC00C);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.Diagnosis || p.Key.Index == (ushort)ResponseTypes.ModuleDiagnosis);
                         deviceDiagnosticRecord = new DeviceDiagnosticRecord(recordPair.Value, 0, recordPair.Value.Length);
                     }
                 }
@@ -89,9 +89,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (portConfigurationRecord == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xDD))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.IoLinkPortConfiguration))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xDD);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.IoLinkPortConfiguration);
                         portConfigurationRecord = new PortConfigurationRecord(recordPair.Value);
                     }
                 }
@@ -108,9 +108,9 @@ namespace PcapDotNet.Packets.Rsi
                     // The record is stored only if its request header marks it as an identify
                     // response. Any other service response under the same index makes this
                     // property return null and decode the record again on each call.
-                    if (PnioReadRes.Any(p => p.Key.Index == 0x80A0))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.ProfiEnergy))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0x80A0);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.ProfiEnergy);
                         PeIdentify tempPeIdentify = new PeIdentify(recordPair.Value, 0, recordPair.Value.Length);
                         if (tempPeIdentify.RequestResponseHeader.ServiceRequestId.IsPeIdentify)
                             peIdentify = tempPeIdentify;
@@ -131,11 +131,11 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (im0Record == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xAFF0))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.Im0))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xAFF0);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.Im0);
                         Im0Record tempIm0Record = new Im0Record(recordPair.Value, 0, recordPair.Value.Length);
-                        if (tempIm0Record.BlockHeader.BlockType == 0x20)
+                        if ((CmBlockType)tempIm0Record.BlockHeader.BlockType == CmBlockType.Im0)
                             im0Record = tempIm0Record;
                     }
                 }
@@ -149,11 +149,11 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (im1Record == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xAFF1))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.Im1))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xAFF1);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.Im1);
                         Im1Record tempIm1Record = new Im1Record(recordPair.Value, 0, recordPair.Value.Length);
-                        if (tempIm1Record.BlockHeader.BlockType == 0x21)
+                        if ((CmBlockType)tempIm1Record.BlockHeader.BlockType == CmBlockType.Im1)
                             im1Record = tempIm1Record;
                     }
                 }
@@ -167,11 +167,11 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (im2Record == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xAFF2))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.Im2))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xAFF2);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.Im2);
                         Im2Record tempIm2Record = new Im2Record(recordPair.Value, 0, recordPair.Value.Length);
-                        if (tempIm2Record.BlockHeader.BlockType == 0x22)
+                        if ((CmBlockType)tempIm2Record.BlockHeader.BlockType == CmBlockType.Im2)
                             im2Record = tempIm2Record;
                     }
                 }
@@ -185,11 +185,11 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (im3Record == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xAFF3))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.Im3))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xAFF3);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.Im3);
                         Im3Record tempIm3Record = new Im3Record(recordPair.Value, 0, recordPair.Value.Length);
-                        if (tempIm3Record.BlockHeader.BlockType == 0x23)
+                        if ((CmBlockType)tempIm3Record.BlockHeader.BlockType == CmBlockType.Im3)
                             im3Record = tempIm3Record;
                     }
                 }
@@ -203,11 +203,11 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (im4Record == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xAFF4))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.Im4))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xAFF4);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.Im4);
                         Im4Record tempIm4Record = new Im4Record(recordPair.Value, 0, recordPair.Value.Length);
-                        if (tempIm4Record.BlockHeader.BlockType == 0x24)
+                        if ((CmBlockType)tempIm4Record.BlockHeader.BlockType == CmBlockType.Im4)
                             im4Record = tempIm4Record;
                     }
                 }
@@ -221,11 +221,11 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (im5Record == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xAFF5))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.Im5))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xAFF5);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.Im5);
                         Im5Record tempIm5Record = new Im5Record(recordPair.Value, 0, recordPair.Value.Length);
-                        if (tempIm5Record.BlockHeader.BlockType == 0x25)
+                        if ((CmBlockType)tempIm5Record.BlockHeader.BlockType == CmBlockType.Im5)
                             im5Record = tempIm5Record;
                     }
                 }
@@ -239,9 +239,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (pdRealDataRecord == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xF841))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.PdRealData))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xF841);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.PdRealData);
                         pdRealDataRecord = new PdRealDataRecord(recordPair.Value, 0, recordPair.Value.Length);
                     }
                 }
@@ -255,9 +255,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (pdPortFoDataRealRecord == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0x8060))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.PdPortFoDataReal))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0x8060);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.PdPortFoDataReal);
                         pdPortFoDataRealRecord = new PdPortFoDataRealRecord(recordPair.Value, 0, recordPair.Value.Length);
                     }
                 }
@@ -271,9 +271,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (pdPortStatisticRecord == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0x8072))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.PdPortStatistic))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0x8072);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.PdPortStatistic);
                         pdPortStatisticRecord = new PdPortStatisticRecord(recordPair.Value, 0, recordPair.Value.Length);
                     }
                 }
@@ -287,9 +287,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (arDataRecord == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xF820))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.ArDataRecord))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xF820);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.ArDataRecord);
                         arDataRecord = new ArDataRecord(recordPair.Value, 0, recordPair.Value.Length);
                     }
                 }
@@ -303,9 +303,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (moduleBaseUnitRecord == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xF4))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.ModuleBaseUnit))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xF4);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.ModuleBaseUnit);
                         moduleBaseUnitRecord = new ModuleBaseUnitRecord(recordPair.Value, 0, recordPair.Value.Length);
                     }
                 }
@@ -319,9 +319,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (realIdentificationData == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xF000))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.RealIdentificationData))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xF000);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.RealIdentificationData);
                         realIdentificationData = new RealIdentificationDataRecord(recordPair.Value, 0, recordPair.Value.Length);
                     }
                 }
@@ -335,9 +335,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (im0FilterDataRecord == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xF840))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.Im0FilterData))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xF840);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.Im0FilterData);
                         im0FilterDataRecord = new Im0FilterDataRecord(recordPair.Value, 0, recordPair.Value.Length);
                     }
                 }
@@ -351,9 +351,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (apiDataRecord == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xF821))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.ApiData))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xF821);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.ApiData);
                         apiDataRecord = new ApiDataRecord(recordPair.Value, 0, recordPair.Value.Length);
                     }
                 }
@@ -367,9 +367,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (assetManagementRecord == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xF880))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.AssetManagement))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xF880);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.AssetManagement);
                         assetManagementRecord = new AssetManagementData(recordPair.Value, 0, recordPair.Value.Length);
                     }
                 }
@@ -383,9 +383,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (recordInputDataObjectElement == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0x8028))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.RecordInputDataObjectElement))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0x8028);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.RecordInputDataObjectElement);
                         recordInputDataObjectElement = new RecordInputDataObjectElement(recordPair.Value, 0,
                             recordPair.Value.Length);
                     }
@@ -400,9 +400,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (recordOutputDataObjectElement == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0x8029))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.RecordOutputDataObjectElement))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0x8029);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.RecordOutputDataObjectElement);
                         recordOutputDataObjectElement = new RecordOutputDataObjectElement(recordPair.Value, 0,
                             recordPair.Value.Length);
                     }
@@ -417,9 +417,9 @@ namespace PcapDotNet.Packets.Rsi
             {
                 if (ioLinkIoMappingRecord == null)
                 {
-                    if (PnioReadRes.Any(p => p.Key.Index == 0xDE))
+                    if (PnioReadRes.Any(p => p.Key.Index == (ushort)ResponseTypes.IoLinkIoMappingRecord))
                     {
-                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == 0xDE);
+                        var recordPair = PnioReadRes.FirstOrDefault(p => p.Key.Index == (ushort)ResponseTypes.IoLinkIoMappingRecord);
                         ioLinkIoMappingRecord = new IoLinkIoMappingRecord(recordPair.Value, 0,
                             recordPair.Value.Length);
                     }
@@ -444,10 +444,10 @@ namespace PcapDotNet.Packets.Rsi
             {
                 // Fewer than 6 remaining bytes cannot hold a block header, so the loop stops
                 // instead of reading past the end.
-                if (end - i < 6)
+                if (end - i < IodBlockHeader.Size)
                     break;
 
-                IodBlockHeader block = new IodBlockHeader(Buffer, StartOffset + i, 6);
+                IodBlockHeader block = new IodBlockHeader(Buffer, StartOffset + i, IodBlockHeader.Size);
 
                 int blockSize = block.BlockLength + 4;
                 // A block that claims more bytes than remain ends parsing. Blocks already stored
@@ -457,7 +457,7 @@ namespace PcapDotNet.Packets.Rsi
 
                 // Only read-response header blocks produce entries. Other block types are skipped
                 // by their declared size.
-                if (0x8009 == block.BlockType)
+                if ((CmBlockType)block.BlockType == CmBlockType.IodReadResHeader)
                 {
                     // The header is read from the underlying buffer, so the datagram's start
                     // offset is added to the relative position.
@@ -482,7 +482,7 @@ namespace PcapDotNet.Packets.Rsi
                     PnioReadRes[pnioReadRes] = pnioData;
                 }
 
-                i += block.BlockLength + 4;
+                i += blockSize;
             }
         }
 

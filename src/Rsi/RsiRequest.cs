@@ -9,12 +9,12 @@ namespace PcapDotNet.Packets.Rsi
     /// </summary>
     public class RsiRequest : Datagram
     {
-        private RsiConnectReq connect = null;
-        private RsiWriteReq prmWriteEnd = null;
-        private RsiReadReq read = null;
-        private RsiWriteReq prmWriteMore = null;
-        private RsiWriteReq write = null;
-        private RsiControlReq control = null;
+        private RsiConnectReq connect;
+        private RsiWriteReq prmWriteEnd;
+        private RsiReadReq read;
+        private RsiWriteReq prmWriteMore;
+        private RsiWriteReq write;
+        private RsiControlReq control;
         private RsiReadImplicitReq readImplicit;
         private RsiReadImplicitReq readConnectionless;
         private RsiReadReq readNotification;

@@ -31,11 +31,11 @@ namespace PcapDotNet.Packets.Rsi.RsiSecurity
             this.CredentialId = this.ReadUShort(i, Endianity.Big);
             i += 2;
             i += 2; // skip 2 Reserved
-            var length = this.ReadUShort(i, Endianity.Big);
+            var certificateCount = this.ReadUShort(i, Endianity.Big);
             i += 2;
             // The declared count bounds the loop, but a truncated buffer stops it early with fewer
             // entries.
-            for (int k = 0; k < length; k++)
+            for (int k = 0; k < certificateCount; k++)
             {
                 if (i + 2 > this.Length)
                 {

@@ -8,8 +8,6 @@ namespace PcapDotNet.Packets.Rsi.RsiSecurity
     /// </summary>
     public class RsiSecurityReq : Datagram
     {
-        private string imTagFunction;
-        private string imTagLocation;
         private ImprintPrivateKeyReq imprintPrivateKeyReq;
         private ImprintEECertificationPathReq imprintEECertificationPathReq;
         private ImprintTrustedCaCertificateReq imprintTrustedCaCertificate;
@@ -20,7 +18,7 @@ namespace PcapDotNet.Packets.Rsi.RsiSecurity
             /// <summary>
             /// The operation code follows the six-byte block header.
             /// </summary>
-            public const int CredentialType = BlockHeader + 6;
+            public const int SecurityOperation = BlockHeader + IodBlockHeader.Size;
         }
 
         public RsiSecurityReq(byte[] buffer, int offset, int length) : base(buffer, offset, length)
@@ -32,7 +30,7 @@ namespace PcapDotNet.Packets.Rsi.RsiSecurity
         {
             // Default header for a new request; Write replaces it with one carrying the computed
             // length.
-            this.BlockHeader = new IodBlockHeader(282, 12, 1, 0);
+            this.BlockHeader = new IodBlockHeader((ushort)CmBlockType.SecurityRequestBlock, 12, 1, 0);
         }
 
         public IodBlockHeader BlockHeader { get; set; }
@@ -111,7 +109,7 @@ namespace PcapDotNet.Packets.Rsi.RsiSecurity
         public int Write(byte[] buffer, int offset, Endianity endianity)
         {
             // The header is rebuilt on each write so its length tracks the current bodies.
-            this.BlockHeader = new IodBlockHeader(282, this.CalculateLength(), 1, 0);
+            this.BlockHeader = new IodBlockHeader((ushort)CmBlockType.SecurityRequestBlock, this.CalculateLength(), 1, 0);
             offset = this.BlockHeader.Write(buffer, offset, endianity);
 
             buffer.Write(offset, (ushort)this.SecurityOperation, endianity);

@@ -1,6 +1,6 @@
 namespace PcapDotNet.Packets.Rsi.RsiSecurity
 {
-         /// <summary>
+    /// <summary>
     /// Specifies the applications opnum.
     /// </summary>
     public enum SecurityOperationEnum : ushort
@@ -20,9 +20,9 @@ namespace PcapDotNet.Packets.Rsi.RsiSecurity
         ImprintTrustedCACertificate = 10,
         RemoveTrustedCACertificate = 11,
         SetSecurityConfigurationParameters = 12,
-		/// <summary>
-		/// At 0x100 (256), this sits apart from the contiguous 1 to 12 range.
-		/// </summary>
-		ProcessEAPMessage = 0x100,
+        /// <summary>
+        /// At 0x100 (256), this sits apart from the contiguous 1 to 12 range.
+        /// </summary>
+        ProcessEAPMessage = 0x100,
     }
 }
