@@ -27,7 +27,7 @@ namespace PcapDotNet.Packets.Pnio {
         public PnioStatus Status { get; set; }
 
         private void ParseBlocks() {
-            BlockHeader = new IodBlockHeader(Buffer, StartOffset, 6);
+            BlockHeader = new IodBlockHeader(Buffer, StartOffset, IodBlockHeader.Size);
             AlarmType = ReadUShort(Offset.AlarmType, Endianity.Big);
             Api = ReadUInt(Offset.Api, Endianity.Big);
             SlotNumber = ReadUShort(Offset.SlotNumber, Endianity.Big);

@@ -21,7 +21,7 @@ namespace PcapDotNet.Packets.Pnio {
         public ushort AlarmSpecifier { get; private set; }
 
         private void ParseBlocks() {
-            BlockHeader = new IodBlockHeader(Buffer, StartOffset, 6);
+            BlockHeader = new IodBlockHeader(Buffer, StartOffset, IodBlockHeader.Size);
             AlarmType = ReadUShort(Offset.AlarmType, Endianity.Big);
             Api = ReadUInt(Offset.Api, Endianity.Big);
             Slot = ReadUShort(Offset.SlotNumber, Endianity.Big);
