@@ -15,10 +15,10 @@ namespace PcapDotNet.Packets.PnioCm {
         public ushort Organization { get; private set; }
 
         private void ParseBlocks() {
-            DeviceSubId = Buffer.ReadUShort(6, Endianity.Big);
-            DeviceId = Buffer.ReadUShort(4, Endianity.Big);
-            VendorId = Buffer.ReadUShort(2, Endianity.Big);
-            Organization = Buffer.ReadUShort(0, Endianity.Big);
+            DeviceSubId = Buffer.ReadUShort(Offset.DeviceSubId, Endianity.Big);
+            DeviceId = Buffer.ReadUShort(Offset.DeviceId, Endianity.Big);
+            VendorId = Buffer.ReadUShort(Offset.VendorId, Endianity.Big);
+            Organization = Buffer.ReadUShort(Offset.Organization, Endianity.Big);
         }
 
         private static class Offset {

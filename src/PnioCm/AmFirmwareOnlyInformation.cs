@@ -15,19 +15,19 @@ namespace PcapDotNet.Packets.PnioCm {
             if (Buffer.Length > 254) {
                 offset = 2;
             }
-            ImUniqueIdentifier = new RpcObjectUuid(Buffer.ReadBytes(offset, 16), Endianity.Big);
-            AmLocation = new AmLocation(Buffer.ReadBytes(16 + offset, 16), 0, 16);
+            ImUniqueIdentifier = new RpcObjectUuid(Buffer.ReadBytes(Offset.ImUniqueIdentifier + offset, 16), Endianity.Big);
+            AmLocation = new AmLocation(Buffer.ReadBytes(Offset.AmLocation + offset, 16), 0, 16);
             // Strings are fixed-width UTF-8 fields: 64 bytes each here and 16 for the serial
             // number, passed through ValidateString.
-            ImAnnotation = ValidateString(Encoding.UTF8.GetString(Buffer, 32 + offset, 64));
-            ImOrderId = ValidateString(Encoding.UTF8.GetString(Buffer, 96 + offset, 64));
-            AmSoftwareRevision = ValidateString(Encoding.UTF8.GetString(Buffer, 160 + offset, 64));
-            ImSerialNumber = ValidateString(Encoding.UTF8.GetString(Buffer, 224 + offset, 16));
+            ImAnnotation = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.ImAnnotation + offset, 64));
+            ImOrderId = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.ImOrderId + offset, 64));
+            AmSoftwareRevision = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.AmSoftwareRevision + offset, 64));
+            ImSerialNumber = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.ImSerialNumber + offset, 16));
             // Unlike the other fields this uses the datagram-relative ReadBytes, so it matches the
             // rest only when the datagram starts at buffer offset 0.
-            ImSoftwareRevision = new ImSoftwareRevision(ReadBytes(240 + offset, 4), 0, 4);
-            AmDeviceIdentification = new AmDeviceIdentification(Buffer.ReadBytes(244 + offset, 8), 0, 8);
-            AmTypeIdentification = Buffer.ReadUShort(252 + offset, Endianity.Big);
+            ImSoftwareRevision = new ImSoftwareRevision(ReadBytes(Offset.ImSoftwareRevision + offset, 4), 0, 4);
+            AmDeviceIdentification = new AmDeviceIdentification(Buffer.ReadBytes(Offset.AmDeviceIdentification + offset, 8), 0, 8);
+            AmTypeIdentification = Buffer.ReadUShort(Offset.AmTypeIdentification + offset, Endianity.Big);
         }
 
         private new static class Offset {

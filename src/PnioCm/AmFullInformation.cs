@@ -16,17 +16,17 @@ namespace PcapDotNet.Packets.PnioCm {
             if (Buffer.Length > 320) {
                 offset = 2;
             }
-            ImUniqueIdentifier = new RpcObjectUuid(Buffer.ReadBytes(offset, 16), Endianity.Big);
-            AmLocation = new AmLocation(Buffer.ReadBytes(16 + offset, 16), 0, 16);
-            ImAnnotation = ValidateString(Encoding.UTF8.GetString(Buffer, 32 + offset, 64));
-            ImOrderId = ValidateString(Encoding.UTF8.GetString(Buffer, 96 + offset, 64));
-            AmSoftwareRevision = ValidateString(Encoding.UTF8.GetString(Buffer, 160 + offset, 64));
-            AmHardwareRevision = ValidateString(Encoding.UTF8.GetString(Buffer, 224 + offset, 64));
-            ImSerialNumber = ValidateString(Encoding.UTF8.GetString(Buffer, 288 + offset, 16));
-            ImSoftwareRevision = new ImSoftwareRevision(Buffer.ReadBytes(304 + offset, 4), 0, 4);
-            AmDeviceIdentification = new AmDeviceIdentification(Buffer.ReadBytes(308 + offset, 8), 0, 8);
-            AmTypeIdentification = Buffer.ReadUShort(316 + offset, Endianity.Big);
-            ImHardwareRevision = Buffer.ReadUShort(318 + offset, Endianity.Big);
+            ImUniqueIdentifier = new RpcObjectUuid(Buffer.ReadBytes(Offset.ImUniqueIdentifier + offset, 16), Endianity.Big);
+            AmLocation = new AmLocation(Buffer.ReadBytes(Offset.AmLocation + offset, 16), 0, 16);
+            ImAnnotation = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.ImAnnotation + offset, 64));
+            ImOrderId = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.ImOrderId + offset, 64));
+            AmSoftwareRevision = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.AmSoftwareRevision + offset, 64));
+            AmHardwareRevision = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.AmHardwareRevision + offset, 64));
+            ImSerialNumber = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.ImSerialNumber + offset, 16));
+            ImSoftwareRevision = new ImSoftwareRevision(Buffer.ReadBytes(Offset.ImSoftwareRevision + offset, 4), 0, 4);
+            AmDeviceIdentification = new AmDeviceIdentification(Buffer.ReadBytes(Offset.AmDeviceIdentification + offset, 8), 0, 8);
+            AmTypeIdentification = Buffer.ReadUShort(Offset.AmTypeIdentification + offset, Endianity.Big);
+            ImHardwareRevision = Buffer.ReadUShort(Offset.ImHardwareRevision + offset, Endianity.Big);
         }
 
         private new static class Offset {

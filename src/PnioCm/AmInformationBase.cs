@@ -81,8 +81,7 @@ namespace PcapDotNet.Packets.PnioCm
         /// </summary>
         protected string ValidateString(string originalString)
         {
-            string trimmed = originalString.Replace("\0", string.Empty).Trim();
-            return trimmed;
+            return originalString.Replace("\0", string.Empty).Trim();
         }
     }
 }

@@ -6,8 +6,6 @@ namespace PcapDotNet.Packets.PnioCm
     {
         private List<ushort> levelsList;
 
-        private System.Random rand = new System.Random();
-
         public AmLocation(byte[] buffer, int offset, int length)
             : base(buffer, offset, length)
         {

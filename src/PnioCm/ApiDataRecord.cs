@@ -24,7 +24,7 @@ namespace PcapDotNet.Packets.PnioCm
 
             this.Apis = new List<uint>();
 
-            this.IodBlockHeader = new IodBlockHeader(this.Buffer, StartOffset + pos, 6);
+            this.IodBlockHeader = new IodBlockHeader(this.Buffer, StartOffset + pos, IodBlockHeader.Size);
             pos += 6;
             this.NumberOfApis = this.Buffer.ReadUShort(StartOffset + pos, Endianity.Big);
             pos += 2;

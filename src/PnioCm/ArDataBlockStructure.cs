@@ -27,7 +27,7 @@ namespace PcapDotNet.Packets.PnioCm
             {
                 if (this.blockHeader == null)
                 {
-                    this.blockHeader = new IodBlockHeader(this.Buffer, this.StartOffset, 6);
+                    this.blockHeader = new IodBlockHeader(this.Buffer, this.StartOffset, IodBlockHeader.Size);
                 }
 
                 return this.blockHeader;

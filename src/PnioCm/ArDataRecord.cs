@@ -10,7 +10,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             if (length >= 8)
             {
-                IodBlockHeader iodBlockHeader = new IodBlockHeader(this.Buffer, StartOffset, 6);
+                IodBlockHeader iodBlockHeader = new IodBlockHeader(this.Buffer, StartOffset, IodBlockHeader.Size);
                 this.ArData = new ArDataBlockStructure(this.Buffer, StartOffset, iodBlockHeader.BlockLength + 4);
             }
         }

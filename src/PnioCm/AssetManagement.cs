@@ -18,7 +18,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            this.BlockHeader = new IodBlockHeader(this.Buffer, Offset.BlockHeader, 6);
+            this.BlockHeader = new IodBlockHeader(this.Buffer, Offset.BlockHeader, IodBlockHeader.Size);
 
             int length = this.BlockHeader.BlockLength - 2;
 
@@ -60,9 +60,9 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            this.BlockHeader = new IodBlockHeader(this.Buffer, Offset.BlockHeader, 6);
+            this.BlockHeader = new IodBlockHeader(this.Buffer, Offset.BlockHeader, IodBlockHeader.Size);
             /* Select from buffer start; first 6 bytes are Blockheader */
-            byte[] newBuffer = this.ReadBytes(6, this.Buffer.Length - 6);
+            byte[] newBuffer = this.ReadBytes(Offset.AssetManagementInfo, this.Buffer.Length - Offset.AssetManagementInfo);
             this.AssetManagementInfo = new AssetManagementInfo(newBuffer, 0, newBuffer.Length);
         }
 
@@ -97,9 +97,9 @@ namespace PcapDotNet.Packets.PnioCm
                 /*
                  * Select from buffer start for further processing to have clean start of offset.
                  */
-                AssetManagementBlock buffer = new AssetManagementBlock(this.ReadBytes(pos, this.Length - pos), 0, this.Length - pos);
-                this.AssetManagementBlocks.Add(buffer);
-                pos += buffer.BlockHeader.BlockLength + 4;
+                AssetManagementBlock block = new AssetManagementBlock(this.ReadBytes(pos, this.Length - pos), 0, this.Length - pos);
+                this.AssetManagementBlocks.Add(block);
+                pos += block.BlockHeader.BlockLength + 4;
             }
         }
     }

@@ -19,7 +19,7 @@ namespace PcapDotNet.Packets.PnioCm
 
                 while (start + (6 + 18) <= length)
                 {
-                    var blockHeader = new IodBlockHeader(Buffer, StartOffset + start, 6);
+                    var blockHeader = new IodBlockHeader(Buffer, StartOffset + start, IodBlockHeader.Size);
 
                     if (blockHeader.BlockLength + 4 > length - start)
                         break;

@@ -80,7 +80,7 @@ namespace PcapDotNet.Packets.PnioCm
             get
             {
                 if (blockHeader == null)
-                    blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+                    blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
 
                 return blockHeader;
             }

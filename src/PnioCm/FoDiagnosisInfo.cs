@@ -26,7 +26,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             int offset = 0;
 
-            BlockHeader = new IodBlockHeader(Buffer, StartOffset + offset, 6);
+            BlockHeader = new IodBlockHeader(Buffer, StartOffset + offset, IodBlockHeader.Size);
             offset += 8;
 
             Data = ReadBytes(offset, Length - offset);

@@ -32,7 +32,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             int offset = 0;
 
-            BlockHeader = new IodBlockHeader(Buffer, StartOffset + offset, 6);
+            BlockHeader = new IodBlockHeader(Buffer, StartOffset + offset, IodBlockHeader.Size);
             offset = offset + 6;
 
             VendorIdHigh = ReadBytes(offset, 1).First();

@@ -17,7 +17,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         public IodBlockHeader BlockHeader
         {
-            get { return new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6); }
+            get { return new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size); }
         }
 
         /// <summary>

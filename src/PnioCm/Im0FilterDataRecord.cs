@@ -26,7 +26,7 @@ namespace PcapDotNet.Packets.PnioCm
 
             while (bytesRead + 6 <= Length)
             {
-                var blockHeader = new IodBlockHeader(Buffer, StartOffset + bytesRead, 6);
+                var blockHeader = new IodBlockHeader(Buffer, StartOffset + bytesRead, IodBlockHeader.Size);
 
                 bytesRead += 6;
 

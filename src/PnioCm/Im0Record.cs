@@ -9,7 +9,7 @@ namespace PcapDotNet.Packets.PnioCm
     /// </summary>
     public class Im0Record : Datagram
     {
-        private IodBlockHeader blockHeader = null;
+        private IodBlockHeader blockHeader;
 
         public Im0Record(byte[] buffer, int offset, int length)
             : base(buffer, offset, length) { }
@@ -19,7 +19,7 @@ namespace PcapDotNet.Packets.PnioCm
             get
             {
                 if (blockHeader == null)
-                    blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+                    blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
 
                 return blockHeader;
             }
@@ -28,7 +28,7 @@ namespace PcapDotNet.Packets.PnioCm
         /// <summary>
         /// Contains the manufacturer’s registered VendorIDHigh
         /// </summary>
-        public ushort VendorId { get { return ReadUShort(Offset.BlockHeader + 6, Endianity.Big); } }
+        public ushort VendorId { get { return ReadUShort(Offset.VendorIDHigh, Endianity.Big); } }
 
         /// <summary>
         /// Contains the manufacturer’s order number for the product

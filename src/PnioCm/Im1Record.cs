@@ -60,7 +60,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+            BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
             ImTagFunction = ValidateString(Encoding.UTF8.GetString(ReadBytes(Offset.ImTagFunction, 32)));
             ImTagLocation = ValidateString(Encoding.UTF8.GetString(ReadBytes(Offset.ImTagLocation, 22)));
         }

@@ -33,7 +33,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         public void ParseBlocks()
         {
-            BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+            BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
             ImDate = ValidateString(Encoding.UTF8.GetString(ReadBytes(Offset.ImDate, 16)));
         }
 

@@ -45,7 +45,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+            BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
             ImDescriptor = ValidateString(Encoding.UTF8.GetString(ReadBytes(Offset.ImDescriptor, 54)));
         }
 

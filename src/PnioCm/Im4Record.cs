@@ -81,7 +81,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+            BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
             ImSignature = ReadBytes(Offset.ImSignature, 54);
 
             var userStructureIdentifier = ReadUInt(Offset.UserStructureIdentifier, Endianity.Big);

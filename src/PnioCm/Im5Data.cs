@@ -54,16 +54,16 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            BlockHeader = new IodBlockHeader(Buffer, 0, 6);
+            BlockHeader = new IodBlockHeader(Buffer, Offset.BlockHeader, IodBlockHeader.Size);
 
-            ImAnnotation = ValidateString(Encoding.UTF8.GetString(Buffer, 6, 64));
-            ImOrderId = ValidateString(Encoding.UTF8.GetString(Buffer, 70, 64));
-            VendorIdHigh = ReadByte(134);
-            VendorIdLow = ReadByte(135);
+            ImAnnotation = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.ImAnnotation, 64));
+            ImOrderId = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.ImOrderId, 64));
+            VendorIdHigh = ReadByte(Offset.VendorIdHigh);
+            VendorIdLow = ReadByte(Offset.VendorIdLow);
             VendorId = (ushort)(VendorIdHigh << 8 | VendorIdLow);
-            ImSerialNumber = ValidateString(Encoding.UTF8.GetString(Buffer, 136, 16));
-            ImHardwareRevision = Buffer.ReadUShort(152, Endianity.Big);
-            ImSoftwareRevision = new ImSoftwareRevision(Buffer.ReadBytes(154, 4), 0, 4);
+            ImSerialNumber = ValidateString(Encoding.UTF8.GetString(Buffer, Offset.ImSerialNumber, 16));
+            ImHardwareRevision = Buffer.ReadUShort(Offset.ImHardwareRevision, Endianity.Big);
+            ImSoftwareRevision = new ImSoftwareRevision(Buffer.ReadBytes(Offset.ImSoftwareRevision, 4), 0, 4);
         }
 
         protected string ValidateString(string originalString)

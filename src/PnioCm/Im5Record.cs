@@ -50,7 +50,7 @@ namespace PcapDotNet.Packets.PnioCm
             Im5Data = new List<Im5Data>();
             this.AssetManagementBlocks = new List<AssetManagementBlock>(); 
 
-            this.BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+            this.BlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
             NumberOfEntries = ReadUShort(Offset.NumberOfEntries, Endianity.Big);
 
             int i = Offset.NumberOfEntries + 2;
@@ -61,7 +61,7 @@ namespace PcapDotNet.Packets.PnioCm
                 {
                     //set length of all coming Blocks, unspecific
                     byte[] newBytes1 = this.ReadBytes(i, this.Length - i);
-                    IodBlockHeader newBlockHeader = new IodBlockHeader(newBytes1, 0, 6);
+                    IodBlockHeader newBlockHeader = new IodBlockHeader(newBytes1, 0, IodBlockHeader.Size);
 
                     if (newBlockHeader.BlockType == (int)CmBlockType.Im5Data)
                     {

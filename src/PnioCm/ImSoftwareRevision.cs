@@ -55,7 +55,7 @@ namespace PcapDotNet.Packets.PnioCm
         private void ParseBlocks()
         {
             prefixByte = Buffer.ReadByte(Offset.Prefix);
-            this.Prefix = Encoding.UTF8.GetString(Buffer, 0, 1);
+            this.Prefix = Encoding.UTF8.GetString(Buffer, Offset.Prefix, 1);
             this.FunctionalEnhancement = Buffer.ReadByte(Offset.FunctionalEnhancement);
             this.BugFix = Buffer.ReadByte(Offset.BugFix);
             this.InternalChange = Buffer.ReadByte(Offset.InternalChange);

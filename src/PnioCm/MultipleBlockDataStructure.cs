@@ -28,7 +28,7 @@ namespace PcapDotNet.Packets.PnioCm
             {
                 if (this.blockHeader == null)
                 {
-                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
                 }
 
                 return this.blockHeader;
@@ -85,7 +85,7 @@ namespace PcapDotNet.Packets.PnioCm
                     break;
                 }
 
-                IodBlockHeader newBlockHeader = new IodBlockHeader(Buffer, StartOffset + i, 6);
+                IodBlockHeader newBlockHeader = new IodBlockHeader(Buffer, StartOffset + i, IodBlockHeader.Size);
                 if (newBlockHeader.BlockLength + 4 > this.Length - i)
                 {
                     break;

@@ -10,7 +10,7 @@ namespace PcapDotNet.Packets.PnioCm
             if (length >= 16)
             {
                 int offsetData = 0;
-                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, StartOffset + offsetData, 6);
+                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, StartOffset + offsetData, IodBlockHeader.Size);
                 this.PdPortFoDataRealData = new PdPortFoDataRealStructure(this.Buffer, StartOffset + offsetData, blockHeader.BlockLength + 4);
             }
         }

@@ -21,7 +21,7 @@ namespace PcapDotNet.Packets.PnioCm
             {
                 if (this.blockHeader == null)
                 {
-                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
                 }
 
                 return this.blockHeader;
@@ -48,7 +48,7 @@ namespace PcapDotNet.Packets.PnioCm
 
             if ((Length - offsetData) > 6)
             {
-                IodBlockHeader newBlockHeader = new IodBlockHeader(Buffer, StartOffset + offsetData, 6);
+                IodBlockHeader newBlockHeader = new IodBlockHeader(Buffer, StartOffset + offsetData, IodBlockHeader.Size);
                 switch ((DataBlockType)newBlockHeader.BlockType)
                 {
                     case DataBlockType.FOManufacturerSpecific:

@@ -10,7 +10,7 @@ namespace PcapDotNet.Packets.PnioCm
             if (length >= 16)
             {
                 int offsetData = 0;
-                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, offsetData, 6);
+                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, offsetData, IodBlockHeader.Size);
                 this.PdPortStatisticStructure = new PdPortStatisticStructure(buffer, offset, length);
             }
         }
@@ -24,7 +24,7 @@ namespace PcapDotNet.Packets.PnioCm
             {
                 if (this.blockHeader == null)
                 {
-                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
                 }
 
                 return this.blockHeader;
@@ -48,7 +48,7 @@ namespace PcapDotNet.Packets.PnioCm
             if (length >= Offset.IfOutErrors + 4)
             {
                 int offsetData = 0;
-                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, offsetData, 6);
+                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, offsetData, IodBlockHeader.Size);
                 ParseData();
             }
         }
@@ -62,7 +62,7 @@ namespace PcapDotNet.Packets.PnioCm
             {
                 if (this.blockHeader == null)
                 {
-                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, 6);
+                    this.blockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.BlockHeader, IodBlockHeader.Size);
                 }
 
                 return this.blockHeader;

@@ -15,7 +15,7 @@ namespace PcapDotNet.Packets.PnioCm
                 int offsetData = 0;
                 while (offsetData + 24 <= length)
                 {
-                    IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, StartOffset + offsetData, 6);
+                    IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, StartOffset + offsetData, IodBlockHeader.Size);
                     if (blockHeader.BlockLength + 4 > length - offsetData)
                     {
                         break;

@@ -67,7 +67,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             // The header is read from StartOffset because IodBlockHeader takes a raw buffer
             // position, while the Read calls below take positions relative to this datagram.
-            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset, 6);
+            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset, IodBlockHeader.Size);
             AlarmCrType = ReadUShort(Offset.AlarmCrType, Endianity.Big);
             Lt = ReadUShort(Offset.Lt, Endianity.Big);
             AlarmCrProperties = ReadUInt(Offset.AlarmCrProperties, Endianity.Big);

@@ -31,7 +31,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.Header, 6);
+            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset + Offset.Header, IodBlockHeader.Size);
             AlarmCrType = ReadUShort(Offset.AlarmCrType, Endianity.Big);
             LocalAlarmReference = ReadUShort(Offset.LocalAlarmReference, Endianity.Big);
             MaxAlarmDataLength = ReadUShort(Offset.MaxAlarmDataLength, Endianity.Big);

@@ -45,7 +45,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset, 6);
+            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset, IodBlockHeader.Size);
             ArType = (ArTypeEnum)ReadUShort(Offset.ArType, Endianity.Big);
             ArUuid = ReadBytes(Offset.ArUuid, 16);
             SessionKey = ReadUShort(Offset.SessionKey, Endianity.Big);
