@@ -4,18 +4,14 @@ namespace PcapDotNet.Packets.PnioCm
     {
         private IodBlockHeader blockHeader;
 
-        /// <summary>
-        /// Savety mechanism for enums.
-        /// Example: (ArProperties & BitMask.EnumBitMask :==> 0x4 & 0x1 == 0x0.
-        /// </summary>
-        private byte arIoCrProperties;
+        private byte dataStatus;
 
         /// <summary>
         /// Constructor.
         /// </summary>
-        public ArIoCrDataStatus(byte arIoCrProperties)
+        public ArIoCrDataStatus(byte dataStatus)
         {
-            this.arIoCrProperties = arIoCrProperties;
+            this.dataStatus = dataStatus;
         }
 
         /// <summary>
@@ -27,7 +23,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             get
             {
-                return this.GetData(6, BitMask.Reserved2);
+                return this.GetData(BitOffset.Reserved2, BitMask.Reserved2);
             }
         }
 
@@ -39,7 +35,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             get
             {
-                return (ArStationProblemIndicatorEnum)this.GetData(5, BitMask.EnumBitMask);
+                return (ArStationProblemIndicatorEnum)this.GetData(BitOffset.StationProblemIndicator, BitMask.EnumBitMask);
             }
         }
 
@@ -51,7 +47,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             get
             {
-                return (ArProviderStateEnum)this.GetData(4, BitMask.EnumBitMask);
+                return (ArProviderStateEnum)this.GetData(BitOffset.ProviderState, BitMask.EnumBitMask);
             }
         }
 
@@ -64,7 +60,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             get
             {
-                return this.GetData(3, BitMask.EnumBitMask);
+                return this.GetData(BitOffset.Reserved1, BitMask.EnumBitMask);
             }
         }
 
@@ -76,7 +72,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             get
             {
-                return (ArDataValidEnum)this.GetData(2, BitMask.EnumBitMask);
+                return (ArDataValidEnum)this.GetData(BitOffset.DataValid, BitMask.EnumBitMask);
             }
         }
 
@@ -88,7 +84,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             get
             {
-                return (ArIsPresentEnum)this.GetData(1, BitMask.EnumBitMask);
+                return (ArIsPresentEnum)this.GetData(BitOffset.ArIsPresent, BitMask.EnumBitMask);
             }
         }
 
@@ -100,7 +96,7 @@ namespace PcapDotNet.Packets.PnioCm
         {
             get
             {
-                return (ArStateEnum)this.GetData(0, BitMask.EnumBitMask);
+                return (ArStateEnum)this.GetData(BitOffset.State, BitMask.EnumBitMask);
             }
         }
 
@@ -109,7 +105,7 @@ namespace PcapDotNet.Packets.PnioCm
         /// </summary>
         private bool GetStatus(int offset)
         {
-            return ((this.arIoCrProperties >> offset) & 1) == 1;
+            return ((this.dataStatus >> offset) & 1) == 1;
         }
 
         /// <summary>
@@ -117,7 +113,7 @@ namespace PcapDotNet.Packets.PnioCm
         /// </summary>
         private int GetData(int offset, int bitMask)
         {
-            return (this.arIoCrProperties >> offset) & bitMask;
+            return (this.dataStatus >> offset) & bitMask;
         }
 
         /// <summary>

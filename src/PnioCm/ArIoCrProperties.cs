@@ -4,10 +4,6 @@ namespace PcapDotNet.Packets.PnioCm
     {
         private IodBlockHeader blockHeader;
 
-        /// <summary>
-        /// Savety mechanism for enums.
-        /// Example: (ArProperties & BitMask.EnumBitMask :==> 0x4 & 0x1 == 0x0.
-        /// </summary>
         private uint arProperties;
 
         /// <summary>
@@ -34,7 +30,6 @@ namespace PcapDotNet.Packets.PnioCm
         {
             get
             {
-                /* Savety mechanism for bools. (Example) ArProperties & BitMask.EnumBitMask :==> 0x4 & 0x1 == 0x0 */
                 return this.GetStatus(BitOffset.FullSubFrameStructure);
             }
         }

@@ -55,17 +55,17 @@ namespace PcapDotNet.Packets.PnioCm
 
             int i = Offset.NumberOfEntries + 2;
 
-            for (int ii = 0; ii < NumberOfEntries; ii++)
+            for (int entry = 0; entry < NumberOfEntries; entry++)
             {
-                if (i < this.Length && this.Length - i >= 6)
+                if (i < this.Length && this.Length - i >= IodBlockHeader.Size)
                 {
                     //set length of all coming Blocks, unspecific
-                    byte[] newBytes1 = this.ReadBytes(i, this.Length - i);
-                    IodBlockHeader newBlockHeader = new IodBlockHeader(newBytes1, 0, IodBlockHeader.Size);
+                    byte[] remainingBytes = this.ReadBytes(i, this.Length - i);
+                    IodBlockHeader newBlockHeader = new IodBlockHeader(remainingBytes, 0, IodBlockHeader.Size);
 
                     if (newBlockHeader.BlockType == (int)CmBlockType.Im5Data)
                     {
-                        Im5Data im5Data = new Im5Data(newBytes1, 0, this.Length - i);
+                        Im5Data im5Data = new Im5Data(remainingBytes, 0, this.Length - i);
                         this.Im5Data.Add(im5Data);
                     }
 
@@ -73,7 +73,7 @@ namespace PcapDotNet.Packets.PnioCm
                         || newBlockHeader.BlockType == (int)RecordDataType.ConfigurationData
                         || newBlockHeader.BlockType == (int)RecordDataType.AlternativeTargetModules)
                     {
-                        AssetManagementBlock amb = new AssetManagementBlock(newBytes1, 0, this.Length - i);
+                        AssetManagementBlock amb = new AssetManagementBlock(remainingBytes, 0, this.Length - i);
                         this.AssetManagementBlocks.Add(amb);
                     }
 

@@ -46,7 +46,7 @@ namespace PcapDotNet.Packets.PnioCm
             this.FiberOpticCableType = (FiberOpticCableTypeEnum)this.ReadUInt(offsetData, Endianity.Big);
             offsetData = offsetData + sizeof(uint);
 
-            if ((Length - offsetData) > 6)
+            if ((Length - offsetData) > IodBlockHeader.Size)
             {
                 IodBlockHeader newBlockHeader = new IodBlockHeader(Buffer, StartOffset + offsetData, IodBlockHeader.Size);
                 switch ((DataBlockType)newBlockHeader.BlockType)

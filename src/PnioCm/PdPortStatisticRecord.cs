@@ -9,8 +9,6 @@ namespace PcapDotNet.Packets.PnioCm
         {
             if (length >= 16)
             {
-                int offsetData = 0;
-                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, offsetData, IodBlockHeader.Size);
                 this.PdPortStatisticStructure = new PdPortStatisticStructure(buffer, offset, length);
             }
         }
@@ -47,8 +45,6 @@ namespace PcapDotNet.Packets.PnioCm
         {
             if (length >= Offset.IfOutErrors + 4)
             {
-                int offsetData = 0;
-                IodBlockHeader blockHeader = new IodBlockHeader(this.Buffer, offsetData, IodBlockHeader.Size);
                 ParseData();
             }
         }

@@ -68,7 +68,7 @@ namespace PcapDotNet.Packets.PnioCm
 
         private void ParseBlocks()
         {
-			IodBlockHeader = new IodBlockHeader(Buffer, StartOffset, IodBlockHeader.Size);
+            IodBlockHeader = new IodBlockHeader(Buffer, StartOffset, IodBlockHeader.Size);
             ArType = (ArTypeEnum)ReadUShort(Offset.ArType, Endianity.Big);
             // Both UUIDs are taken as 16 raw bytes read big-endian.
             ArUuid = new RpcObjectUuid(ReadBytes(Offset.ArUuid, 16), Endianity.Big);

@@ -60,10 +60,10 @@ namespace PcapDotNet.Packets.PnioCm.IoLink
         {
             get
             {
-                if (Data.Length <= Offsets.IoLData.Offset)
+                if (Data.Length <= Offsets.IolData.Offset)
                     return new byte[0];
 
-                return Data.ReadBytes(Offsets.IoLData.Offset, Data.Length - Offsets.IoLData.Offset);
+                return Data.ReadBytes(Offsets.IolData.Offset, Data.Length - Offsets.IolData.Offset);
             }
         }
 
@@ -80,7 +80,7 @@ namespace PcapDotNet.Packets.PnioCm.IoLink
             public static readonly OffsetDefinition Status = new OffsetDefinition(4, 1);
             public static readonly OffsetDefinition IolIndex = new OffsetDefinition(5, 2);
             public static readonly OffsetDefinition IolSubIndex = new OffsetDefinition(7, 1);
-            public static readonly OffsetDefinition IoLData = new OffsetDefinition(8);
+            public static readonly OffsetDefinition IolData = new OffsetDefinition(8);
         }
     }
 
