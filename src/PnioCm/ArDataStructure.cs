@@ -154,9 +154,9 @@ namespace PcapDotNet.Packets.PnioCm
             for (int i = 0; i < this.NumberOfIoCrs; i++)
             {
                 byte[] data = this.ReadBytes(pos, 16);
-                ArIoCr buffer = new ArIoCr(data, 0, data.Length, this.BlockVersionLow);
+                ArIoCr ioCr = new ArIoCr(data, 0, data.Length, this.BlockVersionLow);
                 pos += 16;
-                this.IoCrBlocks.Add(buffer);
+                this.IoCrBlocks.Add(ioCr);
             }
 
             this.AlarmCrType = (AlarmCrTypeEnum)this.ReadUShort(pos, Endianity.Big);
@@ -246,9 +246,9 @@ namespace PcapDotNet.Packets.PnioCm
             for (int i = 0; i < this.NumberOfIoCrs; i++)
             {
                 byte[] data = this.ReadBytes(pos, 12);
-                ArIoCr buffer = new ArIoCr(data, 0, data.Length, this.BlockVersionLow);
+                ArIoCr ioCr = new ArIoCr(data, 0, data.Length, this.BlockVersionLow);
                 pos += 12;
-                this.IoCrBlocks.Add(buffer);
+                this.IoCrBlocks.Add(ioCr);
             }
 
             this.NumberOfApis = this.ReadUShort(pos, Endianity.Big);
@@ -264,13 +264,13 @@ namespace PcapDotNet.Packets.PnioCm
                 this.Apis.Add(resultApi);
             }
 
-            int lenghtSequenceBlock = this.ReadUShort(pos, Endianity.Big);
+            int numberOfDataInfoBlocks = this.ReadUShort(pos, Endianity.Big);
             pos += 2;
 
             // 0-3 Bytes Padding between DataSequences
             pos += this.GetPadding(pos);
 
-            for (int i = 0; i < lenghtSequenceBlock; i++)
+            for (int i = 0; i < numberOfDataInfoBlocks; i++)
             {
                 byte[] arDataInfoBuffer = this.ReadBytes(pos, this.Length - pos);
                 IodBlockHeader iodBlockHeader = new IodBlockHeader(arDataInfoBuffer, 0, arDataInfoBuffer.Length);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PcapDotNet.Packets;
 
 namespace PcapDotNet.Packets.PnioCm
 {

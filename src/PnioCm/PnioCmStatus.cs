@@ -1,5 +1,3 @@
-using PcapDotNet.Packets;
-
 namespace PcapDotNet.Packets.PnioCm
 {
     public class PnioCmStatus
